@@ -146,7 +146,7 @@ public class AnimationManagerLiveShop : MonoBehaviour, IAnimationManager
     private void createBranchReferralLink()
     {
         // The identity is set before the link is built so the referral belongs to this user.
-        KawaiiBranchIO.Instance.SetIdentity();
+        WeldavexBranchIO.Instance.SetIdentity();
 
         // Either builder may return null after logging an exception; the result goes to shareLink
         // as is.

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using GameElements;
 using SmartLocalization;
 using TMPro;
 using UnityEngine;

@@ -165,7 +165,7 @@ public class AnimationManagerNotifications : MonoBehaviour, IAnimationManager
             // Passing false keeps the prefab's local layout, so the row is not kept at its world
             // position under the container.
             obj.transform.SetParent(NotificationContainer.transform, false);
-            obj.GetComponent<NotificationContentScript>().Init(WeldavexMessageType.Notification,
+            obj.GetComponent<NotificationContentScript>().Init(KawaiiMessageType.MessageFromDeveloper,
                                                                LanguageManager.Instance.GetTextValue(MCLocalizeKeys.NotificationAppUpdateHeader) + NetworkManager.Instance.LoginManger.AppVersionServer,
                                                                LanguageManager.Instance.GetTextValue(MCLocalizeKeys.NotificationAppUpdateText),
                                                                string.Empty);
@@ -199,7 +199,7 @@ public class AnimationManagerNotifications : MonoBehaviour, IAnimationManager
     private void setupMessages()
     {
         // A null or empty list both lead to the "no messages" canvas.
-        List<AskForLifeMessages> messages = WeldavexDataManager.Instance.GetAskForLifeMessages();
+        List<AskForLifeMessages> messages = KawaiiDataManager.Instance.GetAskForLifeMessages();
 
         if (messages != null && messages.Count > 0)
         {
@@ -211,7 +211,7 @@ public class AnimationManagerNotifications : MonoBehaviour, IAnimationManager
                 // For a referred-type message the referrer's name goes first; for every other type
                 // the referred player's name goes first. The name is joined directly onto the
                 // localized text, with no separator added.
-                if (message.Type == WeldavexMessageType.MessageAskForLifeReferred)
+                if (message.Type == KawaiiMessageType.MessageAskForLifeReferred)
                 {
                     header = LanguageManager.Instance.GetTextValue(MCLocalizeKeys.MessageAskForLifeReferredHeader);
                     text = message.ReferrerName + LanguageManager.Instance.GetTextValue(MCLocalizeKeys.MessageAskForLifeReferredText);
@@ -263,7 +263,7 @@ public class AnimationManagerNotifications : MonoBehaviour, IAnimationManager
 
         // This reads the data manager again rather than the container, so it relies on the message
         // already being gone from that list.
-        if (WeldavexDataManager.Instance.GetAskForLifeMessages().Count == 0)
+        if (KawaiiDataManager.Instance.GetAskForLifeMessages().Count == 0)
         {
             MessagesCanvas.SetActive(false);
             NoMessagesCanvas.SetActive(true);

@@ -83,7 +83,7 @@ public class AnimationManagerPreFailed : MonoBehaviour, IAnimationManager
         if (Animation["bannerFailed"].speed == 0)
         {
             //If player doesnt have enough gems, open GemShop
-            if (WeldavexDataManager.Instance.Gems >= int.Parse(Price.text))
+            if (KawaiiDataManager.Instance.Gems >= int.Parse(Price.text))
             {
                 InitScript.Instance.SpendGems(int.Parse(Price.text));
                 // The button is disabled right away so a double tap cannot spend gems twice.
@@ -125,7 +125,7 @@ public class AnimationManagerPreFailed : MonoBehaviour, IAnimationManager
     /// </summary>
     public void GoOnFailed()
     {
-        if (LevelManager.Instance.limitType == LevelLimitType.LevelMoveLimit)
+        if (LevelManager.Instance.limitType == LIMIT.MOVES)
         {
             LevelManager.Instance.Limit += LevelManager.Instance.ExtraFailedMoves;
         }
@@ -160,7 +160,7 @@ public class AnimationManagerPreFailed : MonoBehaviour, IAnimationManager
     /// </summary>
     private void setUI()
     {
-        if (LevelManager.Instance.limitType == LevelLimitType.LevelMoveLimit)
+        if (LevelManager.Instance.limitType == LIMIT.MOVES)
         {
             LevelFailedHeader.text = "Out Of Moves!";
             GetMovesHeader.text = "Get 5 extra moves!";

@@ -119,6 +119,7 @@ public class FortuneWheelManager : MonoBehaviour
 					Debug.LogError("Saving last free spin time failed!");
 				}
 			});
+			FortuneWheelController.Instance.GetRestoreTime();
 		}
 
 		FortuneWheelController.Instance.ResetChainLevelObject.SetActive(false);

@@ -31,13 +31,13 @@ public class GUIEventsDailyReward : MonoBehaviour
     private DateTime timerLastUpdated = ServerTime.Now;
     public void Update()
     {
-        if (WeldavexDataManager.Instance != null && WeldavexDataManager.Instance.IsLoaded)
+        if (KawaiiDataManager.Instance != null && KawaiiDataManager.Instance.IsLoaded)
         {
             if (!DailyRewardsLogic.PendingReward)
             {
                 // Positive means time is still left until the next reward. Example: last reward
                 // 23h ago gives +1h.
-                var timeDifference = (WeldavexDataManager.Instance.DailyRewardTimeSinceLastReward + waitingTimeMin) - ServerTime.Now;
+                var timeDifference = (KawaiiDataManager.Instance.DailyRewardTimeSinceLastReward + waitingTimeMin) - ServerTime.Now;
 
                 if (timeDifference.TotalSeconds > 0)
                 {
@@ -68,8 +68,8 @@ public class GUIEventsDailyReward : MonoBehaviour
                     Debug.LogError("Resetting daily rewards!");
                     // More than 48h after the last reward the streak resets to day 0 and the
                     // countdown starts again from now.
-                    WeldavexDataManager.Instance.DailyRewardTimeSinceLastReward = ServerTime.Now;
-                    WeldavexDataManager.Instance.DailyRewardLastRewardedDay = 0;
+                    KawaiiDataManager.Instance.DailyRewardTimeSinceLastReward = ServerTime.Now;
+                    KawaiiDataManager.Instance.DailyRewardLastRewardedDay = 0;
                     ParticleSystem.Stop();
                 }
             }

@@ -82,7 +82,7 @@ public class GUIEventsNotifications : MonoBehaviour {
         }
 
         // Update num of ask for life messages (optimized because GS2.0 does not really support custom filters)
-        amount += WeldavexDataManager.Instance.GetAskForLifeMessages().Count;
+        amount += KawaiiDataManager.Instance.GetAskForLifeMessages().Count;
 
         if (amount > 0)
         {

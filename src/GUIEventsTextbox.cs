@@ -24,6 +24,6 @@ public class GUIEventsTextbox : MonoBehaviour {
 	/// </summary>
 	void onConversationEvent(ConversationEventArgs e)
 	{
-		String eventType = e.Event;
+		String eventType = e.Event.ToString();
 	}
 }

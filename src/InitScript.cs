@@ -256,7 +256,7 @@ public class InitScript : MonoBehaviour
 
 	public void ShowAdByType(AdType adType)
 	{
-		if (adType == AdType.Tapjoy)
+		if (adType == AdType.TapjoyNoReward)
 		{
 			TapjoyLogic.ShowNoRewardVideo();
 		}

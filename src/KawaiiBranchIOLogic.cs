@@ -107,7 +107,7 @@ public class KawaiiBranchIOLogic : MonoBehaviour {
 	private void createBranchReferralLink() {
 		// The identity is set before the link is made, so the link carries this player for
 		// referral credit.
-		KawaiiBranchIO.Instance.SetIdentity();
+		WeldavexBranchIO.Instance.SetIdentity();
 
 		Branch.shareLink (createBranchIOObject(), createBranchLinkProperties(), "Sharing link: ",
 			(Dictionary<string, object> parameters, string error) => {

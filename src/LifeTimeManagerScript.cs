@@ -157,7 +157,7 @@ public class LifeTimeManagerScript : MonoBehaviour
         {
             // Only one life is added per due deadline; after a long gap, further lives come on
             // later frames as each new deadline ends.
-            InitScript.Instance.AddLife();
+            InitScript.Instance.AddLife(1);
 
             if (KawaiiDataManager.Instance.Lifes < InitScript.Instance.CapOfLife)
             {

@@ -21,7 +21,7 @@ public class LimitTextScript : MonoBehaviour
 
     public void Update()
     {
-        if (LevelManager.Instance.limitType == LevelLimitType.LevelMoveLimit)
+        if (LevelManager.Instance.limitType == LIMIT.MOVES)
         {
             LimitText.text = LevelManager.Instance.Limit.ToString();
             LimitText.transform.localScale = Vector3.one;

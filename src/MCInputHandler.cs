@@ -23,7 +23,7 @@ public class MCInputHandler : MonoBehaviour {
     public void OnEnable()
     {
         // Data is saved both when a view carrying this handler opens and when it closes.
-        WeldavexDataManager.Instance.SaveData();
+        KawaiiDataManager.Instance.SaveData();
         // MC: Disable camera input receiving
         LevelManager.Instance.MapCamera.ReceiveInput = false;
         // The counter is shared by all views. Each enable must be paired with a disable, or camera
@@ -38,7 +38,7 @@ public class MCInputHandler : MonoBehaviour {
     public void OnDisable()
     {
         // Save user data
-        WeldavexDataManager.Instance.SaveData();
+        KawaiiDataManager.Instance.SaveData();
 
         OpenViewCounter--;
         // Re-enable camera input once no view is open anymore

@@ -3,13 +3,10 @@ using GameSparks;
 using GameSparks.Api.Requests;
 using GameSparks.Api.Messages;
 using System.Collections.Generic;
-using Kawaii.AskForLifeHandler;
-using Kawaii.Promo;
 using GameSparks.Core;
 using Facebook.Unity;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using Kawaii.Bramelia;
 using DG.Tweening;
 
 public partial class NetworkDataManager

@@ -150,7 +150,7 @@ public class WeldavexBranchIO : MonoBehaviour
 			// The local user is recorded as the referred party, with Status 0.
 			AskForLifeMessages referralLink = new AskForLifeMessages
 			{
-				Type = WeldavexMessageType.MessageAskForLifeReferred,
+				Type = KawaiiMessageType.MessageAskForLifeReferred,
 				ReferrerName = referrerName,
 				ReferrerID = referrerID,
 				ReferredName = PlayerPrefs.GetString("UserName", "NotSet"),
@@ -160,7 +160,7 @@ public class WeldavexBranchIO : MonoBehaviour
 			};
 
 			// Add to the to-server-queue
-			if(WeldavexDataManager.Instance.AddAskForLifeMessage(referralLink))
+			if(KawaiiDataManager.Instance.AddAskForLifeMessage(referralLink))
 			{
 				// Only when AddAskForLifeMessage returns true is the message sent and the badge
 				// recounted. Otherwise nothing is sent.

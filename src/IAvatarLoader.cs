@@ -1,0 +1,7 @@
+/// <summary>
+/// An avatar that shows a loaded profile picture.
+/// </summary>
+public interface IAvatarLoader
+{
+	void ShowPicture();
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+
+/// <summary>
+/// A piece on the board: its colour, a booster it may carry, and the square it lies on.
+/// </summary>
+public class Item : MonoBehaviour
+{
+	public int Color;
+	// Packages or Stripes for a booster placed at level start; None for a plain item.
+	public BoostType Booster = BoostType.None;
+	public Square Square;
+
+	public bool AnimationDestroyingFinished { get; private set; }
+
+	/// <summary>
+	/// Called at the end of the destroy animation (through ItemAnimEvents).
+	/// </summary>
+	public void SetAnimationDestroyingFinished()
+	{
+		AnimationDestroyingFinished = true;
+	}
+}

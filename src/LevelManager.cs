@@ -1,0 +1,791 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Analytics;
+
+/// <summary>
+/// Runs the match-3 game: the map and level states (gameStatus), the opened level and its board,
+/// the end of a level and the character dialogs.
+/// </summary>
+public class LevelManager : MonoBehaviour
+{
+	public delegate void GameStateEvents();
+	public static event GameStateEvents OnEnterGame;
+	public static event GameStateEvents OnLevelLoaded;
+	public static event GameStateEvents OnMapState;
+	public static event GameStateEvents OnMenuPlay;
+	public static event GameStateEvents OnMenuComplete;
+
+	public static LevelManager Instance;
+
+	[Header("Scene")]
+	public MapCamera MapCamera;
+	public GameObject PrePlay;
+	public GameObject GameField;
+	public GameObject MenuComplete;
+	public GameObject TutorialView;
+	public TextboxScript TextboxView;
+	public ProgressBarScript ProgressBar;
+	public GratzWordScript GratzWord;
+	public GameObject TopPanelGradient;
+	public GameObject BottomPanelGradient;
+
+	public LevelDataLogic LevelDataLogic;
+	// The open conversation box, null while none is open.
+	public TextboxScript Textbox;
+	public bool BlockSwitching;
+	public bool IsComboWordShowing;
+
+	[Header("Level")]
+	public int currentLevel;
+	public LIMIT limitType;
+	// Moves or seconds left.
+	public int Limit;
+	public Target target;
+	public int star1;
+	public int star2;
+	public int star3;
+	public bool FillLevelOnStart;
+	public int Score;
+	// The reward won with the level, until the reward popup has shown it.
+	public BoostType RewardType = BoostType.None;
+
+	public int FailedCost = 10;
+	public int ExtraFailedMoves = 5;
+	public int ExtraFailedSecs = 30;
+	public int ExtraMovesBoostUsed;
+	public bool UsedExtraMovesFromAd;
+
+	// Boosters to put on the board at level start.
+	public int BoostPackage;
+	public int BoostStriped;
+	public bool PendingStartLevelWithBoost;
+
+	[Header("Shop")]
+	// Store ids of the six gem packs, in the order of gemsProducts.
+	public string[] InAppIDs = { "gems_pack_1", "gems_pack_2", "gems_pack_3", "gems_pack_4", "gems_pack_5", "gems_pack_6" };
+	public GemProduct[] gemsProducts =
+	{
+		new GemProduct { Count = 50 },
+		new GemProduct { Count = 110 },
+		new GemProduct { Count = 240 },
+		new GemProduct { Count = 500 },
+		new GemProduct { Count = 1100 },
+		new GemProduct { Count = 2500 }
+	};
+
+	private const int ScorePerItem = 10;
+
+	private GameState state = GameState.CreateMap;
+	private LevelData levelData;
+	private GameObject board;
+	private float secondsPlayed;
+	// The game field waits for the dialog before the level.
+	private bool fieldAfterDialog;
+
+
+	/// <summary>
+	/// Setting the state runs it, after the ad events of that state.
+	/// </summary>
+	public GameState gameStatus
+	{
+		get { return state; }
+		set
+		{
+			state = value;
+			InitScript.Instance.CheckAdsEvents(value);
+
+			switch (value)
+			{
+				case GameState.CreateMap:
+					showMap();
+					break;
+				case GameState.PrepareGame:
+					prepareGame();
+					break;
+				case GameState.WaitForPopup:
+					waitForPopup();
+					break;
+				case GameState.Playing:
+					secondsPlayed = 0;
+					break;
+				case GameState.GameOver:
+					// The level is lost: back to the map.
+					gameStatus = GameState.CreateMap;
+					break;
+			}
+		}
+	}
+
+	/// <summary>
+	/// The squares of the loaded level's board, row by row; null where the level has no square.
+	/// </summary>
+	public Square[] Squares
+	{
+		get { return levelData.SquaresArray; }
+	}
+
+	#region MonoBehaviour Functions
+
+	public void Awake()
+	{
+		Instance = this;
+	}
+
+	public void Start()
+	{
+		LevelDataLogic = new LevelDataLogic();
+	}
+
+	public void Update()
+	{
+		// A time limit counts down one per second of play.
+		if (state == GameState.Playing && limitType == LIMIT.TIME && Limit > 0)
+		{
+			secondsPlayed += Time.deltaTime;
+			if (secondsPlayed >= 1f)
+			{
+				secondsPlayed -= 1f;
+				Limit--;
+				if (Limit == 0)
+				{
+					endLevel();
+				}
+			}
+		}
+	}
+
+	#endregion
+
+
+	#region Public Methods
+
+	public void MenuPlayEvent()
+	{
+		if (OnMenuPlay != null)
+		{
+			OnMenuPlay();
+		}
+	}
+
+	/// <summary>
+	/// Takes the level stored as "OpenLevel" and lays its board.
+	/// </summary>
+	public void LoadLevel()
+	{
+		currentLevel = PlayerPrefs.GetInt("OpenLevel", 1);
+		levelData = LevelDataLogic.GetLevelData(currentLevel);
+
+		limitType = levelData.LimitType;
+		Limit = levelData.Limit;
+		target = levelData.Target;
+		star1 = levelData.Star1;
+		star2 = levelData.Star2;
+		star3 = levelData.Star3;
+		FillLevelOnStart = levelData.FillLevelOnStart;
+
+		createBoard();
+
+		if (OnLevelLoaded != null)
+		{
+			OnLevelLoaded();
+		}
+	}
+
+	/// <summary>
+	/// The play menu's play button. Without lives the life shop opens instead.
+	/// </summary>
+	public void PlayLevel()
+	{
+		if (KawaiiDataManager.Instance.Lifes > 0)
+		{
+			gameStatus = GameState.PrepareGame;
+		}
+		else
+		{
+			if (state != GameState.CreateMap)
+			{
+				gameStatus = GameState.CreateMap;
+			}
+			InitScript.Instance.LiveShop.gameObject.SetActive(true);
+		}
+	}
+
+	/// <summary>
+	/// Plays the same level again.
+	/// </summary>
+	public void ReplayLevel()
+	{
+		PlayerPrefs.SetInt("OpenLevel", currentLevel);
+		PlayLevel();
+	}
+
+	/// <summary>
+	/// Back to the map, with the next level's play menu open as after a tap on its marker.
+	/// </summary>
+	public void AdvanceLevel()
+	{
+		gameStatus = GameState.CreateMap;
+
+		if (LevelDataLogic.GetLevelData(currentLevel + 1) != null)
+		{
+			PlayerPrefs.SetInt("OpenLevel", currentLevel + 1);
+			PlayerPrefs.Save();
+
+			MenuPlayEvent();
+			LoadLevel();
+			InitScript.Instance.MenuPlay.SetActive(true);
+		}
+	}
+
+	/// <summary>
+	/// Puts an orb on the map marker of each level with a reward still to win (blue) or a dialog
+	/// still to read (red).
+	/// </summary>
+	public void MarkSpecialLevelsOnMap()
+	{
+		foreach (LevelData level in LevelDataLogic.GetLevelsWithSpecialEvents())
+		{
+			foreach (Transform child in LevelsMap.Instance.transform.Find("Level" + level.LevelNumber))
+			{
+				if (child.GetComponent<LevelMarkerScript>() != null)
+				{
+					level.RewardMarker = child.gameObject;
+				}
+			}
+			showMarker(level);
+		}
+	}
+
+	/// <summary>
+	/// Updates the orbs already on the map, e.g. after rewards were given.
+	/// </summary>
+	public void ReCheckRewardMarkers()
+	{
+		foreach (LevelData level in LevelDataLogic.GetLevelsWithSpecialEvents())
+		{
+			if (level.RewardMarker != null)
+			{
+				showMarker(level);
+			}
+		}
+	}
+
+	public void onTrackBuyBooster(BoostType type, int count)
+	{
+		Dictionary<string, object> eventData = new Dictionary<string, object>();
+		eventData.Add("Type", type.ToString());
+		eventData.Add("Count", count);
+		Analytics.CustomEvent("BuyBooster", eventData);
+	}
+
+	/// <summary>
+	/// Opens the scene's textbox with a conversation of the Riko file.
+	/// </summary>
+	public void ShowLevelDialog(ConversationType type)
+	{
+		Textbox = TextboxView;
+		// Subscribed once, also when a dialog replaces an open one.
+		Textbox.OnConversationEvent -= onConversationEvent;
+		Textbox.OnConversationEvent += onConversationEvent;
+		Textbox.SetVisibility(true);
+
+		if (!Textbox.ReplaceConversation(ConversationFile.Riko, type))
+		{
+			closeDialog();
+		}
+	}
+
+	/// <summary>
+	/// Swaps two neighbouring items while playing. A swap that makes a run costs one move (on a
+	/// moves limit) and is matched; any other swap is undone.
+	/// </summary>
+	public void SwitchItems(Item a, Item b)
+	{
+		if (state != GameState.Playing || BlockSwitching || Limit <= 0)
+		{
+			return;
+		}
+		if (System.Math.Abs(a.Square.Col - b.Square.Col) + System.Math.Abs(a.Square.Row - b.Square.Row) != 1)
+		{
+			return;
+		}
+
+		swapItems(a, b);
+		List<Item> matches = GetMatches();
+		if (!matches.Contains(a) && !matches.Contains(b))
+		{
+			swapItems(a, b);
+			return;
+		}
+
+		if (limitType == LIMIT.MOVES)
+		{
+			Limit--;
+		}
+		FindMatches();
+
+		if (limitType == LIMIT.MOVES && Limit == 0)
+		{
+			endLevel();
+		}
+	}
+
+	/// <summary>
+	/// Clears every run of three or more items of one colour in a row or column, scores them and
+	/// refills their squares, until no run is left. Runs after the first are cascades.
+	/// </summary>
+	public void FindMatches()
+	{
+		bool cascade = false;
+		int cascadePoints = 0;
+
+		List<Item> matches = GetMatches();
+		while (matches.Count > 0)
+		{
+			addBoosterItems(matches);
+
+			int points = matches.Count * ScorePerItem;
+			Score += points;
+			if (cascade)
+			{
+				cascadePoints += points;
+			}
+
+			foreach (Item item in matches)
+			{
+				Destroy(item.gameObject);
+				createItem(item.Square);
+			}
+
+			cascade = true;
+			matches = GetMatches();
+		}
+
+		ProgressBar.UpdateDisplay(Score);
+
+		if (cascadePoints > 0)
+		{
+			IsComboWordShowing = true;
+			GratzWord.gameObject.SetActive(true);
+			GratzWord.SetCascadePoints(cascadePoints);
+		}
+	}
+
+	/// <summary>
+	/// The items in a run of three or more of one colour, in any row or column.
+	/// </summary>
+	public List<Item> GetMatches()
+	{
+		List<Item> matches = new List<Item>();
+		for (int row = 0; row < levelData.MaxRows; row++)
+		{
+			findRuns(matches, 0, row, 1, 0);
+		}
+		for (int col = 0; col < levelData.MaxCols; col++)
+		{
+			findRuns(matches, col, 0, 0, 1);
+		}
+		return matches;
+	}
+
+	/// <summary>
+	/// The item at a column and row; null outside the board or where there is no square.
+	/// </summary>
+	public Item GetItem(int col, int row)
+	{
+		if (col < 0 || row < 0 || col >= levelData.MaxCols || row >= levelData.MaxRows)
+		{
+			return null;
+		}
+
+		Square square = levelData.SquaresArray[row * levelData.MaxCols + col];
+		return square == null ? null : square.Item;
+	}
+
+	#endregion
+
+
+	#region Private Methods
+
+	private void showMap()
+	{
+		GameField.SetActive(false);
+
+		if (OnMapState != null)
+		{
+			OnMapState();
+		}
+
+		ReCheckRewardMarkers();
+		LevelsMap.Instance.Reset();
+	}
+
+	/// <summary>
+	/// Spends a life, loads the level and shows the pre-play banner, whose end sets WaitForPopup.
+	/// </summary>
+	private void prepareGame()
+	{
+		InitScript.Instance.MenuPlay.SetActive(false);
+		MenuComplete.SetActive(false);
+		InitScript.Instance.SpendLife(1);
+
+		LoadLevel();
+		if (PendingStartLevelWithBoost)
+		{
+			applyFreeBooster();
+		}
+
+		UsedExtraMovesFromAd = false;
+		ExtraMovesBoostUsed = 0;
+		Score = 0;
+
+		if (OnEnterGame != null)
+		{
+			OnEnterGame();
+		}
+
+		PrePlay.SetActive(true);
+	}
+
+	/// <summary>
+	/// Shows the level's unread dialog first, if it has one; then the game field comes up. The
+	/// field's animation event (GameFieldAnim) sets Playing.
+	/// </summary>
+	private void waitForPopup()
+	{
+		if (levelData.HasAvailableBeforeDialog())
+		{
+			fieldAfterDialog = true;
+			ShowLevelDialog(levelData.CharacterEventBefore);
+		}
+		else
+		{
+			showField();
+		}
+	}
+
+	private void showField()
+	{
+		GameField.SetActive(true);
+		ProgressBar.InitBar(star1, star2, star3);
+	}
+
+	/// <summary>
+	/// The booster won by an ad goes onto a random item of the new board.
+	/// </summary>
+	private void applyFreeBooster()
+	{
+		List<Item> items = new List<Item>();
+		foreach (Square square in levelData.SquaresArray)
+		{
+			if (square != null)
+			{
+				items.Add(square.Item);
+			}
+		}
+
+		items[randomIndex(items.Count)].Booster = BoostPackage > 0 ? BoostType.Packages : BoostType.Stripes;
+
+		BoostPackage = 0;
+		BoostStriped = 0;
+		PendingStartLevelWithBoost = false;
+	}
+
+	/// <summary>
+	/// The limit is used up: a score of at least star1 wins, otherwise the player may buy more.
+	/// </summary>
+	private void endLevel()
+	{
+		if (Score >= star1)
+		{
+			winLevel();
+		}
+		else
+		{
+			InitScript.Instance.PreFailed.gameObject.SetActive(true);
+		}
+	}
+
+	/// <summary>
+	/// Stores the score, the stars and the next level as reached (also kept locally offline), gives
+	/// the level's reward once, and shows the complete menu.
+	/// </summary>
+	private void winLevel()
+	{
+		int stars = Score >= star3 ? 3 : (Score >= star2 ? 2 : 1);
+
+		NetworkDataManager dataManager = NetworkManager.Instance.DataManager;
+		dataManager.SetPlayerScore(currentLevel, Score);
+		dataManager.SetStars(currentLevel, stars);
+		dataManager.SetPlayerLevel(currentLevel + 1);
+		if (KawaiiDataManager.Instance.LatestReachedLevel < currentLevel + 1)
+		{
+			KawaiiDataManager.Instance.LatestReachedLevel = currentLevel + 1;
+		}
+
+		if (levelData.HasReward())
+		{
+			giveReward();
+		}
+
+		// Every 25th level earns a promo code.
+		if (currentLevel % 25 == 0)
+		{
+			dataManager.SetPromoCode(currentLevel);
+		}
+
+		if (OnMenuComplete != null)
+		{
+			OnMenuComplete();
+		}
+		MenuComplete.SetActive(true);
+
+		if (levelData.HasAvailableAfterDialog())
+		{
+			ShowLevelDialog(levelData.CharacterEventAfter);
+		}
+	}
+
+	/// <summary>
+	/// Gives the boosters or coins and prepares the reward popup, which the complete menu opens.
+	/// </summary>
+	private void giveReward()
+	{
+		RewardIcon reward = InitScript.Instance.Reward;
+
+		if (levelData.RewardType == BoostType.Coins)
+		{
+			InitScript.Instance.AddGems(levelData.RewardAmount);
+			reward.SetHeaderTextCoins(levelData.RewardAmount);
+		}
+		else
+		{
+			InitScript.Instance.BuyBoost(levelData.RewardType, 0, levelData.RewardAmount);
+			reward.SetHeaderTextGameReward(levelData.RewardType, levelData.RewardAmount);
+		}
+		reward.SetIconSprite(rewardSprite(levelData.RewardType));
+
+		NetworkManager.Instance.DataManager.SetLevelRewardAchieved(currentLevel);
+		RewardType = levelData.RewardType;
+	}
+
+	/// <summary>
+	/// RewardIcon's sprite for a reward, in the fortune wheel's order (sector + 1); coins are 0.
+	/// </summary>
+	private static int rewardSprite(BoostType type)
+	{
+		switch (type)
+		{
+			case BoostType.Bomb: return 3;
+			case BoostType.Packages: return 4;
+			case BoostType.ExtraTime: return 5;
+			case BoostType.Random_color: return 6;
+			case BoostType.Hand: return 7;
+			case BoostType.ExtraMoves: return 8;
+			case BoostType.Colorful_bomb: return 10;
+			case BoostType.Stripes: return 11;
+			default: return 0;
+		}
+	}
+
+	private void showMarker(LevelData level)
+	{
+		LevelMarkerScript marker = level.RewardMarker.GetComponent<LevelMarkerScript>();
+
+		if (level.HasReward())
+		{
+			level.RewardMarker.SetActive(true);
+			marker.StartAnimation(LevelMarkerType.Reward);
+		}
+		else if (level.HasAvailableDialog())
+		{
+			level.RewardMarker.SetActive(true);
+			marker.StartAnimation(LevelMarkerType.Dialog);
+		}
+		else
+		{
+			level.RewardMarker.SetActive(false);
+		}
+	}
+
+	private void onConversationEvent(ConversationEventArgs args)
+	{
+		switch (args.Event)
+		{
+			case ConversationEvent.Close:
+				closeDialog();
+				break;
+			case ConversationEvent.StartLevel:
+				// The level this dialog comes before starts anyway once the dialog closes.
+				int level = int.Parse(args.Content);
+				if (!fieldAfterDialog || level != currentLevel)
+				{
+					PlayerPrefs.SetInt("OpenLevel", level);
+					PlayerPrefs.Save();
+					PlayLevel();
+				}
+				break;
+			case ConversationEvent.ShowTutorial:
+				TutorialView.SetActive(true);
+				break;
+			case ConversationEvent.ShowBoost:
+				// The popup's close moves the conversation on (Textbox.ForceNextText).
+				BoostType boost = (BoostType)System.Enum.Parse(typeof(BoostType), args.Content);
+				InitScript.Instance.Reward.SetIconSprite(rewardSprite(boost));
+				InitScript.Instance.Reward.SetHeaderTextGameReward(boost, 1);
+				InitScript.Instance.Reward.gameObject.SetActive(true);
+				break;
+		}
+	}
+
+	private void closeDialog()
+	{
+		Textbox.OnConversationEvent -= onConversationEvent;
+		Textbox.SetVisibility(false);
+		Textbox.Cleanup();
+		Textbox = null;
+
+		if (fieldAfterDialog)
+		{
+			fieldAfterDialog = false;
+			showField();
+		}
+	}
+
+	/// <summary>
+	/// Lays the level's board under the game field: a square with an item of a random colour on
+	/// each cell whose block is not NONE.
+	/// </summary>
+	private void createBoard()
+	{
+		if (board != null)
+		{
+			Destroy(board);
+		}
+		board = new GameObject("Board");
+		board.transform.SetParent(GameField.transform, false);
+
+		for (int i = 0; i < levelData.SquaresArray.Length; i++)
+		{
+			if (levelData.LevelSquaresFile[i].Block == SquareTypes.NONE)
+			{
+				levelData.SquaresArray[i] = null;
+				continue;
+			}
+
+			GameObject squareObject = new GameObject("Square" + i);
+			squareObject.transform.SetParent(board.transform, false);
+			squareObject.transform.localPosition = new Vector3(i % levelData.MaxCols, -(i / levelData.MaxCols), 0);
+
+			Square square = squareObject.AddComponent<Square>();
+			square.Col = i % levelData.MaxCols;
+			square.Row = i / levelData.MaxCols;
+			levelData.SquaresArray[i] = square;
+
+			createItem(square);
+		}
+	}
+
+	private void createItem(Square square)
+	{
+		GameObject itemObject = new GameObject("Item");
+		itemObject.transform.SetParent(square.transform, false);
+
+		Item item = itemObject.AddComponent<Item>();
+		item.Color = randomIndex(levelData.ColorLimit);
+		item.Square = square;
+		square.Item = item;
+	}
+
+	/// <summary>
+	/// A random number from 0 to count - 1 (the float Range includes its maximum).
+	/// </summary>
+	private static int randomIndex(int count)
+	{
+		return Mathf.Clamp(Mathf.FloorToInt(Random.Range(0f, count)), 0, count - 1);
+	}
+
+	private void swapItems(Item a, Item b)
+	{
+		int color = a.Color;
+		a.Color = b.Color;
+		b.Color = color;
+
+		BoostType booster = a.Booster;
+		a.Booster = b.Booster;
+		b.Booster = booster;
+	}
+
+	/// <summary>
+	/// Walks one row or column from (col, row) and adds each run of three or more to matches.
+	/// </summary>
+	private void findRuns(List<Item> matches, int col, int row, int stepCol, int stepRow)
+	{
+		List<Item> run = new List<Item>();
+		while (col < levelData.MaxCols && row < levelData.MaxRows)
+		{
+			Item item = GetItem(col, row);
+			if (item == null || (run.Count > 0 && run[0].Color != item.Color))
+			{
+				addRun(matches, run);
+				run.Clear();
+			}
+			if (item != null)
+			{
+				run.Add(item);
+			}
+			col += stepCol;
+			row += stepRow;
+		}
+		addRun(matches, run);
+	}
+
+	private static void addRun(List<Item> matches, List<Item> run)
+	{
+		if (run.Count >= 3)
+		{
+			foreach (Item item in run)
+			{
+				addItem(matches, item);
+			}
+		}
+	}
+
+	private static void addItem(List<Item> matches, Item item)
+	{
+		if (item != null && !matches.Contains(item))
+		{
+			matches.Add(item);
+		}
+	}
+
+	/// <summary>
+	/// A cleared Stripes item also clears its row, a Packages item the items around it.
+	/// </summary>
+	private void addBoosterItems(List<Item> matches)
+	{
+		for (int i = 0; i < matches.Count; i++)
+		{
+			Item item = matches[i];
+			if (item.Booster == BoostType.Stripes)
+			{
+				for (int col = 0; col < levelData.MaxCols; col++)
+				{
+					addItem(matches, GetItem(col, item.Square.Row));
+				}
+			}
+			else if (item.Booster == BoostType.Packages)
+			{
+				for (int col = item.Square.Col - 1; col <= item.Square.Col + 1; col++)
+				{
+					for (int row = item.Square.Row - 1; row <= item.Square.Row + 1; row++)
+					{
+						addItem(matches, GetItem(col, row));
+					}
+				}
+			}
+		}
+	}
+
+	#endregion
+}

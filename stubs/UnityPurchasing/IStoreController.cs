@@ -1,0 +1,10 @@
+// Stand-in for Unity IAP's IStoreController (UnityEngine.Purchasing): the initialised store.
+namespace UnityEngine.Purchasing
+{
+    public interface IStoreController
+    {
+        ProductCollection products { get; }
+
+        void InitiatePurchase(Product product);
+    }
+}

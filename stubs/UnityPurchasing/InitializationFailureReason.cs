@@ -1,0 +1,8 @@
+// Stand-in for Unity IAP's InitializationFailureReason (UnityEngine.Purchasing).
+namespace UnityEngine.Purchasing
+{
+    public enum InitializationFailureReason
+    {
+        NoProductsAvailable
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for Unity IAP's ProductType (UnityEngine.Purchasing).
+namespace UnityEngine.Purchasing
+{
+    public enum ProductType
+    {
+        Consumable
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for Unity IAP's PurchaseFailureReason (UnityEngine.Purchasing).
+namespace UnityEngine.Purchasing
+{
+    public enum PurchaseFailureReason
+    {
+        UserCancelled
+    }
+}
