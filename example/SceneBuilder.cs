@@ -260,6 +260,7 @@ public static class SceneBuilder
         {
             daily.DailyRewards[i] = add<DailyRewardScript>(child(dailyView, "Day" + (i + 1)));
         }
+        daily.RewardPopup = child(dailyView, "RewardPopup", false); // shown when a reward is granted
 
         AnimationManagerNotifications notifications = add<AnimationManagerNotifications>(view("Notifications"));
         notifications.RewardView = reward;
@@ -281,10 +282,11 @@ public static class SceneBuilder
         add<AnimationManagerAccountCreateLoginView>(accountCreate);
         GameObject accountSummary = view("AccountSummaryView");
         add<AnimationManagerAccountSummaryView>(accountSummary);
-        add<AnimationManagerMainSceneLoginView>(view("MainSceneLoginView"));
+        GameObject mainSceneLogin = view("MainSceneLoginView");
+        add<AnimationManagerMainSceneLoginView>(mainSceneLogin);
         LoginFailedViewScript loginFailed = add<LoginFailedViewScript>(view("LoginFailedView"));
         scene.ConnectionManager.LoginFailedView = loginFailed;
-        scene.ConnectionManager.AccountCreateLoginView = accountCreate;
+        scene.ConnectionManager.LoginView = mainSceneLogin;
 
         GameObject closeGame = view("CloseGame");
         add<AnimationManagerCloseGame>(closeGame);
@@ -333,6 +335,7 @@ public static class SceneBuilder
         controller.CloseButton = child(wheelView, "CloseButton");
         controller.ResetChainLevelObject = child(wheelView, "ResetChainLevel");
         controller.ChainProgress = child(wheelView, "ChainProgress").AddComponent<Slider>();
+        controller.ChainProgress.maxValue = 5f; // chain levels 0 to 5
         controller.ChainLevelText = child(wheelView, "ChainLevelText").AddComponent<TextMeshProUGUI>();
 
         GameObject textboxView = view("Textbox");
@@ -346,7 +349,11 @@ public static class SceneBuilder
         AnimationManagerVelroZaPromoDialog promoDialog = add<AnimationManagerVelroZaPromoDialog>(promoDialogView);
         GameObject promoView = view("VelroZaPromo");
         add<AnimationManagerVelroZaPromo>(promoView);
-        add<VelroZaPromoScript>(promoView).DialogView = promoDialog;
+        VelroZaPromoScript promo = add<VelroZaPromoScript>(promoView);
+        promo.DialogView = promoDialog;
+        // One code per 25 levels: the slider shows the levels played since the last code.
+        promo.ProgressSlider = child(promoView, "ProgressSlider").AddComponent<Slider>();
+        promo.ProgressSlider.maxValue = 25;
 
         GameObject branchView = view("BranchIOView");
         AnimationManagerBranchIOContent branchContent = add<AnimationManagerBranchIOContent>(branchView);
@@ -488,6 +495,8 @@ public static class SceneBuilder
         init.LifesText = mapObject("Lifes").transform.Find("LifesText").GetComponent<TextMeshProUGUI>();
         init.LifesLogic = mapObject("Lifes").transform.Find("LifesCounter").GetComponent<LIFESAddCounter>();
         init.LifesPauseMenuText = scene.CanvasLevel.transform.Find("MenuPause").Find("LifesPauseMenuText").GetComponent<TextMeshProUGUI>();
+        // The inspector's ad events: every third lost level shows the no-reward video.
+        init.AdsEvents.Add(new AdEvents { GameEvent = GameState.GameOver, AdType = AdType.TapjoyNoReward, EveryLevel = 3 });
     }
 
     // ---- helpers ----

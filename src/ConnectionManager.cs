@@ -35,9 +35,10 @@ public class ConnectionManager : MonoBehaviour
     public LoginFailedViewScript LoginFailedView;
 
     /// <summary>
-    /// The account create/login view, opened when the player wants to try the account login again.
+    /// The main scene's e-mail login view, opened when the player wants to try the account login
+    /// again with other data.
     /// </summary>
-    public GameObject AccountCreateLoginView;
+    public GameObject LoginView;
 
     /// <summary>
     /// Seconds of game time to wait for the server's answer to a login.
@@ -241,7 +242,7 @@ public class ConnectionManager : MonoBehaviour
     /// </summary>
     private void onTryLoginWithNewData()
     {
-        AccountCreateLoginView.SetActive(true);
+        LoginView.SetActive(true);
     }
 
     /// <summary>

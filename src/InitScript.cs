@@ -53,8 +53,10 @@ public class InitScript : MonoBehaviour
 		{
 			PlayerPrefs.SetInt("Music", 1);
 			PlayerPrefs.SetInt("Sound", 1);
+			PlayerPrefs.SetInt("Lauched", 1);
 			PlayerPrefs.Save();
 		}
+		SmartLocalization.LanguageManager.Instance.ChangeLanguage(PlayerPrefs.GetString("ChoosenLanguage", "en"));
 		
 		// Every child view of the global canvas starts hidden; later code activates the ones it
 		// needs.

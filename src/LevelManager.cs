@@ -288,6 +288,14 @@ public class LevelManager : MonoBehaviour
 		Textbox.OnConversationEvent -= onConversationEvent;
 		Textbox.OnConversationEvent += onConversationEvent;
 		Textbox.SetVisibility(true);
+		if (Textbox.Gradient == null)
+		{
+			// The last dialog's Cleanup destroyed the gradient that the textbox's Awake made.
+			Textbox.Gradient = Instantiate(Resources.Load<GameObject>("Prefabs/TextboxGradient"));
+			Textbox.Gradient.GetComponent<Canvas>().worldCamera = Camera.main;
+			TopPanelGradient.SetActive(true);
+			BottomPanelGradient.SetActive(true);
+		}
 
 		if (!Textbox.ReplaceConversation(ConversationFile.Riko, type))
 		{

@@ -3,29 +3,18 @@ using GameSparks.Api.Requests;
 using UnityEngine;
 
 /// <summary>
-/// Keeps the player's gem balance on the server. The local balance lives in KawaiiDataManager.
-/// Like the boosters, a change that could not be sent flags "Gems" as changed while offline, so
-/// the next load uploads the local balance instead of taking the server's.
+/// Keeps the player's gem balance on the server. The local balance lives in KawaiiDataManager;
+/// nothing is sent while not authenticated.
 /// </summary>
 public class NetworkCurrencyManager
 {
-    private const string offlineKey = "Gems";
-
     /// <summary>
-    /// Loads the server's gem balance (event "GemsGet", ScriptData "playerGems") into the local one,
-    /// or, after offline changes, sends the local balance (event "GemsSet" with "Amount").
+    /// Loads the server's gem balance (event "GemsGet", ScriptData "playerGems") into the local one.
     /// </summary>
     public void GetBalance()
     {
         if (!ConnectionManager.Instance.IsAuthenticated)
             return;
-
-        if (KawaiiDataManager.Instance.GetValueChangesWhileOffline(offlineKey))
-        {
-            Debug.LogWarning("Gems were changed while offline, updating to server");
-            setBalance(KawaiiDataManager.Instance.Gems);
-            return;
-        }
 
         new LogEventRequest()
             .SetEventKey("GemsGet")
@@ -75,10 +64,7 @@ public class NetworkCurrencyManager
     private void sendChange(string eventKey, int amount)
     {
         if (!ConnectionManager.Instance.IsAuthenticated)
-        {
-            KawaiiDataManager.Instance.AddWhileOfflineItem(offlineKey);
             return;
-        }
 
         new LogEventRequest()
             .SetEventKey(eventKey)
@@ -89,31 +75,7 @@ public class NetworkCurrencyManager
                 if (!response.HasErrors)
                     Debug.Log(eventKey + " Saved To GameSparks: " + amount);
                 else
-                {
-                    KawaiiDataManager.Instance.AddWhileOfflineItem(offlineKey);
                     Debug.LogError("Error Saving " + eventKey + "...");
-                }
-            });
-    }
-
-    /// <summary>
-    /// Replaces the server balance with the local one; success clears the offline flag.
-    /// </summary>
-    private void setBalance(int gems)
-    {
-        new LogEventRequest()
-            .SetEventKey("GemsSet")
-            .SetEventAttribute("Amount", gems)
-            .SetDurable(true)
-            .Send(response =>
-            {
-                if (!response.HasErrors)
-                {
-                    KawaiiDataManager.Instance.RemoveWhileOfflineItem(offlineKey);
-                    Debug.Log("Gems Saved To GameSparks: " + gems);
-                }
-                else
-                    Debug.LogError("Error Saving Gems Data...");
             });
     }
 }

@@ -154,7 +154,7 @@ public partial class NetworkDataManager
             }
             else if (value < KawaiiDataManager.Instance.LatestReachedLevel)
             {
-                SetPlayerLevel(KawaiiDataManager.Instance.LatestReachedLevel);
+                dataManager.SetPlayerLevel(KawaiiDataManager.Instance.LatestReachedLevel);
             }
 
             // A server level above 1 marks the first-start dialog as read on this device.

@@ -347,6 +347,8 @@ public partial class NetworkFriendsManager
                 NetworkManager.Instance.leadboardList.Add(pl);
             }
         }
+
+        showLeadboardRows();
     }
 
     private void fillLeadboardListRandom(List<LeadboardPlayerData> playerData)
@@ -372,6 +374,8 @@ public partial class NetworkFriendsManager
                 NetworkManager.Instance.leadboardList.Add(pl);
             }
         }
+
+        showLeadboardRows();
     }
     #endregion
 }

@@ -182,6 +182,9 @@ public class TapjoyExchangeScript : MonoBehaviour
         // The gems come from the reward worked out in ExchangeOrbs, not from the balance returned
         // here.
         InitScript.Instance.AddGems(exchangedReward);
+        // The label and lastBalance take the balance left, so a later tap neither spends orbs
+        // that are gone nor reads the failed spend as a loss to refund.
+        onGetBalance(balance);
         LoadingPanel.SetActive(false);
     }
 

@@ -1,0 +1,317 @@
+using System;
+using System.Collections.Generic;
+using GameSparks.Core;
+using UnityEngine;
+using Xunit;
+
+/// <summary>J03 sign-in, J04 account view, J05 login view, J06 password recovery, J07 Facebook, J08 offline.</summary>
+public class ConnectionTests
+{
+    [Fact]
+    public void DeviceLoginAuthenticatesAndReloadsThePlayersData()
+    {
+        Scene scene = TestScene.Build();
+        GS.ServerHandler = server();
+        bool started = false;
+        ConnectionManager.OnLoginStartedEvent += () => started = true;
+
+        scene.RunSeconds(2f);
+
+        Assert.True(started);
+        Assert.True(scene.ConnectionManager.IsAuthenticated);
+        Assert.Equal("user-1", scene.NetworkManager.UserID);
+        Assert.Equal("Clementine", PlayerPrefs.GetString("UserName", null));
+        Assert.False(scene.InitScript.NoConnectionButton.activeSelf);
+        Assert.False(scene.LoadingView.activeSelf);
+        Assert.Contains(GS.SentRequests, r => r.Kind == "DeviceAuthenticationRequest");
+        Assert.Contains(GS.SentRequests, r => r.Kind == "LogEventRequest" && r.Data.GetString("eventKey") == "BoosterGet");
+        Assert.Contains(GS.SentRequests, r => r.Kind == "LeaderboardsEntriesRequest");
+
+        // The server goes away: the next request finds none, and the game turns offline.
+        GS.ServerHandler = null;
+        scene.InitScript.AddGems(1);
+        scene.Step();
+
+        Assert.False(scene.ConnectionManager.IsAuthenticated);
+        Assert.True(scene.InitScript.NoConnectionButton.activeSelf);
+        Assert.Equal(FortuneWheelState.NoConnection, scene.FortuneWheelController.WheelState);
+    }
+
+    [Fact]
+    public void FailedOrUnansweredLoginHidesTheLoadingView()
+    {
+        Scene scene = TestScene.Started();
+        List<ConnectionType> failed = new List<ConnectionType>();
+        List<bool> timedOut = new List<bool>();
+        ConnectionManager.OnLoginFailedEvent += (type) => failed.Add(type);
+        ConnectionManager.OnGameSparksTimeOut += (useFacebook) => timedOut.Add(useFacebook);
+
+        GS.ServerHandler = (kind, data) => new GSRequestData().Add("error", "unknown device");
+        GS.Reconnect();
+        scene.Step(2);
+        Assert.True(scene.LoadingView.activeSelf);
+        scene.RunSeconds(1.5f);
+
+        Assert.Equal(new[] { ConnectionType.DeviceId }, failed);
+        Assert.False(scene.ConnectionManager.IsAuthenticated);
+        Assert.False(scene.LoadingView.activeSelf);
+
+        GS.ServerHandler = (kind, data) => null;
+        GS.Reconnect();
+        scene.RunSeconds(9f);
+        Assert.True(scene.LoadingView.activeSelf);
+        scene.RunSeconds(2.5f);
+
+        Assert.Equal(new[] { false }, timedOut);
+        Assert.False(scene.LoadingView.activeSelf);
+    }
+
+    [Fact]
+    public void AccountViewCreatesAnAccountAndStoresItEncrypted()
+    {
+        Scene scene = TestScene.Build();
+        GS.ServerHandler = server();
+        scene.RunSeconds(2f);
+        AnimationManagerAccountCreateLoginView view = scene.Get<AnimationManagerAccountCreateLoginView>();
+
+        scene.Get<GUIEventsMenuCircle>().AccountTouched();
+        Assert.True(view.gameObject.activeSelf);
+        type(view, "mia@example.com");
+        Assert.True(view.ActionButton.interactable);
+        view.ActionButtonTouched();
+        scene.Step();
+
+        type(view, "abc");
+        Assert.False(view.ActionButton.interactable);
+        type(view, "secret1");
+        Assert.True(view.ActionButton.interactable);
+        view.ActionButtonTouched();
+        scene.Step(3);
+
+        Assert.Equal("mia@example.com", GS.SentRequests.Find(r => r.Data.GetString("eventKey") == "EmailGet").Data.GetString("email"));
+        GSSentRequest registration = GS.SentRequests.Find(r => r.Kind == "RegistrationRequest");
+        Assert.Equal("mia@example.com", registration.Data.GetString("userName"));
+        Assert.Equal("secret1", registration.Data.GetString("password"));
+        Assert.False(view.gameObject.activeSelf);
+        Assert.True(scene.NetworkManager.LoginManger.IsMCAccount);
+        Assert.Equal("user-2", scene.NetworkManager.UserID);
+        string storedEmail = PlayerPrefs.GetString("AccountEmail", null);
+        Assert.NotEqual("mia@example.com", storedEmail);
+        Assert.Equal("mia@example.com", KawaiiEncryption.Instance.Decrypt(storedEmail));
+        Assert.Equal("secret1", KawaiiEncryption.Instance.Decrypt(PlayerPrefs.GetString("AccountPassword", null)));
+    }
+
+    [Fact]
+    public void LoginViewFromTheFailedDialogStoresTheAccountForTheNextStart()
+    {
+        string folder = storedAccount("old@example.com", "wrong12");
+        Scene scene = SceneBuilder.Build(folder);
+        GS.ServerHandler = server();
+        scene.RunSeconds(2f);
+        LoginFailedViewScript failed = scene.Get<LoginFailedViewScript>();
+
+        Assert.True(failed.gameObject.activeSelf);
+        Assert.Equal("Account login failed", failed.Header.text);
+        failed.CloseMenu();
+        AnimationManagerMainSceneLoginView login = scene.Get<AnimationManagerMainSceneLoginView>();
+        Assert.True(login.gameObject.activeSelf);
+        login.InputFieldEmail.text = "mia@example.com";
+        login.InputFieldPassword.text = "secret1";
+        login.OnValueChanged("secret1");
+        Assert.True(login.LoginButton.interactable);
+        login.LoginButtonTouched();
+        scene.Step(2);
+
+        Assert.False(login.gameObject.activeSelf);
+        Assert.True(scene.ConnectionManager.IsAuthenticated);
+        Assert.Equal("mia@example.com", KawaiiEncryption.Instance.Decrypt(PlayerPrefs.GetString("AccountEmail", null)));
+        Engine.SendApplicationQuit();
+
+        Scene next = SceneBuilder.Build(folder);
+        GS.ServerHandler = server();
+        next.Step(2);
+        GSSentRequest first = GS.SentRequests[0];
+        Assert.Equal("AuthenticationRequest", first.Kind);
+        Assert.Equal("mia@example.com", first.Data.GetString("userName"));
+        Assert.Equal("secret1", first.Data.GetString("password"));
+    }
+
+    [Fact]
+    public void SkipInTheFailedDialogLogsInByDevice()
+    {
+        Scene scene = SceneBuilder.Build(storedAccount("old@example.com", "wrong12"));
+        GS.ServerHandler = server();
+        scene.RunSeconds(2f);
+        LoginFailedViewScript failed = scene.Get<LoginFailedViewScript>();
+        Assert.True(failed.SkipButton.activeSelf);
+
+        failed.SkipAccountLogin();
+        scene.Step(2);
+
+        Assert.False(failed.gameObject.activeSelf);
+        Assert.Equal("DeviceAuthenticationRequest", GS.SentRequests.FindLast(r => r.Kind.EndsWith("AuthenticationRequest")).Kind);
+        Assert.True(scene.ConnectionManager.IsAuthenticated);
+        Assert.False(scene.NetworkManager.LoginManger.IsMCAccount);
+    }
+
+    [Fact]
+    public void PasswordRecoveryAnsweredWithActionCompleteCountsAsSuccess()
+    {
+        Scene scene = SceneBuilder.Build(storedAccount("mia@example.com", "secret1"));
+        GS.ServerHandler = server();
+        scene.RunSeconds(2f);
+        AnimationManagerAccountSummaryView view = scene.Get<AnimationManagerAccountSummaryView>();
+
+        scene.Get<GUIEventsMenuCircle>().AccountTouched();
+        Assert.True(view.gameObject.activeSelf);
+        Assert.Equal("mia@example.com", view.EmailText.text);
+        view.OnResetPassword();
+        scene.Step();
+
+        GSSentRequest recovery = GS.SentRequests.FindLast(r => r.Kind == "AuthenticationRequest");
+        Assert.Equal("passwordRecoveryRequest", recovery.Data.GetGSData("scriptData").GetString("action"));
+        Assert.Equal("Please check your above email account for the reset instructions!", view.ResetInstructionsText.text);
+        Assert.False(view.LoadingPanel.activeSelf);
+    }
+
+    [Fact]
+    public void FacebookButtonStartsTheFacebookLoginWhichComesBackNotLoggedIn()
+    {
+        Scene scene = TestScene.Build();
+        GS.ServerHandler = server();
+        scene.RunSeconds(2f);
+        bool fbFailed = false;
+        ConnectionManager.OnLoginFbFailedEvent += () => fbFailed = true;
+
+        scene.Get<GUIEventsFacebook>().FacebookLogin();
+        Assert.True(scene.LoadingView.activeSelf);
+        scene.RunSeconds(1.5f);
+
+        Assert.True(fbFailed);
+        Assert.False(Facebook.Unity.FB.IsLoggedIn);
+        Assert.False(scene.LoadingView.activeSelf);
+        Assert.DoesNotContain(GS.SentRequests, r => r.Kind == "FacebookConnectRequest");
+        LoginFailedViewScript failed = scene.Get<LoginFailedViewScript>();
+        Assert.True(failed.gameObject.activeSelf);
+        Assert.Equal("Facebook login failed", failed.Header.text);
+        Assert.False(failed.SkipButton.activeSelf);
+
+        failed.CloseMenu();
+        Assert.False(failed.gameObject.activeSelf);
+        Assert.False(scene.View("MainSceneLoginView").activeSelf);
+    }
+
+    [Fact]
+    public void FacebookLoginConnectsTheServerAndLogoutGoesBackToTheDevice()
+    {
+        Scene scene = TestScene.Build();
+        GS.ServerHandler = server();
+        scene.RunSeconds(2f);
+        Facebook.Unity.FB.SetTestUser("fb-1", "fb-token");
+        GUIEventsFacebook button = scene.Get<GUIEventsFacebook>();
+
+        button.FacebookLogin();
+        scene.RunSeconds(1.5f);
+
+        Assert.Equal("fb-token", GS.SentRequests.Find(r => r.Kind == "FacebookConnectRequest").Data.GetString("accessToken"));
+        Assert.Equal("user-fb", scene.NetworkManager.UserID);
+        Assert.NotNull(InitScript.ProfilePic);
+        Assert.Same(InitScript.ProfilePic, scene.Get<PlayerAvatar>().image.sprite);
+        Assert.False(scene.FacebookManager.FacebookButton.activeSelf);
+        Assert.False(scene.LoadingView.activeSelf);
+
+        button.FacebookLogin();
+        scene.Step(2);
+
+        Assert.False(Facebook.Unity.FB.IsLoggedIn);
+        Assert.Null(InitScript.ProfilePic);
+        Assert.Equal("DeviceAuthenticationRequest", GS.SentRequests.FindLast(r => r.Kind.EndsWith("AuthenticationRequest") || r.Kind == "FacebookConnectRequest").Kind);
+        Assert.Equal("user-1", scene.NetworkManager.UserID);
+    }
+
+    [Fact]
+    public void OfflineFeatureShowsNoConnectionInfoAndReconnectShowsItAgain()
+    {
+        Scene scene = TestScene.Started();
+        GUIEventsNoConnection noConnection = scene.Get<GUIEventsNoConnection>();
+        GameObject info = scene.View("InfoView");
+        Assert.False(scene.ConnectionManager.IsAuthenticated);
+        Assert.True(noConnection.gameObject.activeSelf);
+
+        scene.Get<GUIEventsFacebook>().FacebookLogin();
+        Assert.True(info.activeSelf);
+        Assert.Equal("There is no connection to the server. Please try again later.", info.GetComponent<AnimationManagerInfoView>().MessageText.text);
+        info.SetActive(false);
+
+        noConnection.TryToReconnect();
+        Assert.True(noConnection.Particles.gameObject.activeSelf);
+        scene.RunSeconds(9f);
+        Assert.False(info.activeSelf);
+        scene.RunSeconds(1.5f);
+
+        Assert.True(info.activeSelf);
+        Assert.False(noConnection.Particles.gameObject.activeSelf);
+        Assert.Equal(FortuneWheelState.NoConnection, scene.FortuneWheelController.WheelState);
+
+        // With the server back, a reconnect logs in again and the button goes away.
+        info.SetActive(false);
+        GS.ServerHandler = server();
+        noConnection.TryToReconnect();
+        scene.RunSeconds(11f);
+
+        Assert.True(scene.ConnectionManager.IsAuthenticated);
+        Assert.False(noConnection.gameObject.activeSelf);
+        Assert.False(info.activeSelf);
+    }
+
+    // ---- helpers ----
+
+    /// <summary>The server: devices and accounts log in, every e-mail is new, other requests stay unanswered.</summary>
+    private static Func<string, GSData, GSData> server()
+    {
+        return (kind, data) =>
+        {
+            GSData script = data.GetGSData("scriptData");
+            if (kind == "DeviceAuthenticationRequest")
+            {
+                return new GSRequestData().Add("userId", "user-1").Add("displayName", "Clementine-Sophie");
+            }
+            if (kind == "FacebookConnectRequest")
+            {
+                return new GSRequestData().Add("userId", "user-fb").Add("displayName", "Fay");
+            }
+            if (kind == "AuthenticationRequest" && script != null)
+            {
+                return new GSRequestData().Add("error", new GSRequestData().Add("action", "complete"));
+            }
+            if (kind == "AuthenticationRequest")
+            {
+                return data.GetString("password") == "wrong12"
+                    ? new GSRequestData().Add("error", "DETAILS_INCORRECT")
+                    : new GSRequestData().Add("userId", "user-2").Add("displayName", "Mia");
+            }
+            if (kind == "RegistrationRequest" || (kind == "LogEventRequest" && data.GetString("eventKey") == "EmailGet"))
+            {
+                return new GSRequestData();
+            }
+            return null;
+        };
+    }
+
+    private static string storedAccount(string email, string password)
+    {
+        string folder = TestScene.NewDataFolder();
+        SceneBuilder.Build(folder);
+        PlayerPrefs.SetString("UserName", "Mia");
+        PlayerPrefs.SetString("AccountEmail", KawaiiEncryption.Instance.Encrypt(email));
+        PlayerPrefs.SetString("AccountPassword", KawaiiEncryption.Instance.Encrypt(password));
+        PlayerPrefs.Save();
+        return folder;
+    }
+
+    private static void type(AnimationManagerAccountCreateLoginView view, string text)
+    {
+        view.InputField.text = text;
+        view.OnValueChanged(text);
+    }
+}
