@@ -492,7 +492,7 @@ public class LevelManager : MonoBehaviour
 			}
 		}
 
-		items[randomIndex(items.Count)].Booster = BoostPackage > 0 ? BoostType.Packages : BoostType.Stripes;
+		items[Random.Range(0, items.Count)].Booster = BoostPackage > 0 ? BoostType.Packages : BoostType.Stripes;
 
 		BoostPackage = 0;
 		BoostStriped = 0;
@@ -700,17 +700,9 @@ public class LevelManager : MonoBehaviour
 		itemObject.transform.SetParent(square.transform, false);
 
 		Item item = itemObject.AddComponent<Item>();
-		item.Color = randomIndex(levelData.ColorLimit);
+		item.Color = Random.Range(0, levelData.ColorLimit);
 		item.Square = square;
 		square.Item = item;
-	}
-
-	/// <summary>
-	/// A random number from 0 to count - 1 (the float Range includes its maximum).
-	/// </summary>
-	private static int randomIndex(int count)
-	{
-		return Mathf.Clamp(Mathf.FloorToInt(Random.Range(0f, count)), 0, count - 1);
 	}
 
 	private void swapItems(Item a, Item b)
