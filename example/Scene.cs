@@ -2,12 +2,11 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The built main scene: its objects by name and the components a test or run needs, plus the
-/// frame loop. Views are the GameObjects under CanvasGlobal; their scripts are found with Get.
+/// The built main scene: the components a test or run needs, plus the frame loop. Views are the
+/// GameObjects under CanvasGlobal; their scripts are found with Get.
 /// </summary>
 public class Scene
 {
-    private readonly Dictionary<string, GameObject> objects = new Dictionary<string, GameObject>();
     private readonly List<GameObject> all = new List<GameObject>();
 
     /// <summary>The folder of this scene's PlayerPrefs.json.</summary>
@@ -20,13 +19,9 @@ public class Scene
     public ConnectionManager ConnectionManager { get; internal set; }
     public NetworkManager NetworkManager { get; internal set; }
     public FacebookManager FacebookManager { get; internal set; }
-    public UnityInAppsIntegration UnityInAppsIntegration { get; internal set; }
-    public EventsListener EventsListener { get; internal set; }
     public FortuneWheelController FortuneWheelController { get; internal set; }
     public SoundBase SoundBase { get; internal set; }
     public MusicBase MusicBase { get; internal set; }
-    public ServerTime ServerTime { get; internal set; }
-    public LifeTimeManagerScript LifeTimeManager { get; internal set; }
     public MCTapjoyLogicScript TapjoyLogic { get; internal set; }
     public WeldavexBranchIO BranchIO { get; internal set; }
     public LevelsMap LevelsMap { get; internal set; }
@@ -58,19 +53,6 @@ public class Scene
         get { return View("Textbox"); }
     }
 
-    /// <summary>The object of that name (the first one built with it), or null.</summary>
-    public GameObject this[string name]
-    {
-        get { return Find(name); }
-    }
-
-    /// <summary>The object of that name (the first one built with it), or null.</summary>
-    public GameObject Find(string name)
-    {
-        GameObject go;
-        return objects.TryGetValue(name, out go) ? go : null;
-    }
-
     /// <summary>The first component of that type in the scene (in build order), or null.</summary>
     public T Get<T>() where T : class
     {
@@ -86,31 +68,6 @@ public class Scene
             }
         }
         return null;
-    }
-
-    /// <summary>Every component of that type in the scene, in build order.</summary>
-    public List<T> GetAll<T>() where T : class
-    {
-        List<T> result = new List<T>();
-        foreach (GameObject go in all)
-        {
-            if (go != null)
-            {
-                T component = go.GetComponent<T>();
-                if (component != null)
-                {
-                    result.Add(component);
-                }
-            }
-        }
-        return result;
-    }
-
-    /// <summary>The component of that type on the named object, or null.</summary>
-    public T Get<T>(string name) where T : class
-    {
-        GameObject go = Find(name);
-        return go == null ? null : go.GetComponent<T>();
     }
 
     /// <summary>A view under CanvasGlobal, by name (e.g. "LoadingView", "EnterNameView").</summary>
@@ -135,9 +92,5 @@ public class Scene
     internal void Register(GameObject go)
     {
         all.Add(go);
-        if (!objects.ContainsKey(go.name))
-        {
-            objects[go.name] = go;
-        }
     }
 }

@@ -136,8 +136,8 @@ public static class SceneBuilder
         scene.ConnectionManager = add<ConnectionManager>(root("ConnectionManager"));
         scene.NetworkManager = add<NetworkManager>(root("NetworkManager"));
         scene.FacebookManager = add<FacebookManager>(root("FacebookManager"));
-        scene.UnityInAppsIntegration = add<UnityInAppsIntegration>(root("UnityInAppsIntegration"));
-        scene.EventsListener = add<EventsListener>(root("EventsListener"));
+        add<UnityInAppsIntegration>(root("UnityInAppsIntegration"));
+        add<EventsListener>(root("EventsListener"));
 
         GameObject sound = root("SoundBase");
         scene.SoundBase = add<SoundBase>(sound);
@@ -146,8 +146,8 @@ public static class SceneBuilder
         scene.MusicBase = add<MusicBase>(music);
         scene.MusicBase.AudioSource = music.AddComponent<AudioSource>();
 
-        scene.ServerTime = add<ServerTime>(root("ServerTime"));
-        scene.LifeTimeManager = add<LifeTimeManagerScript>(root("LifeTimeManager"));
+        add<ServerTime>(root("ServerTime"));
+        add<LifeTimeManagerScript>(root("LifeTimeManager"));
         scene.TapjoyLogic = add<MCTapjoyLogicScript>(root("TapjoyLogic"));
         scene.BranchIO = add<WeldavexBranchIO>(root("BranchIO"));
         add<TargetHolder>(root("TargetHolder"));
@@ -292,7 +292,7 @@ public static class SceneBuilder
         add<AnimationManagerCloseGame>(closeGame);
         add<AnimationManagerFeedbackRequestView>(view("FeedbackRequestView"));
 
-        GameObject settingsView = canvas.transform.Find("Settings").gameObject;
+        GameObject settingsView = globalView("Settings");
         GameObject circleView = view("MenuCircle");
         GUIEventsMenuCircle circle = add<GUIEventsMenuCircle>(circleView);
         circle.MenuCircleAnimation = circleView.AddComponent<Animation>();
@@ -410,7 +410,8 @@ public static class SceneBuilder
 
         add<GUIEventsFortuneWheel>(child(canvas, "FortuneWheelButton")).FoxWheel = globalView("FoxWheel");
 
-        add<GUIEventsNotifications>(child(canvas, "NotificationsButton")).NotificationView = globalView("Notifications");
+        GUIEventsNotifications notifications = add<GUIEventsNotifications>(child(canvas, "NotificationsButton"));
+        notifications.NotificationView = globalView("Notifications");
 
         add<GUIEventsVelroZaPromo>(child(canvas, "VelroZaPromoButton")).VelroZaPromoView = globalView("VelroZaPromo");
 
@@ -421,7 +422,7 @@ public static class SceneBuilder
 
         add<LanguagePickerScript>(child(canvas, "LanguagePicker"));
 
-        scene.BranchIO.NotificationsView = canvas.transform.Find("NotificationsButton").GetComponent<GUIEventsNotifications>();
+        scene.BranchIO.NotificationsView = notifications;
     }
 
     // ---- CanvasLevel: the in-level HUD, the game field and the level menus ----

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -52,7 +53,7 @@ public class AI : MonoBehaviour
 		int color = item.Color;
 		item.Color = neighbour.Color;
 		neighbour.Color = color;
-		System.Collections.Generic.List<Item> matches = LevelManager.Instance.GetMatches();
+		List<Item> matches = LevelManager.Instance.GetMatches();
 		bool makesRun = matches.Contains(item) || matches.Contains(neighbour);
 		neighbour.Color = item.Color;
 		item.Color = color;

@@ -40,10 +40,8 @@ public class ConnectionManager : MonoBehaviour
     /// </summary>
     public GameObject LoginView;
 
-    /// <summary>
-    /// Seconds of game time to wait for the server's answer to a login.
-    /// </summary>
-    public float LoginTimeOut = 10f;
+    // Seconds of game time to wait for the server's answer to a login.
+    private const float loginTimeOut = 10f;
 
     private bool isAuthenticated = false;
 
@@ -82,11 +80,8 @@ public class ConnectionManager : MonoBehaviour
     public void Start()
     {
         // The dialog is a scene reference, so it is only known from Start on.
-        if (LoginFailedView != null)
-        {
-            LoginFailedView.OnTryLoginWithNewData += onTryLoginWithNewData;
-            LoginFailedView.OnSkipAccountLogin += onSkipAccountLogin;
-        }
+        LoginFailedView.OnTryLoginWithNewData += onTryLoginWithNewData;
+        LoginFailedView.OnSkipAccountLogin += onSkipAccountLogin;
 
         updateNoConnectionButton();
         login();
@@ -196,7 +191,7 @@ public class ConnectionManager : MonoBehaviour
 
     private IEnumerator waitForLoginAnswer(int login, bool useFacebook)
     {
-        yield return new WaitForSeconds(LoginTimeOut);
+        yield return new WaitForSeconds(loginTimeOut);
 
         // Only the latest login counts, and only while its answer is still missing.
         if (login == loginCount && pendingLogin != ConnectionType.None)
@@ -230,11 +225,8 @@ public class ConnectionManager : MonoBehaviour
 
     private void showLoginFailedView(LoginFailedReason reason)
     {
-        if (LoginFailedView != null)
-        {
-            LoginFailedView.SetFailedInformation(reason);
-            LoginFailedView.gameObject.SetActive(true);
-        }
+        LoginFailedView.SetFailedInformation(reason);
+        LoginFailedView.gameObject.SetActive(true);
     }
 
     /// <summary>
@@ -255,10 +247,7 @@ public class ConnectionManager : MonoBehaviour
 
     private void updateNoConnectionButton()
     {
-        if (NoConnectionButton != null)
-        {
-            NoConnectionButton.SetActive(!isAuthenticated);
-        }
+        NoConnectionButton.SetActive(!isAuthenticated);
     }
 
     #endregion

@@ -10,13 +10,11 @@ public class Item : MonoBehaviour
 	public BoostType Booster = BoostType.None;
 	public Square Square;
 
-	public bool AnimationDestroyingFinished { get; private set; }
-
 	/// <summary>
-	/// Called at the end of the destroy animation (through ItemAnimEvents).
+	/// Called at the end of the destroy animation (through ItemAnimEvents). Nothing waits for it:
+	/// matched items are destroyed and replaced at once.
 	/// </summary>
 	public void SetAnimationDestroyingFinished()
 	{
-		AnimationDestroyingFinished = true;
 	}
 }

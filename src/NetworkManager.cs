@@ -71,8 +71,7 @@ public class NetworkManager : MonoBehaviour
 
     public void LoginWithFBSuccessful()
     {
-        ConnectionManager.Instance.LoginSuccessful();
-        DataManager.GetCurrentDateTime();
+        LoginSuccessful();
     }
 
     public void LoginWithFBFailed()

@@ -7,7 +7,7 @@ namespace DG.Tweening
     public static class DOTweenModuleUI
     {
         /// <summary>Tweens anchoredPosition.y to endValue.</summary>
-        public static Tweener DOAnchorPosY(this RectTransform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOAnchorPosY(this RectTransform target, float endValue, float duration, bool snapping)
         {
             float start = 0f;
             return new Tweener(target, duration, () => start = target.anchoredPosition.y, t =>
@@ -31,12 +31,12 @@ namespace DG.Tweening
         }
 
         /// <summary>Tweens the slider's value to endValue.</summary>
-        public static Tweener DOValue(this Slider target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOValue(this Slider target, float endValue, float duration)
         {
             float start = 0f;
             return new Tweener(target, duration, () => start = target.value, t =>
             {
-                target.value = Tweener.Snap(start + (endValue - start) * t, snapping);
+                target.value = start + (endValue - start) * t;
             });
         }
     }

@@ -6,25 +6,25 @@ namespace DG.Tweening
     public static class ShortcutExtensions
     {
         /// <summary>Tweens localPosition.x to endValue.</summary>
-        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration)
         {
             float start = 0f;
             return new Tweener(target, duration, () => start = target.localPosition.x, t =>
             {
                 Vector3 position = target.localPosition;
-                position.x = Tweener.Snap(start + (endValue - start) * t, snapping);
+                position.x = start + (endValue - start) * t;
                 target.localPosition = position;
             });
         }
 
         /// <summary>Tweens localPosition.y to endValue.</summary>
-        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration)
         {
             float start = 0f;
             return new Tweener(target, duration, () => start = target.localPosition.y, t =>
             {
                 Vector3 position = target.localPosition;
-                position.y = Tweener.Snap(start + (endValue - start) * t, snapping);
+                position.y = start + (endValue - start) * t;
                 target.localPosition = position;
             });
         }

@@ -9,17 +9,9 @@ namespace DG.Tweening
             return t.active;
         }
 
-        /// <summary>Stops the tween where it is; with complete, first jumps to the end and raises OnComplete.</summary>
-        public static void Kill(this Tween t, bool complete = false)
+        /// <summary>Stops the tween where it is.</summary>
+        public static void Kill(this Tween t)
         {
-            if (complete && t.active)
-            {
-                t.Goto(t.Duration);
-                if (t.active)
-                {
-                    t.Complete();
-                }
-            }
             t.active = false;
         }
     }

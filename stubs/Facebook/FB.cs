@@ -43,7 +43,7 @@ namespace Facebook.Unity
             testToken = token;
         }
 
-        public static void Init(InitDelegate onInitComplete = null)
+        public static void Init(InitDelegate onInitComplete)
         {
             Engine.Post(() =>
             {

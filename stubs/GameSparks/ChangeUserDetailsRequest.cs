@@ -18,7 +18,6 @@ namespace GameSparks.Api.Requests
 
         public ChangeUserDetailsRequest SetDurable(bool durable)
         {
-            Durable = durable;
             return this;
         }
     }

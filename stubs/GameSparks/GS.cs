@@ -19,33 +19,32 @@ namespace GameSparks.Core
         public static readonly List<GSSentRequest> SentRequests = new List<GSSentRequest>();
 
         /// <summary>False after a request found no server; true again once a request is answered or Reconnect finds the server.</summary>
-        public static bool Available { get; private set; }
+        private static bool available = true;
 
         /// <summary>Raised on the next frame when the server becomes unreachable (false) and after Reconnect (whether the server can be reached).</summary>
         public static event Action<bool> GameSparksAvailable;
 
         static GS()
         {
-            Available = true;
             Engine.OnReset += reset;
         }
 
         /// <summary>Drops the connection and connects again; GameSparksAvailable tells the result on the next frame.</summary>
         public static void Reconnect()
         {
-            Available = ServerHandler != null;
-            bool available = Available;
+            available = ServerHandler != null;
+            bool found = available;
             Engine.Post(() =>
             {
                 if (GameSparksAvailable != null)
-                    GameSparksAvailable(available);
+                    GameSparksAvailable(found);
             });
         }
 
         /// <summary>Hands the request to the server and delivers its answer on the next frame.</summary>
-        internal static void Send(string kind, GSData data, bool durable, Action<GSData> onAnswer)
+        internal static void Send(string kind, GSData data, Action<GSData> onAnswer)
         {
-            SentRequests.Add(new GSSentRequest(kind, data, durable));
+            SentRequests.Add(new GSSentRequest(kind, data));
 
             GSData answer;
             bool connectionLost = false;
@@ -56,15 +55,15 @@ namespace GameSparks.Core
                 Dictionary<string, object> reply = new Dictionary<string, object>();
                 reply.Add("error", timeout);
                 answer = new GSData(reply);
-                connectionLost = Available;
-                Available = false;
+                connectionLost = available;
+                available = false;
             }
             else
             {
                 answer = ServerHandler(kind, data);
                 if (answer == null)
                     return;
-                Available = true;
+                available = true;
             }
 
             Engine.Post(() =>
@@ -79,7 +78,7 @@ namespace GameSparks.Core
         {
             ServerHandler = null;
             SentRequests.Clear();
-            Available = true;
+            available = true;
             GameSparksAvailable = null;
         }
     }

@@ -9,14 +9,10 @@ namespace GameSparks.Core
         /// <summary>The request's fields, e.g. "eventKey" and the event attributes.</summary>
         public readonly GSData Data;
 
-        /// <summary>True when the game called SetDurable(true).</summary>
-        public readonly bool Durable;
-
-        public GSSentRequest(string kind, GSData data, bool durable)
+        public GSSentRequest(string kind, GSData data)
         {
             Kind = kind;
             Data = data;
-            Durable = durable;
         }
     }
 }

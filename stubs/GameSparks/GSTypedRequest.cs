@@ -8,8 +8,6 @@ namespace GameSparks.Core
         /// <summary>The request's fields as sent to the server.</summary>
         protected readonly GSRequestData Data = new GSRequestData();
 
-        protected bool Durable;
-
         private readonly Func<GSData, TResponse> createResponse;
 
         protected GSTypedRequest(Func<GSData, TResponse> createResponse)
@@ -20,7 +18,7 @@ namespace GameSparks.Core
         /// <summary>The callback runs on a later frame with the server's answer (never, if the server does not answer).</summary>
         public void Send(Action<TResponse> callback)
         {
-            GS.Send(GetType().Name, Data, Durable, (answer) =>
+            GS.Send(GetType().Name, Data, (answer) =>
             {
                 if (callback != null)
                     callback(createResponse(answer));

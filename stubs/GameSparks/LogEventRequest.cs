@@ -31,7 +31,6 @@ namespace GameSparks.Api.Requests
 
         public LogEventRequest SetDurable(bool durable)
         {
-            Durable = durable;
             return this;
         }
     }

@@ -3,19 +3,15 @@ using UnityEngine;
 
 namespace Live2D.Cubism.Framework
 {
-    /// <summary>Blinks nothing; keeps IsPaused and counts the Reset calls.</summary>
+    /// <summary>Blinks nothing; keeps IsPaused.</summary>
     public class CubismAutoEyeBlinkInput : MonoBehaviour
     {
         /// <summary>True while blinking is paused.</summary>
         public bool IsPaused;
 
-        /// <summary>How many times Reset was called (host-facing).</summary>
-        public int ResetCount { get; private set; }
-
         /// <summary>Puts the blink back to its start (eyes open).</summary>
         public void Reset()
         {
-            ResetCount++;
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Tapjoy SDK's Tapjoy class (ad network connection and the "Orbs" virtual currency). Plain stand-in: connects at once, the balance starts at 0 and changes only as the game calls; events come on the next frame.
+// Stand-in for the Tapjoy SDK's Tapjoy class (ad network connection and the "Orbs" virtual currency). Plain stand-in: connects on the next frame, the balance starts at 0 and changes only as the game calls; events come on the next frame.
 using System;
 using UnityEngine;
 

@@ -1,4 +1,4 @@
-// Stand-in for Unity's legacy Animation component (plain engine stand-in: renders nothing; keeps what was played and each clip's state).
+// Stand-in for Unity's legacy Animation component (plain engine stand-in: renders nothing; keeps each clip's state).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -7,12 +7,6 @@ namespace UnityEngine
     {
         private Dictionary<string, AnimationState> states;
         private int statesOwner; // instance id the states belong to: a copy made by Instantiate starts its own
-
-        /// <summary>Name of the clip last played ("" for the default clip), null before any Play.</summary>
-        public string LastPlayed { get; private set; }
-
-        /// <summary>How many times Play was called.</summary>
-        public int PlayCount { get; private set; }
 
         /// <summary>The state of the named clip; the same object each time, so its speed is kept.</summary>
         public AnimationState this[string name]
@@ -27,7 +21,7 @@ namespace UnityEngine
                 AnimationState state;
                 if (!states.TryGetValue(name, out state))
                 {
-                    state = new AnimationState(name);
+                    state = new AnimationState();
                     states[name] = state;
                 }
                 return state;
@@ -42,8 +36,6 @@ namespace UnityEngine
 
         public bool Play(string animation)
         {
-            LastPlayed = animation;
-            PlayCount++;
             return true;
         }
     }

@@ -1,14 +1,11 @@
-// Stand-in for Unity's AnimationState (plain engine stand-in: holds the clip's name and playback speed).
+// Stand-in for Unity's AnimationState (plain engine stand-in: holds the clip's playback speed).
 namespace UnityEngine
 {
     public sealed class AnimationState
     {
-        internal AnimationState(string name)
+        internal AnimationState()
         {
-            this.name = name;
         }
-
-        public string name { get; private set; }
 
         public float speed { get; set; } = 1f;
     }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's AudioSource (plain engine stand-in: plays nothing; keeps the volume and the last one-shot clip).
+// Stand-in for Unity's AudioSource (plain engine stand-in: plays nothing; keeps the volume).
 namespace UnityEngine
 {
     public sealed class AudioSource : Behaviour
@@ -12,16 +12,8 @@ namespace UnityEngine
             set { volumeValue = Mathf.Clamp01(value); }
         }
 
-        /// <summary>The clip last passed to PlayOneShot.</summary>
-        public AudioClip LastClip { get; private set; }
-
-        /// <summary>How many one-shots were played.</summary>
-        public int OneShotCount { get; private set; }
-
         public void PlayOneShot(AudioClip clip)
         {
-            LastClip = clip;
-            OneShotCount++;
         }
     }
 }

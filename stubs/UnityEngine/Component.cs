@@ -1,6 +1,4 @@
 // Stand-in for Unity's Component (plain engine stand-in: renders nothing).
-using System;
-
 namespace UnityEngine
 {
     /// <summary>Something attached to a GameObject.</summary>
@@ -44,11 +42,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>()
         {
             return Owner == null ? default(T) : Owner.GetComponentInChildren<T>();
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return Owner == null ? null : Owner.GetComponent(type);
         }
     }
 }

@@ -103,7 +103,6 @@ namespace UnityEngine
             Resources.ClearCache();
             Time.frameCount = 0;
             Input.Clear();
-            Screen.SetSize(1080, 1920);
             QuitRequested = false;
             lock (OpenedUrls)
             {
@@ -158,12 +157,6 @@ namespace UnityEngine
         public static void PressKey(KeyCode key)
         {
             Input.Press(key);
-        }
-
-        /// <summary>Sets Screen.width and Screen.height (until the next Reset).</summary>
-        public static void SetScreenSize(int width, int height)
-        {
-            Screen.SetSize(width, height);
         }
 
         /// <summary>Sends OnApplicationPause(paused) to every active script, as a phone going to the background does.</summary>

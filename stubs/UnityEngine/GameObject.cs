@@ -16,10 +16,6 @@ namespace UnityEngine
         /// <summary>A registered prefab (outside the scene): never active in the hierarchy, gets no messages.</summary>
         internal bool IsAsset;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -165,22 +161,6 @@ namespace UnityEngine
         public static GameObject Find(string name)
         {
             return Engine.FindActive(name);
-        }
-
-        public Component GetComponent(Type type)
-        {
-            if (IsDestroyed)
-            {
-                return null;
-            }
-            foreach (Component c in Components)
-            {
-                if (type.IsInstanceOfType(c) && !c.IsDestroyed)
-                {
-                    return c;
-                }
-            }
-            return null;
         }
     }
 }

@@ -81,11 +81,6 @@ namespace UnityEngine
             return !(x == y);
         }
 
-        public static implicit operator bool(Object exists)
-        {
-            return !IsNull(exists);
-        }
-
         /// <summary>Reference equality, except that a destroyed object equals null.</summary>
         public override bool Equals(object other)
         {
@@ -99,11 +94,6 @@ namespace UnityEngine
         public override int GetHashCode()
         {
             return instanceId;
-        }
-
-        public override string ToString()
-        {
-            return (name ?? "") + " (" + GetType().FullName + ")";
         }
     }
 }

@@ -19,7 +19,7 @@ namespace UnityEngine.Purchasing
         /// <summary>Adds a product whose store-specific id is its id.</summary>
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
-            products.Add(new ProductDefinition(id, id, type));
+            products.Add(new ProductDefinition(id, id));
             return this;
         }
 

@@ -1,19 +1,16 @@
-// Stand-in for Unity IAP's ProductDefinition (UnityEngine.Purchasing): a product's ids and type.
+// Stand-in for Unity IAP's ProductDefinition (UnityEngine.Purchasing): a product's ids.
 namespace UnityEngine.Purchasing
 {
     public class ProductDefinition
     {
-        internal ProductDefinition(string id, string storeSpecificId, ProductType type)
+        internal ProductDefinition(string id, string storeSpecificId)
         {
             this.id = id;
             this.storeSpecificId = storeSpecificId;
-            this.type = type;
         }
 
         public string id { get; private set; }
 
         public string storeSpecificId { get; private set; }
-
-        public ProductType type { get; private set; }
     }
 }

@@ -5,7 +5,6 @@ namespace UnityEngine.UI
     {
         public enum ContentType
         {
-            Standard = 0,
             EmailAddress = 6,
             Password = 7
         }

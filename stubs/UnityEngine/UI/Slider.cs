@@ -1,21 +1,10 @@
-// Stand-in for Unity UI's Slider (plain engine stand-in: no dragging; keeps a value clamped to minValue..maxValue).
+// Stand-in for Unity UI's Slider (plain engine stand-in: no dragging; keeps a value clamped to 0..maxValue).
 namespace UnityEngine.UI
 {
     public class Slider : Selectable
     {
-        private float min;
         private float max = 1f;
         private float current;
-
-        public float minValue
-        {
-            get { return min; }
-            set
-            {
-                min = value;
-                this.value = current;
-            }
-        }
 
         public float maxValue
         {
@@ -30,7 +19,7 @@ namespace UnityEngine.UI
         public float value
         {
             get { return current; }
-            set { current = value < min ? min : (value > max ? max : value); }
+            set { current = value < 0f ? 0f : (value > max ? max : value); }
         }
     }
 }
