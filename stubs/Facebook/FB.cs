@@ -8,14 +8,13 @@ namespace Facebook.Unity
     /// <summary>
     /// The SDK's entry point. Init succeeds; a login is cancelled unless the host named a user who
     /// accepts it (SetTestUser); the Graph API serves blank profile pictures. Every callback runs on
-    /// the engine's next frame. Engine.Reset clears it all.
+    /// the engine's next frame. Engine.Reset clears it all; callbacks posted before a reset are dropped.
     /// </summary>
     public static class FB
     {
         private static bool isInitialized;
         private static string testUserId;
         private static string testToken;
-        // Callbacks posted before a reset are dropped.
 
         static FB()
         {

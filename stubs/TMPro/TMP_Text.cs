@@ -11,7 +11,7 @@ namespace TMPro
         public string text { get; set; } = "";
 
         /// <summary>TMP's default size; only used for preferredWidth here.</summary>
-        public float fontSize { get; set; } = 36f;
+        private const float fontSize = 36f;
 
         /// <summary>How many characters are shown (TMP's default 99999 shows all).</summary>
         public int maxVisibleCharacters { get; set; } = 99999;

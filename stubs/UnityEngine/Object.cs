@@ -25,7 +25,7 @@ namespace UnityEngine
             set { objectName = value; }
         }
 
-        public int GetInstanceID()
+        internal int GetInstanceID()
         {
             return instanceId;
         }

@@ -7,13 +7,12 @@ namespace UnityEngine.Purchasing
     /// Initialize sets up the builder's products (price strings "0,99 €", "1,99 €", ... by the order
     /// they were added) and reports to the listener on the engine's next frame. Every purchase then
     /// answers unpaid (OnPurchaseFailed, UserCancelled) unless the host called PayNextPurchase.
-    /// Engine.Reset clears it all.
+    /// Engine.Reset clears it all; callbacks posted before a reset are dropped.
     /// </summary>
     public abstract class UnityPurchasing
     {
         private static bool payNextPurchase;
         private static int transactionCount;
-        // Callbacks posted before a reset are dropped.
 
         static UnityPurchasing()
         {
