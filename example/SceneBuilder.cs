@@ -239,6 +239,8 @@ public static class SceneBuilder
         AnimationManagerBoostShop boostShop = add<AnimationManagerBoostShop>(view("BoostShop"));
         boostShop.GemsShop = gemsShopView;
         boostShop.InfoView = info;
+        // The pre-play menu chooses a booster; the shop's buy button calls its BuyBoost.
+        add<AnimationManagerMenuPlay>(menuPlay).BoostShop = boostShop;
         add<AnimationManagerBoostInfo>(view("BoostInfo"));
 
         GameObject liveShopView = view("LiveShop");

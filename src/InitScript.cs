@@ -422,17 +422,17 @@ public class InitScript : MonoBehaviour
 		{
 			Instance.SpendGems(price);
 		}
+		updateBoostAmount(boostType, count);
 		if (updateToServer)
 		{
 			NetworkManager.Instance.DataManager.SetBoosterData();
 		}
-		updateBoostAmount(boostType, count);
 	}
 
 	public void SpendBoost(BoostType boostType)
 	{
-		NetworkManager.Instance.DataManager.SetBoosterData();
 		updateBoostAmount(boostType, -1);
+		NetworkManager.Instance.DataManager.SetBoosterData();
 	}
 
 	/// <summary>

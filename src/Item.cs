@@ -6,7 +6,8 @@ using UnityEngine;
 public class Item : MonoBehaviour
 {
 	public int Color;
-	// Packages or Stripes for a booster placed at level start; None for a plain item.
+	// Packages, Stripes or Colorful_bomb (rainbow) for a booster placed at level start; None for a
+	// plain item.
 	public BoostType Booster = BoostType.None;
 	public Square Square;
 

@@ -58,6 +58,7 @@ public class LevelManager : MonoBehaviour
 	// Boosters to put on the board at level start.
 	public int BoostPackage;
 	public int BoostStriped;
+	public int BoostColorfulBomb;
 	public bool PendingStartLevelWithBoost;
 
 	[Header("Shop")]
@@ -319,8 +320,14 @@ public class LevelManager : MonoBehaviour
 		}
 
 		swapItems(a, b);
+		// A rainbow item takes the colour it is swapped with, and clears with every item of it.
+		Item rainbow = a.Booster == BoostType.Colorful_bomb ? a : (b.Booster == BoostType.Colorful_bomb ? b : null);
+		if (rainbow != null)
+		{
+			rainbow.Color = (rainbow == a ? b : a).Color;
+		}
 		List<Item> matches = GetMatches();
-		if (!matches.Contains(a) && !matches.Contains(b))
+		if (rainbow == null && !matches.Contains(a) && !matches.Contains(b))
 		{
 			swapItems(a, b);
 			return;
@@ -330,7 +337,7 @@ public class LevelManager : MonoBehaviour
 		{
 			Limit--;
 		}
-		FindMatches();
+		FindMatches(rainbow);
 
 		if (limitType == LIMIT.MOVES && Limit == 0)
 		{
@@ -340,14 +347,16 @@ public class LevelManager : MonoBehaviour
 
 	/// <summary>
 	/// Clears every run of three or more items of one colour in a row or column, scores them and
-	/// refills their squares, until no run is left. Runs after the first are cascades.
+	/// refills their squares, until no run is left. Runs after the first are cascades. A swapped
+	/// rainbow item clears with the first runs.
 	/// </summary>
-	public void FindMatches()
+	public void FindMatches(Item rainbow = null)
 	{
 		bool cascade = false;
 		int cascadePoints = 0;
 
 		List<Item> matches = GetMatches();
+		addItem(matches, rainbow);
 		while (matches.Count > 0)
 		{
 			addBoosterItems(matches);
@@ -479,7 +488,7 @@ public class LevelManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The booster won by an ad goes onto a random item of the new board.
+	/// The booster won by an ad or chosen in the play menu goes onto a random item of the new board.
 	/// </summary>
 	private void applyFreeBooster()
 	{
@@ -492,10 +501,12 @@ public class LevelManager : MonoBehaviour
 			}
 		}
 
-		items[Random.Range(0, items.Count)].Booster = BoostPackage > 0 ? BoostType.Packages : BoostType.Stripes;
+		items[Random.Range(0, items.Count)].Booster = BoostPackage > 0 ? BoostType.Packages
+			: (BoostColorfulBomb > 0 ? BoostType.Colorful_bomb : BoostType.Stripes);
 
 		BoostPackage = 0;
 		BoostStriped = 0;
+		BoostColorfulBomb = 0;
 		PendingStartLevelWithBoost = false;
 	}
 
@@ -760,7 +771,8 @@ public class LevelManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A cleared Stripes item also clears its row, a Packages item the items around it.
+	/// A cleared Stripes item also clears its row, a Packages item the items around it, a rainbow
+	/// item every item of its colour.
 	/// </summary>
 	private void addBoosterItems(List<Item> matches)
 	{
@@ -781,6 +793,16 @@ public class LevelManager : MonoBehaviour
 					for (int row = item.Square.Row - 1; row <= item.Square.Row + 1; row++)
 					{
 						addItem(matches, GetItem(col, row));
+					}
+				}
+			}
+			else if (item.Booster == BoostType.Colorful_bomb)
+			{
+				foreach (Square square in levelData.SquaresArray)
+				{
+					if (square != null && square.Item.Color == item.Color)
+					{
+						addItem(matches, square.Item);
 					}
 				}
 			}

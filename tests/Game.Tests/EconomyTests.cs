@@ -16,6 +16,8 @@ public class EconomyTests
     private DateTime serverStart = DateTime.UtcNow.AddTicks(-(DateTime.UtcNow.Ticks % TimeSpan.TicksPerSecond));
     // What FreeSpinTimeGet answers (null: no spin saved yet).
     private DateTime? lastFreeSpin;
+    // The booster counts the server keeps (BoosterSet) and answers with (BoosterGet).
+    private readonly GSRequestData boosters = new GSRequestData();
 
     [Fact]
     public void GemShopShowsSixPacksAndCreditsOnlyAPaidPurchase()
@@ -180,6 +182,51 @@ public class EconomyTests
         Assert.Equal(0, data.DailyRewardLastRewardedDay);
         Assert.Equal(ServerTime.Now, data.DailyRewardTimeSinceLastReward);
         Assert.False(daily.PendingReward);
+
+        // The server got the count after the bomb was added: it is still there after a restart.
+        Engine.SendApplicationQuit();
+        Assert.Equal(1, restart(scene.DataFolder).KawaiiDataManager.BoostBomb);
+    }
+
+    [Fact]
+    public void PlayMenuSaysWhenALevelLocksBoostersSellsThemAndStartsWithOne()
+    {
+        Scene scene = start(d => { d.BoostStripes = 2; d.LatestReachedLevel = 6; PlayerPrefs.SetString("UserName", "Mia"); PlayerPrefs.SetInt("DialogRead_FirstStart", 1); });
+        KawaiiDataManager data = scene.KawaiiDataManager;
+        AnimationManagerMenuPlay menu = scene.Get<AnimationManagerMenuPlay>();
+        scene.LevelsMap.OnLevelTapped(2); // locks Stripes
+        Assert.Equal("Choose a booster", menu.ChooseBoosterText.text);
+        menu.ChooseStripes();
+        Assert.True(menu.NotAvailableText.gameObject.activeSelf);
+        Assert.Equal("This booster is not available yet.", menu.NotAvailableText.text);
+        menu.CloseMenu();
+        scene.LevelsMap.OnLevelTapped(6); // locks all three
+        menu.ChoosePackages();
+        Assert.Equal("Boosters can't be used in this level.", menu.NotAvailableText.text);
+        Assert.False(scene.View("BoostShop").activeSelf);
+        menu.CloseMenu();
+
+        // None owned: the booster shop opens; too few gems open the gem shop.
+        scene.LevelsMap.OnLevelTapped(1);
+        menu.ChoosePackages();
+        Assert.True(scene.View("BoostShop").activeSelf);
+        menu.BuyBoost();
+        Assert.True(scene.View("GemsShop").activeSelf);
+        Assert.Equal(0, data.BoostPackages);
+        scene.View("GemsShop").SetActive(false);
+        data.Gems = 10;
+        menu.BuyBoost();
+        Assert.Equal(3, data.BoostPackages);
+        Assert.Equal(0, data.Gems);
+        Assert.False(scene.View("BoostShop").activeSelf);
+
+        // Owned: one is spent, here and on the server, and lies on the field.
+        menu.ChooseStripes();
+        menu.PlayWithBoost();
+        Assert.Equal(1, data.BoostStripes);
+        Assert.Equal("1", sent("BoosterSet").Last().GetString("Boost_Stripes"));
+        Assert.Equal("3", sent("BoosterSet").Last().GetString("Boost_Packages"));
+        Assert.Equal(new[] { BoostType.Stripes }, scene.LevelManager.Squares.Where(s => s != null && s.Item.Booster != BoostType.None).Select(s => s.Item.Booster));
     }
 
     [Fact]
@@ -225,9 +272,7 @@ public class EconomyTests
 
         // An hour later (three lives take 45 minutes) the game starts again.
         serverStart = serverStart.AddHours(1);
-        Scene second = SceneBuilder.Build(first.DataFolder);
-        GS.ServerHandler = server;
-        second.RunSeconds(2f);
+        Scene second = restart(first.DataFolder);
         Assert.Equal(5, second.KawaiiDataManager.Lifes);
     }
 
@@ -281,10 +326,17 @@ public class EconomyTests
             seed(SceneBuilder.Build(folder).KawaiiDataManager);
             Engine.SendApplicationQuit();
         }
+        Scene scene = restart(folder);
+        Assert.True(scene.ConnectionManager.IsAuthenticated);
+        return scene;
+    }
+
+    /// <summary>The scene on that data folder with this server, run until the loading view is gone.</summary>
+    private Scene restart(string folder)
+    {
         Scene scene = SceneBuilder.Build(folder);
         GS.ServerHandler = server;
         scene.RunSeconds(2f);
-        Assert.True(scene.ConnectionManager.IsAuthenticated);
         return scene;
     }
 
@@ -299,6 +351,11 @@ public class EconomyTests
             script.Add("spin_Data", new GSRequestData().Add("LastSpinTime", lastFreeSpin.Value.ToString("s")));
         else if (key == "FreeSpinTimeSet")
             script.Add("spin_Data", ServerTime.Now.ToString("s"));
+        else if (key == "BoosterSet")
+            foreach (KeyValuePair<string, object> e in data.BaseData.Where(e => e.Key.StartsWith("Boost_")))
+                boosters.Add("Boost:" + e.Key.Substring(6), e.Value);
+        else if (key == "BoosterGet")
+            script.Add("playerBoosterData", boosters);
         return new GSRequestData().Add("userId", "player-1").Add("scriptData", script);
     }
 

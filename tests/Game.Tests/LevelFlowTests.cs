@@ -216,7 +216,8 @@ public class LevelFlowTests
         LevelManager level = scene.LevelManager;
         OpenPlayMenu(scene, 1);
 
-        scene.InitScript.ShowRewardedAds(RewardedAdsType.LevelWithFreeBoost);
+        Assert.True(scene.Get<AnimationManagerMenuPlay>().AdButton.activeSelf);
+        scene.Get<AnimationManagerMenuPlay>().PlayWithAd();
         scene.Step(2);
         Assert.True(level.PendingStartLevelWithBoost);
         scene.RunSeconds(1f);
@@ -233,6 +234,35 @@ public class LevelFlowTests
             }
         }
         Assert.Equal(1, boosters);
+    }
+
+    [Fact]
+    public void ChosenRainbowItemClearsEveryItemOfTheColourItIsSwappedWith()
+    {
+        Scene scene = OnMap();
+        LevelManager level = scene.LevelManager;
+        scene.KawaiiDataManager.BoostColorful_bomb = 1;
+        OpenPlayMenu(scene, 1);
+        scene.Get<AnimationManagerMenuPlay>().ChooseRainbow();
+        scene.Get<AnimationManagerMenuPlay>().PlayWithBoost();
+        Assert.Equal(0, scene.KawaiiDataManager.BoostColorful_bomb);
+        scene.Get<AnimationManagerPrePlay>().OnFinished();
+        Pattern(level); // no run at start
+        TestScene.Call(scene.Get<GameFieldAnim>(), "EndAnimGamField");
+
+        Item rainbow = System.Linq.Enumerable.Single(level.Squares, s => s.Item.Booster == BoostType.Colorful_bomb).Item;
+        Item other = level.GetItem(rainbow.Square.Col == 0 ? 1 : rainbow.Square.Col - 1, rainbow.Square.Row);
+        System.Collections.Generic.List<Item> cleared = new System.Collections.Generic.List<Item> { rainbow };
+        foreach (Square square in level.Squares)
+        {
+            if (square.Item.Color == other.Color)
+            {
+                cleared.Add(square.Item);
+            }
+        }
+        level.SwitchItems(rainbow, other);
+        Assert.Equal(19, level.Limit);
+        Assert.All(cleared, item => Assert.NotSame(item, item.Square.Item));
     }
 
     // ---- helpers ----
