@@ -89,10 +89,11 @@ public class KawaiiBranchIOLogic : MonoBehaviour {
 	public void CollectTouched(){
 		int amount = Branch.getCredits("Coins");
 		// Gems are granted before the credits are redeemed and only when the count is positive;
-		// the button label is not refreshed here.
+		// the count and the button then show the credits left.
 		if (amount > 0) {
 			InitScript.Instance.AddGems(amount);
 			Branch.redeemRewards (amount, "Coins");
+			updateRewardAmount (Branch.getCredits("Coins"));
 		}
 	}
 

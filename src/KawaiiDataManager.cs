@@ -26,6 +26,15 @@ public class KawaiiDataManager : MonoBehaviour
 		set { PlayerPrefs.SetInt("Gems", value); }
 	}
 
+	/// <summary>
+	/// Gems added (positive) or spent (negative) that the server has not got yet.
+	/// </summary>
+	public int GemsChangeWhileOffline
+	{
+		get { return PlayerPrefs.GetInt("GemsChangeWhileOffline", 0); }
+		set { PlayerPrefs.SetInt("GemsChangeWhileOffline", value); }
+	}
+
 	public int Lifes
 	{
 		get { return PlayerPrefs.GetInt("Lifes", 0); }

@@ -427,6 +427,7 @@ public class MCTapjoyLogicScript : MonoBehaviour {
 	private void onTapjoyPlacementContentDismiss(TJPlacement placement)
 	{
 		Debug.LogError("Dismissed: " + placement.GetName());
+		this.restoreVolumes();
 
 		// Only the first placement in this order that lacks ready content is refreshed per
 		// dismiss, regardless of which placement was dismissed; the rest wait for later dismissals
@@ -520,8 +521,8 @@ public class MCTapjoyLogicScript : MonoBehaviour {
 	{
 		Debug.LogError("SHOW VIDEO CONTENT: " + placement.GetName());
 
-		// Game audio is muted before the ad plays and only restored by onTapjoyVideoCompleted; an
-		// ad dismissed without completing leaves audio at zero.
+		// Game audio is muted before the ad plays and restored by onTapjoyVideoCompleted or, for
+		// the offer wall or an ad closed before its end, by onTapjoyPlacementContentDismiss.
 		MusicBase.Instance.AudioSource.volume = 0.0f;
 		SoundBase.Instance.AudioSource.volume = 0.0f;
 
@@ -530,15 +531,20 @@ public class MCTapjoyLogicScript : MonoBehaviour {
 
 	private void onTapjoyVideoCompleted()
 	{
-		// Restores the volumes muted in showVideoContent. The stored settings are read as ints, so
-		// volume comes back as 0 or full (1), never a partial level.
-		MusicBase.Instance.AudioSource.volume = PlayerPrefs.GetInt("Music", 1);
-		SoundBase.Instance.AudioSource.volume = PlayerPrefs.GetInt("Sound", 1);
+		this.restoreVolumes();
 
 		if (this.OnVideoFinished != null)
 		{
 			this.OnVideoFinished();
 		}
+	}
+
+	private void restoreVolumes()
+	{
+		// Restores the volumes muted in showVideoContent. The stored settings are read as ints, so
+		// volume comes back as 0 or full (1), never a partial level.
+		MusicBase.Instance.AudioSource.volume = PlayerPrefs.GetInt("Music", 1);
+		SoundBase.Instance.AudioSource.volume = PlayerPrefs.GetInt("Sound", 1);
 	}
 
 	/// <summary>

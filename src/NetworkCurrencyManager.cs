@@ -4,7 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// Keeps the player's gem balance on the server. The local balance lives in KawaiiDataManager;
-/// nothing is sent while not authenticated.
+/// a change that can't be sent (not authenticated, or an error reply) is kept there and sent at
+/// the next GetBalance, before the balance is read.
 /// </summary>
 public class NetworkCurrencyManager
 {
@@ -16,6 +17,20 @@ public class NetworkCurrencyManager
         if (!ConnectionManager.Instance.IsAuthenticated)
             return;
 
+        // The kept change goes first; the balance is read once the server has it.
+        int change = KawaiiDataManager.Instance.GemsChangeWhileOffline;
+        if (change != 0)
+        {
+            KawaiiDataManager.Instance.GemsChangeWhileOffline = 0;
+            sendChange(change > 0 ? "GemsAdd" : "GemsSpend", Math.Abs(change), readBalance);
+            return;
+        }
+
+        readBalance();
+    }
+
+    private void readBalance()
+    {
         new LogEventRequest()
             .SetEventKey("GemsGet")
             .Send(response =>
@@ -61,10 +76,14 @@ public class NetworkCurrencyManager
         sendChange("GemsSpend", amount);
     }
 
-    private void sendChange(string eventKey, int amount)
+    private void sendChange(string eventKey, int amount, Action onSaved = null)
     {
+        int change = eventKey == "GemsAdd" ? amount : -amount;
         if (!ConnectionManager.Instance.IsAuthenticated)
+        {
+            KawaiiDataManager.Instance.GemsChangeWhileOffline += change;
             return;
+        }
 
         new LogEventRequest()
             .SetEventKey(eventKey)
@@ -73,9 +92,16 @@ public class NetworkCurrencyManager
             .Send(response =>
             {
                 if (!response.HasErrors)
+                {
                     Debug.Log(eventKey + " Saved To GameSparks: " + amount);
+                    if (onSaved != null)
+                        onSaved();
+                }
                 else
+                {
                     Debug.LogError("Error Saving " + eventKey + "...");
+                    KawaiiDataManager.Instance.GemsChangeWhileOffline += change;
+                }
             });
     }
 }

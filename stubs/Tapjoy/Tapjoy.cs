@@ -1,4 +1,4 @@
-// Stand-in for the Tapjoy SDK's Tapjoy class (ad network connection and the "Orbs" virtual currency). Plain stand-in: connects on the next frame, the balance starts at 0 and changes only as the game calls; events come on the next frame.
+// Stand-in for the Tapjoy SDK's Tapjoy class (ad network connection and the "Orbs" virtual currency). Plain stand-in: connects on the next frame, the balance starts at 0 and changes as the game calls or as the host credits orbs (EarnCurrency); events come on the next frame.
 using System;
 using UnityEngine;
 
@@ -79,6 +79,20 @@ namespace TapjoyUnity
                 CurrencyBalance += amount;
                 if (OnAwardCurrencyResponse != null)
                     OnAwardCurrencyResponse(currencyName, CurrencyBalance);
+            });
+        }
+
+        /// <summary>
+        /// Host hook: credits orbs earned from an offer or a rewarded video and raises
+        /// OnEarnedCurrency, as the ad network does after the offer wall or a video.
+        /// </summary>
+        public static void EarnCurrency(int amount)
+        {
+            Engine.Post(() =>
+            {
+                CurrencyBalance += amount;
+                if (OnEarnedCurrency != null)
+                    OnEarnedCurrency(currencyName, amount);
             });
         }
 

@@ -56,9 +56,18 @@ public class EconomyTests
         scene.Get<AnimationManagerGems>().BuyGems();
         scene.Step();
         scene.Get<AnimationManagerGemsShop>().OpenTapjoy();
-        scene.TapjoyLogic.AwardCurrency(25);
-        scene.RunSeconds(3f);
         TapjoyExchangeScript exchange = scene.Get<TapjoyExchangeScript>();
+        int earned = 0;
+        scene.TapjoyLogic.OnEarnedCurrency += amount => earned = amount;
+
+        // The offer wall mutes the game while it is up; the network credits the orbs.
+        exchange.CollectOrbs();
+        Assert.Equal(0f, scene.MusicBase.AudioSource.volume);
+        Tapjoy.EarnCurrency(25);
+        scene.RunSeconds(3f);
+        Assert.Equal(1f, scene.MusicBase.AudioSource.volume);
+        Assert.Equal(1f, scene.SoundBase.AudioSource.volume);
+        Assert.Equal(25, earned);
         Assert.Equal("25 <sprite=0>", exchange.OrbAmountText.text);
 
         exchange.ExchangeOrbs();

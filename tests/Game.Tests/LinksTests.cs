@@ -118,6 +118,8 @@ public class LinksTests
         referral.CollectTouched();
         Assert.Equal(gems + 3, scene.KawaiiDataManager.Gems);
         Assert.Equal(0, Branch.getCredits("Coins"));
+        Assert.Equal("0", referral.RefRewardCount.text);
+        Assert.False(referral.CollectButton.activeSelf);
 
         referral.InviteTouched();
         scene.Step();

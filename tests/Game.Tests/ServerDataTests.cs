@@ -176,6 +176,26 @@ public class ServerDataTests
         Assert.Equal(new[] { "30" }, sent("GemsSpend").ConvertAll(r => r.GetString("Amount")));
     }
 
+    [Fact]
+    public void GemsChangedOfflineAreSentAfterARestartBeforeTheBalanceIsRead()
+    {
+        Scene offline = TestScene.Started();
+        offline.KawaiiDataManager.Gems = 30;
+        offline.InitScript.SpendGems(5);
+        offline.InitScript.AddGems(2);
+        Assert.Empty(sent("GemsSpend"));
+        Engine.SendApplicationQuit();
+
+        // The server holds 30 until the spend reaches it.
+        Scene scene = online(offline.DataFolder, name => name == "GemsGet" ? script("playerGems", sent("GemsSpend").Count > 0 ? 27 : 30) : null);
+        scene.RunSeconds(2f);
+
+        Assert.Equal(new[] { "3" }, sent("GemsSpend").ConvertAll(r => r.GetString("Amount")));
+        Assert.Empty(sent("GemsAdd"));
+        Assert.Equal(27, scene.KawaiiDataManager.Gems);
+        Assert.Equal(0, scene.KawaiiDataManager.GemsChangeWhileOffline);
+    }
+
     // ---- the server ----
 
     /// <summary>
