@@ -470,6 +470,7 @@ public static class SceneBuilder
 
         levelManager.MapCamera = scene.MapCamera;
         levelManager.TutorialView = globalView("Tutorial");
+        levelManager.FeedbackRequestView = globalView("FeedbackRequestView");
         levelManager.TextboxView = viewScript<TextboxScript>("Textbox");
     }
 

@@ -308,6 +308,26 @@ public class KawaiiDataManager : MonoBehaviour
 	}
 
 	/// <summary>
+	/// The referred messages stored before sign-in (no referred id yet) become the signed-in
+	/// user's, and the user's own links are dropped. Returns the messages to send.
+	/// </summary>
+	public List<AskForLifeMessages> SignQueuedAskForLifeMessages(string userId, string userName)
+	{
+		List<AskForLifeMessages> messages = readList<AskForLifeMessages>("AskForLifeMessages");
+		Predicate<AskForLifeMessages> queued = m => m.Type == KawaiiMessageType.MessageAskForLifeReferred && string.IsNullOrEmpty(m.ReferredID);
+		messages.RemoveAll(m => queued(m) && m.ReferrerID == userId);
+		List<AskForLifeMessages> signed = messages.FindAll(queued);
+		foreach (AskForLifeMessages message in signed)
+		{
+			message.ReferredID = userId;
+			message.ReferredName = userName;
+		}
+		writeList("AskForLifeMessages", messages);
+		PlayerPrefs.Save();
+		return signed;
+	}
+
+	/// <summary>
 	/// A code that is already stored is not added again.
 	/// </summary>
 	public void AddPromoCode(PromoCode code)

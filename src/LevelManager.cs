@@ -23,6 +23,7 @@ public class LevelManager : MonoBehaviour
 	public GameObject GameField;
 	public GameObject MenuComplete;
 	public GameObject TutorialView;
+	public GameObject FeedbackRequestView;
 	public TextboxScript TextboxView;
 	public ProgressBarScript ProgressBar;
 	public GratzWordScript GratzWord;
@@ -74,6 +75,8 @@ public class LevelManager : MonoBehaviour
 	};
 
 	private const int ScorePerItem = 10;
+	// Won levels from this one on open the feedback request until it is answered.
+	private const int feedbackRequestLevel = 4;
 
 	private GameState state = GameState.CreateMap;
 	private LevelData levelData;
@@ -547,6 +550,12 @@ public class LevelManager : MonoBehaviour
 			OnMenuComplete();
 		}
 		MenuComplete.SetActive(true);
+
+		// FeedbackChoice stays at its default 1 until the request is answered.
+		if (currentLevel >= feedbackRequestLevel && PlayerPrefs.GetInt("FeedbackChoice", 1) == 1)
+		{
+			FeedbackRequestView.SetActive(true);
+		}
 
 		if (levelData.HasAvailableAfterDialog())
 		{

@@ -426,6 +426,21 @@ public partial class NetworkDataManager
         dataManager.SetAskForLifeMessage(newMessage);
     }
 
+    /// <summary>
+    /// Sends the messages of links opened before sign-in as the signed-in player's; one's own
+    /// link is dropped.
+    /// </summary>
+    public void SendQueuedAskForLifeMessages()
+    {
+        if (!ConnectionManager.Instance.IsAuthenticated)
+            return;
+
+        foreach (var message in KawaiiDataManager.Instance.SignQueuedAskForLifeMessages(NetworkManager.Instance.LoginManger.UserID, PlayerPrefs.GetString("UserName", "NotSet")))
+        {
+            dataManager.SetAskForLifeMessage(message);
+        }
+    }
+
     public void GetAskForLifeMessages()
     {
         if (!ConnectionManager.Instance.IsAuthenticated)

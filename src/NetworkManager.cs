@@ -62,6 +62,7 @@ public class NetworkManager : MonoBehaviour
     {
         ConnectionManager.Instance.LoginSuccessful();
         DataManager.GetCurrentDateTime();
+        DataManager.SendQueuedAskForLifeMessages();
     }
 
     public void LoginFailed()

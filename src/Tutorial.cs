@@ -17,7 +17,11 @@ public class Tutorial : MonoBehaviour {
     public void OnEnable()
     {
 
-		InfoText.text = LanguageManager.Instance.GetTextValue("Tutorial0");
+        // Each opening starts at page 0 with its image, Next on and Back off.
+        pageIndex = 0;
+        SetImage();
+        NextButton.interactable = true;
+        BackButton.interactable = false;
 
 
     }

@@ -159,7 +159,7 @@ public class WeldavexBranchIO : MonoBehaviour
 				Status = 0
 			};
 
-			// Add to the to-server-queue
+			// Add to the to-server-queue (before sign-in the ids are unknown: it is sent once signed in)
 			if(KawaiiDataManager.Instance.AddAskForLifeMessage(referralLink))
 			{
 				// Only when AddAskForLifeMessage returns true is the message sent and the badge

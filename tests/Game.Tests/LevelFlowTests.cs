@@ -155,6 +155,37 @@ public class LevelFlowTests
     }
 
     [Fact]
+    public void FeedbackRequestFollowsAWonLevelFromTheFourthUntilAnswered()
+    {
+        Scene scene = OnMap();
+        LevelManager level = scene.LevelManager;
+        GameObject view = scene.View("FeedbackRequestView");
+        AnimationManagerMenuComplete complete = scene.Get<AnimationManagerMenuComplete>();
+        Play(scene, 1);
+        Win(level);
+        Assert.True(complete.gameObject.activeSelf);
+        Assert.False(view.activeSelf);
+
+        complete.Next();
+        scene.MenuPlay.SetActive(false);
+        Play(scene, 4);
+        Win(level);
+        Assert.True(view.activeSelf);
+        view.GetComponent<AnimationManagerFeedbackRequestView>().NegativeTouched();
+        view.GetComponent<AnimationManagerFeedbackRequestView>().NegativeTouched();
+        Assert.False(view.activeSelf);
+
+        // Answered: winning it again asks nothing.
+        complete.Next();
+        scene.Get<AnimationManagerReward>().CloseMenu();
+        scene.MenuPlay.SetActive(false);
+        Play(scene, 4);
+        Win(level);
+        Assert.True(complete.gameObject.activeSelf);
+        Assert.False(view.activeSelf);
+    }
+
+    [Fact]
     public void PauseShowsThePauseMenu()
     {
         Scene scene = OnMap();
@@ -279,6 +310,14 @@ public class LevelFlowTests
                 square.Item.Color = square.Col % 2 + 2 * (square.Row % 2);
             }
         }
+    }
+
+    /// <summary>The last move makes a run with the first star's score: the level is won.</summary>
+    private static void Win(LevelManager level)
+    {
+        level.Score = level.star1;
+        level.Limit = 1;
+        Swap(level);
     }
 
     /// <summary>Row 1 as 3 3 2 3..: the swap of (2,1) and (3,1) makes 3 3 3.</summary>

@@ -40,8 +40,9 @@ public class LinksTests
         Dictionary<string, string> link = new Dictionary<string, string>(Branch.SharedLinks[0]);
         Engine.SendApplicationQuit();
 
+        // Opened at start, the login answering a moment later: sent once signed in, as Ann's.
         string friendFolder = TestScene.NewDataFolder();
-        scene = Started("ann", link, null, friendFolder);
+        scene = Started("ann", link, null, friendFolder, true);
         AskForLifeMessages message = Assert.Single(scene.KawaiiDataManager.GetAskForLifeMessages());
         Assert.Equal(KawaiiMessageType.MessageAskForLifeReferred, message.Type);
         Assert.Equal("ann", message.ReferredID);
@@ -57,8 +58,8 @@ public class LinksTests
         Assert.Single(scene.KawaiiDataManager.GetAskForLifeMessages());
         Assert.Empty(Events("AskForLifeMessagesSet"));
 
-        // The asker opens their own link.
-        scene = Started("me", link, null, askerFolder);
+        // The asker opens their own link, before the login too.
+        scene = Started("me", link, null, askerFolder, true);
         Assert.Empty(scene.KawaiiDataManager.GetAskForLifeMessages());
         Assert.Empty(Events("AskForLifeMessagesSet"));
     }
@@ -210,14 +211,16 @@ public class LinksTests
     }
 
     /// <summary>
-    /// The scene on the folder, opened with the link, online: the server logs the device in as
+    /// The scene on the folder, opened with the link, online (after a second with lateLogin): the server logs the device in as
     /// userId ("me" is Mia, anyone else Ann) with app version 1.1.0 on the server (this build is
     /// 1.0.0); events answers an event's scriptData (null: an empty answer).
     /// </summary>
-    private static Scene Started(string userId, Dictionary<string, string> link, Func<GSData, GSData> events = null, string folder = null)
+    private static Scene Started(string userId, Dictionary<string, string> link, Func<GSData, GSData> events = null, string folder = null, bool lateLogin = false)
     {
         Scene scene = SceneBuilder.Build(folder ?? TestScene.NewDataFolder());
         Branch.OpeningLinkParams = link;
+        // A late login: the first finds no server, a reconnect logs in a second later.
+        scene.RunSeconds(lateLogin ? 1f : 0f);
         GS.ServerHandler = (kind, data) =>
         {
             if (kind == "DeviceAuthenticationRequest")
@@ -228,6 +231,8 @@ public class LinksTests
             GSData scriptData = events == null ? null : events(data);
             return scriptData == null ? new GSRequestData() : new GSRequestData().Add("scriptData", scriptData);
         };
+        if (lateLogin)
+            GS.Reconnect();
         scene.RunSeconds(2f);
         return scene;
     }

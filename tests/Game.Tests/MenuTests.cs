@@ -186,8 +186,18 @@ public class MenuTests
         Assert.False(tutorial.BackButton.interactable);
         Assert.True(tutorial.NextButton.interactable);
 
+        // Left on the last page and reopened: page 0 with its image, Next on, Back off.
+        for (int i = 0; i < 8; i++)
+        {
+            tutorial.Next();
+        }
         tutorial.GetComponent<AnimationManagerTutorial>().CloseMenu();
         Assert.False(tutorial.gameObject.activeSelf);
+        openSettings(scene).Info();
+        Assert.StartsWith("Swap two", tutorial.InfoText.text);
+        Assert.Same(tutorial.sprites[0], tutorial.image.sprite);
+        Assert.True(tutorial.NextButton.interactable);
+        Assert.False(tutorial.BackButton.interactable);
     }
 
     [Fact]
