@@ -26,6 +26,15 @@ public class KawaiiDataManager : MonoBehaviour
 		set { PlayerPrefs.SetInt("Gems", value); }
 	}
 
+	/// <summary>
+	/// Gems added (positive) or spent (negative) that the server has not got yet.
+	/// </summary>
+	public int GemsChangeWhileOffline
+	{
+		get { return PlayerPrefs.GetInt("GemsChangeWhileOffline", 0); }
+		set { PlayerPrefs.SetInt("GemsChangeWhileOffline", value); }
+	}
+
 	public int Lifes
 	{
 		get { return PlayerPrefs.GetInt("Lifes", 0); }
@@ -296,6 +305,26 @@ public class KawaiiDataManager : MonoBehaviour
 			writeList("AskForLifeMessages", messages);
 		}
 		PlayerPrefs.Save();
+	}
+
+	/// <summary>
+	/// The referred messages stored before sign-in (no referred id yet) become the signed-in
+	/// user's, and the user's own links are dropped. Returns the messages to send.
+	/// </summary>
+	public List<AskForLifeMessages> SignQueuedAskForLifeMessages(string userId, string userName)
+	{
+		List<AskForLifeMessages> messages = readList<AskForLifeMessages>("AskForLifeMessages");
+		Predicate<AskForLifeMessages> queued = m => m.Type == KawaiiMessageType.MessageAskForLifeReferred && string.IsNullOrEmpty(m.ReferredID);
+		messages.RemoveAll(m => queued(m) && m.ReferrerID == userId);
+		List<AskForLifeMessages> signed = messages.FindAll(queued);
+		foreach (AskForLifeMessages message in signed)
+		{
+			message.ReferredID = userId;
+			message.ReferredName = userName;
+		}
+		writeList("AskForLifeMessages", messages);
+		PlayerPrefs.Save();
+		return signed;
 	}
 
 	/// <summary>
