@@ -1,11 +1,12 @@
 using System.Collections;
+using Facebook.Unity;
 using GameSparks.Core;
 using UnityEngine;
 
 /// <summary>
-/// Keeps the sign-in to the game server: logs in at start (stored account, else device ID), again
-/// after GS.Reconnect, and tells the game about each login through the static events. The
-/// connection counts as authenticated from a successful login until the server is lost.
+/// Keeps the sign-in to the game server: logs in at start (Facebook, else stored account, else
+/// device ID), again after GS.Reconnect, and tells the game about each login through the static
+/// events. The connection counts as authenticated from a successful login until the server is lost.
 /// </summary>
 public class ConnectionManager : MonoBehaviour
 {
@@ -77,13 +78,16 @@ public class ConnectionManager : MonoBehaviour
         GS.GameSparksAvailable -= onGameSparksAvailable;
     }
 
-    public void Start()
+    public IEnumerator Start()
     {
         // The dialog is a scene reference, so it is only known from Start on.
         LoginFailedView.OnTryLoginWithNewData += onTryLoginWithNewData;
         LoginFailedView.OnSkipAccountLogin += onSkipAccountLogin;
 
         updateNoConnectionButton();
+
+        // A Facebook login kept from before is known once FacebookManager has initialised Facebook.
+        yield return new WaitUntil(() => FB.IsInitialized);
         login();
     }
 
@@ -117,15 +121,15 @@ public class ConnectionManager : MonoBehaviour
     }
 
     /// <summary>
-    /// A device or account login failed. The session of an earlier login is kept. Only the stored
-    /// account login started here shows the login-failed dialog.
+    /// A device or account login failed. The session of an earlier login is kept. The stored
+    /// account login started here and a retry from the login view show the login-failed dialog.
     /// </summary>
     public void LoginFailed()
     {
         ConnectionType connectionType = pendingLogin;
         pendingLogin = ConnectionType.None;
 
-        if (connectionType == ConnectionType.Account)
+        if (connectionType == ConnectionType.Account || LoginView.activeSelf)
         {
             showLoginFailedView(LoginFailedReason.AccountLoginFailed);
         }
@@ -152,14 +156,19 @@ public class ConnectionManager : MonoBehaviour
     #region Private Methods
 
     /// <summary>
-    /// Logs in with the stored account when there is one, else with the device ID.
+    /// Logs in with Facebook while it is logged in, else with the stored account when there is
+    /// one, else with the device ID.
     /// </summary>
     private void login()
     {
         string email = PlayerPrefs.GetString("AccountEmail", null);
         string password = PlayerPrefs.GetString("AccountPassword", null);
 
-        if (!string.IsNullOrEmpty(email) && !string.IsNullOrEmpty(password))
+        if (FB.IsLoggedIn)
+        {
+            LoginWithFacebook(AccessToken.CurrentAccessToken.TokenString);
+        }
+        else if (!string.IsNullOrEmpty(email) && !string.IsNullOrEmpty(password))
         {
             startLogin(ConnectionType.Account);
             NetworkManager.Instance.LoginManger.LoginWithEmail(KawaiiEncryption.Instance.Decrypt(email), KawaiiEncryption.Instance.Decrypt(password));

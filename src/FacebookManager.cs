@@ -26,6 +26,10 @@ public class FacebookManager : MonoBehaviour
 	public void Awake()
 	{
 		Instance = this;
+
+		// Initialised at start, so that a login kept from an earlier session is known to
+		// ConnectionManager's first sign-in.
+		FB.Init(onStartInitComplete);
 	}
 
 	/// <summary>
@@ -46,12 +50,14 @@ public class FacebookManager : MonoBehaviour
 
 	/// <summary>
 	/// Logs out of Facebook and signs in to the game server with the device ID again. The Facebook
-	/// friends leave the map first, while the Facebook path still applies.
+	/// friends leave the map first, while the Facebook path still applies; the avatars drop the
+	/// picture.
 	/// </summary>
 	public void CallFBLogout()
 	{
 		NetworkManager.Instance.FriendsManager.RemoveFriendsFromMap();
 		InitScript.ProfilePic = null;
+		NetworkManager.Instance.PlayerPictureLoaded();
 
 		FB.LogOut();
 		NetworkManager.Instance.LoginManger.LoginWithDeviceId();
@@ -115,6 +121,15 @@ public class FacebookManager : MonoBehaviour
 			Level = KawaiiDataManager.Instance.LatestReachedLevel,
 			Picture = InitScript.ProfilePic
 		};
+	}
+
+	private void onStartInitComplete()
+	{
+		if (FB.IsLoggedIn)
+		{
+			FB.ActivateApp();
+			FacebookLoginSuccessful();
+		}
 	}
 
 	private void onInitComplete()

@@ -73,6 +73,8 @@ public partial class NetworkFriendsManager
             // Old friends and their avatars are cleared first so a repeated load does not
             // duplicate entries. The current player is then added to their own friend list.
             RemoveFriendsFromMap();
+            // The random players of a device login leave the map too.
+            removeFriendsFromMapRandom();
             FacebookManager.Instance.AddFriend(FacebookManager.Instance.GetCurrentUserAsFriend());
 
             foreach (var item in dic)

@@ -23,12 +23,16 @@ public class PlayerAvatar : MonoBehaviour, IAvatarLoader
 
     public void ShowPicture()
     {
-        // The image stays hidden until a profile sprite with a texture exists, so no blank picture
+        // The image shows only while a profile sprite with a texture exists, so no blank picture
         // shows.
         if (InitScript.ProfilePic != null && InitScript.ProfilePic.texture != null)
         {
             image.sprite = InitScript.ProfilePic;
             image.enabled = true;
+        }
+        else
+        {
+            image.enabled = false;
         }
     }
 }

@@ -6,8 +6,9 @@ using UnityEngine;
 namespace Facebook.Unity
 {
     /// <summary>
-    /// The SDK's entry point. Init succeeds; a login is cancelled unless the host named a user who
-    /// accepts it (SetTestUser); the Graph API serves blank profile pictures. Every callback runs on
+    /// The SDK's entry point. Init succeeds and restores the login of a user the host named before
+    /// it (SetTestUser), as the SDK restores a kept token; a login is cancelled unless the host
+    /// named a user who accepts it; the Graph API serves blank profile pictures. Every callback runs on
     /// the engine's next frame. Engine.Reset clears it all.
     /// </summary>
     public static class FB
@@ -35,7 +36,8 @@ namespace Facebook.Unity
 
         /// <summary>
         /// Host-facing: the user at the device accepts the next login dialogs as this Facebook user
-        /// (null: every login is cancelled again, the default).
+        /// (null: every login is cancelled again, the default). Named before Init, the user is
+        /// logged in from an earlier session.
         /// </summary>
         public static void SetTestUser(string userId, string token)
         {
@@ -48,6 +50,10 @@ namespace Facebook.Unity
             Engine.Post(() =>
             {
                 isInitialized = true;
+                if (testUserId != null)
+                {
+                    AccessToken.CurrentAccessToken = new AccessToken(testToken, testUserId);
+                }
                 if (onInitComplete != null)
                 {
                     onInitComplete();

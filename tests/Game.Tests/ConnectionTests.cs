@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using GameSparks.Core;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>J03 sign-in, J04 account view, J05 login view, J06 password recovery, J07 Facebook, J08 offline.</summary>
@@ -115,6 +116,15 @@ public class ConnectionTests
         failed.CloseMenu();
         AnimationManagerMainSceneLoginView login = scene.Get<AnimationManagerMainSceneLoginView>();
         Assert.True(login.gameObject.activeSelf);
+        // A retry that fails again brings the dialog back.
+        login.InputFieldEmail.text = "old@example.com";
+        login.InputFieldPassword.text = "wrong12";
+        login.LoginButtonTouched();
+        scene.Step(2);
+        Assert.False(login.gameObject.activeSelf);
+        Assert.True(failed.gameObject.activeSelf);
+        Assert.Equal("Account login failed", failed.Header.text);
+        failed.CloseMenu();
         login.InputFieldEmail.text = "mia@example.com";
         login.InputFieldPassword.text = "secret1";
         login.OnValueChanged("secret1");
@@ -207,6 +217,7 @@ public class ConnectionTests
         Scene scene = TestScene.Build();
         GS.ServerHandler = server();
         scene.RunSeconds(2f);
+        Assert.Equal(new[] { "p1", "p2" }, avatarUsers(scene));
         Facebook.Unity.FB.SetTestUser("fb-1", "fb-token");
         GUIEventsFacebook button = scene.Get<GUIEventsFacebook>();
 
@@ -216,17 +227,45 @@ public class ConnectionTests
         Assert.Equal("fb-token", GS.SentRequests.Find(r => r.Kind == "FacebookConnectRequest").Data.GetString("accessToken"));
         Assert.Equal("user-fb", scene.NetworkManager.UserID);
         Assert.NotNull(InitScript.ProfilePic);
-        Assert.Same(InitScript.ProfilePic, scene.Get<PlayerAvatar>().image.sprite);
+        Image picture = scene.Get<PlayerAvatar>().image;
+        Assert.Same(InitScript.ProfilePic, picture.sprite);
+        Assert.True(picture.enabled);
         Assert.False(scene.FacebookManager.FacebookButton.activeSelf);
         Assert.False(scene.LoadingView.activeSelf);
+        // The random players of the device login left the map: the player and her friend stand there.
+        Assert.Empty(scene.NetworkManager.FriendsManager.RandomFriends);
+        Assert.Equal(new[] { "user-fb", "user-f2" }, avatarUsers(scene));
 
         button.FacebookLogin();
         scene.Step(2);
 
         Assert.False(Facebook.Unity.FB.IsLoggedIn);
         Assert.Null(InitScript.ProfilePic);
+        Assert.False(picture.enabled);
         Assert.Equal("DeviceAuthenticationRequest", GS.SentRequests.FindLast(r => r.Kind.EndsWith("AuthenticationRequest") || r.Kind == "FacebookConnectRequest").Kind);
         Assert.Equal("user-1", scene.NetworkManager.UserID);
+    }
+
+    [Fact]
+    public void FacebookLoginKeptFromBeforeSignsInAtStartAndAtReconnect()
+    {
+        Scene scene = TestScene.Build();
+        GS.ServerHandler = server();
+        Facebook.Unity.FB.SetTestUser("fb-1", "fb-token");
+        scene.RunSeconds(2f);
+
+        Assert.Equal("fb-token", GS.SentRequests.Find(r => r.Kind == "FacebookConnectRequest").Data.GetString("accessToken"));
+        Assert.Equal("user-fb", scene.NetworkManager.UserID);
+        Assert.True(scene.Get<PlayerAvatar>().image.enabled);
+        Assert.False(scene.FacebookManager.FacebookButton.activeSelf);
+        Assert.Equal(new[] { "user-fb", "user-f2" }, avatarUsers(scene));
+
+        GS.Reconnect();
+        scene.RunSeconds(2f);
+
+        Assert.Equal(2, GS.SentRequests.FindAll(r => r.Kind == "FacebookConnectRequest").Count);
+        Assert.DoesNotContain(GS.SentRequests, r => r.Kind == "DeviceAuthenticationRequest");
+        Assert.Equal("user-fb", scene.NetworkManager.UserID);
     }
 
     [Fact]
@@ -266,7 +305,10 @@ public class ConnectionTests
 
     // ---- helpers ----
 
-    /// <summary>The server: devices and accounts log in, every e-mail is new, other requests stay unanswered.</summary>
+    /// <summary>
+    /// The server: devices and accounts log in, every e-mail is new, two random players and one
+    /// Facebook friend play, other requests stay unanswered.
+    /// </summary>
     private static Func<string, GSData, GSData> server()
     {
         return (kind, data) =>
@@ -290,6 +332,18 @@ public class ConnectionTests
                     ? new GSRequestData().Add("error", "DETAILS_INCORRECT")
                     : new GSRequestData().Add("userId", "user-2").Add("displayName", "Mia");
             }
+            if (data.GetString("eventKey") == "RandomPlayersGet")
+            {
+                return new GSRequestData().Add("scriptData", new GSRequestData()
+                    .Add("Friend1PlayerId", "p1").Add("Friend1LevelData", new List<object> { new GSRequestData().Add("Level", 2) })
+                    .Add("Friend2PlayerId", "p2").Add("Friend2LevelData", new List<object> { new GSRequestData().Add("Level", 3) }));
+            }
+            if (kind == "SocialLeaderboardDataRequest")
+            {
+                GSRequestData friend = new GSRequestData().Add("userId", "user-f2").Add("rank", 1).Add("Level", 4)
+                    .Add("externalIds", new GSRequestData().Add("FB", "fb-2"));
+                return new GSRequestData().Add("data", new List<object> { friend });
+            }
             if (kind == "RegistrationRequest" || (kind == "LogEventRequest" && data.GetString("eventKey") == "EmailGet"))
             {
                 return new GSRequestData();
@@ -307,6 +361,17 @@ public class ConnectionTests
         PlayerPrefs.SetString("AccountPassword", KawaiiEncryption.Instance.Encrypt(password));
         PlayerPrefs.Save();
         return folder;
+    }
+
+    /// <summary>The players of the avatars standing on the map.</summary>
+    private static List<string> avatarUsers(Scene scene)
+    {
+        List<string> users = new List<string>();
+        foreach (Transform avatar in scene.LevelsMap.transform.Find("Avatars"))
+        {
+            users.Add(avatar.GetComponent<FriendAvatar>().FriendData.UserID);
+        }
+        return users;
     }
 
     private static void type(AnimationManagerAccountCreateLoginView view, string text)
