@@ -70,9 +70,7 @@ public class ConnectionTests
     [Fact]
     public void AccountViewCreatesAnAccountAndStoresItEncrypted()
     {
-        Scene scene = TestScene.Build();
-        GS.ServerHandler = server();
-        scene.RunSeconds(2f);
+        Scene scene = startedWithServer();
         AnimationManagerAccountCreateLoginView view = scene.Get<AnimationManagerAccountCreateLoginView>();
 
         scene.Get<GUIEventsMenuCircle>().AccountTouched();
@@ -106,9 +104,7 @@ public class ConnectionTests
     public void LoginViewFromTheFailedDialogStoresTheAccountForTheNextStart()
     {
         string folder = storedAccount("old@example.com", "wrong12");
-        Scene scene = SceneBuilder.Build(folder);
-        GS.ServerHandler = server();
-        scene.RunSeconds(2f);
+        Scene scene = startedWithServer(folder);
         LoginFailedViewScript failed = scene.Get<LoginFailedViewScript>();
 
         Assert.True(failed.gameObject.activeSelf);
@@ -149,9 +145,7 @@ public class ConnectionTests
     [Fact]
     public void SkipInTheFailedDialogLogsInByDevice()
     {
-        Scene scene = SceneBuilder.Build(storedAccount("old@example.com", "wrong12"));
-        GS.ServerHandler = server();
-        scene.RunSeconds(2f);
+        Scene scene = startedWithServer(storedAccount("old@example.com", "wrong12"));
         LoginFailedViewScript failed = scene.Get<LoginFailedViewScript>();
         Assert.True(failed.SkipButton.activeSelf);
 
@@ -167,9 +161,7 @@ public class ConnectionTests
     [Fact]
     public void PasswordRecoveryAnsweredWithActionCompleteCountsAsSuccess()
     {
-        Scene scene = SceneBuilder.Build(storedAccount("mia@example.com", "secret1"));
-        GS.ServerHandler = server();
-        scene.RunSeconds(2f);
+        Scene scene = startedWithServer(storedAccount("mia@example.com", "secret1"));
         AnimationManagerAccountSummaryView view = scene.Get<AnimationManagerAccountSummaryView>();
 
         scene.Get<GUIEventsMenuCircle>().AccountTouched();
@@ -187,9 +179,7 @@ public class ConnectionTests
     [Fact]
     public void FacebookButtonStartsTheFacebookLoginWhichComesBackNotLoggedIn()
     {
-        Scene scene = TestScene.Build();
-        GS.ServerHandler = server();
-        scene.RunSeconds(2f);
+        Scene scene = startedWithServer();
         bool fbFailed = false;
         ConnectionManager.OnLoginFbFailedEvent += () => fbFailed = true;
 
@@ -214,9 +204,7 @@ public class ConnectionTests
     [Fact]
     public void FacebookLoginConnectsTheServerAndLogoutGoesBackToTheDevice()
     {
-        Scene scene = TestScene.Build();
-        GS.ServerHandler = server();
-        scene.RunSeconds(2f);
+        Scene scene = startedWithServer();
         Assert.Equal(new[] { "p1", "p2" }, avatarUsers(scene));
         Facebook.Unity.FB.SetTestUser("fb-1", "fb-token");
         GUIEventsFacebook button = scene.Get<GUIEventsFacebook>();
@@ -350,6 +338,15 @@ public class ConnectionTests
             }
             return null;
         };
+    }
+
+    /// <summary>The example's scene (on the given data folder, else a fresh one) started with the server.</summary>
+    private static Scene startedWithServer(string folder = null)
+    {
+        Scene scene = folder == null ? TestScene.Build() : SceneBuilder.Build(folder);
+        GS.ServerHandler = server();
+        scene.RunSeconds(2f);
+        return scene;
     }
 
     private static string storedAccount(string email, string password)
