@@ -112,6 +112,16 @@ public static class SceneBuilder
         Engine.RegisterPrefab("Prefabs/Live2DModels/Riko/Riko", riko);
     }
 
+    /// <summary>A prefab the level instantiates, its script's blank fields filled.</summary>
+    private static T levelPrefab<T>(string name) where T : Component
+    {
+        GameObject go = prefab(name);
+        T script = go.AddComponent<T>();
+        fillBlanks(script);
+        Engine.RegisterPrefab("Prefabs/" + name, go);
+        return script;
+    }
+
     private static GameObject prefab(string name)
     {
         GameObject go = new GameObject(name);
@@ -442,6 +452,7 @@ public static class SceneBuilder
         levelManager.ProgressBar = add<ProgressBarScript>(child(canvas, "ProgressBar"));
         levelManager.TopPanelGradient = child(canvas, "TopPanelGradient", false);
         levelManager.BottomPanelGradient = child(canvas, "BottomPanelGradient", false);
+        levelManager.TargetText = child(canvas, "TargetText").AddComponent<TextMeshProUGUI>();
 
         // The game field (the board is laid under it) with its effects; shown while playing.
         GameObject field = child(canvas, "GameField", false);
@@ -449,20 +460,26 @@ public static class SceneBuilder
         levelManager.GameField = field;
         add<Background>(child(field, "Background"));
         levelManager.GratzWord = add<GratzWordScript>(child(field, "GratzWord", false));
-        add<ComboMultiplierScript>(child(field, "ComboMultiplier", false));
-        add<PopupScoreScript>(child(field, "PopupScore", false));
+        levelManager.ComboMultiplier = levelPrefab<ComboMultiplierScript>("ComboMultiplier");
+        levelManager.PopupScore = levelPrefab<PopupScoreScript>("PopupScore");
+        // An item: touched through its collider, its destroy clip's event through ItemAnimEvents.
+        levelManager.ItemPrefab = levelPrefab<Item>("Item");
+        levelManager.ItemPrefab.gameObject.AddComponent<BoxCollider2D>();
+        levelManager.ItemPrefab.gameObject.AddComponent<ItemAnimEvents>().item = levelManager.ItemPrefab;
         add<AnimationManagerLevelWords>(child(field, "LevelWords", false));
         add<AuraScript>(child(field, "Aura"));
         add<OrbScript>(child(field, "Orb"));
-        add<StripesEffectScript>(child(field, "StripesEffect"));
+        levelManager.StripesEffect = add<StripesEffectScript>(child(field, "StripesEffect"));
         GameObject hand = child(field, "HandTutorial", false);
-        add<HandTutorial>(hand).tutorialManager = levelManager.GetComponent<TutorialManager>();
+        levelManager.HandTutorial = add<HandTutorial>(hand);
+        levelManager.HandTutorial.tutorialManager = levelManager.GetComponent<TutorialManager>();
 
         levelManager.PrePlay = child(canvas, "PrePlay", false);
         add<AnimationManagerPrePlay>(levelManager.PrePlay);
 
         GameObject menuPause = child(canvas, "MenuPause", false);
         child(menuPause, "LifesPauseMenuText").AddComponent<TextMeshProUGUI>();
+        add<AnimationManagerMenuPause>(menuPause);
         add<GUIEventsLevelPause>(child(canvas, "PauseButton")).MenuPause = menuPause;
 
         levelManager.MenuComplete = child(canvas, "MenuComplete", false);

@@ -8,5 +8,7 @@ public enum GameState
 	PrepareGame,
 	WaitForPopup,
 	Playing,
-	GameOver
+	GameOver,
+	// The level is won: the complete menu is up.
+	Win
 }

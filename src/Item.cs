@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// A piece on the board: its colour, a booster it may carry, and the square it lies on.
+/// A piece on the board: its colour, a booster it may carry, and the square it lies on. A drag from
+/// one item onto its neighbour swaps the two (the engine sends the touch messages by name).
 /// </summary>
 public class Item : MonoBehaviour
 {
@@ -9,12 +10,38 @@ public class Item : MonoBehaviour
 	// Packages or Stripes for a booster placed at level start; None for a plain item.
 	public BoostType Booster = BoostType.None;
 	public Square Square;
+	public Animator AnimatorController;
+
+	// The item the touch went down on, until the touch ends or a swap is tried.
+	private static Item pressed;
+
+	public void OnMouseDown()
+	{
+		// A matched item playing its destroy clip has left its square.
+		pressed = Square.Item == this ? this : null;
+	}
+
+	public void OnMouseEnter()
+	{
+		if (pressed != null && pressed != this && Square.Item == this)
+		{
+			Item first = pressed;
+			pressed = null;
+			LevelManager.Instance.SwitchItems(first, this);
+		}
+	}
+
+	public void OnMouseUp()
+	{
+		pressed = null;
+	}
 
 	/// <summary>
-	/// Called at the end of the destroy animation (through ItemAnimEvents). Nothing waits for it:
-	/// matched items are destroyed and replaced at once.
+	/// Called at the end of the destroy clip (through ItemAnimEvents): the matched item goes; its
+	/// square already holds the new item.
 	/// </summary>
 	public void SetAnimationDestroyingFinished()
 	{
+		Destroy(gameObject);
 	}
 }

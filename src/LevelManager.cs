@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Analytics;
+using TMPro;
 
 /// <summary>
 /// Runs the match-3 game: the map and level states (gameStatus), the opened level and its board,
@@ -28,6 +29,14 @@ public class LevelManager : MonoBehaviour
 	public GratzWordScript GratzWord;
 	public GameObject TopPanelGradient;
 	public GameObject BottomPanelGradient;
+	// The HUD's target: blocks left to clear, or the score to reach.
+	public TextMeshProUGUI TargetText;
+	public HandTutorial HandTutorial;
+	public StripesEffectScript StripesEffect;
+	// Prefabs the board instantiates.
+	public Item ItemPrefab;
+	public PopupScoreScript PopupScore;
+	public ComboMultiplierScript ComboMultiplier;
 
 	public LevelDataLogic LevelDataLogic;
 	// The open conversation box, null while none is open.
@@ -74,6 +83,7 @@ public class LevelManager : MonoBehaviour
 	};
 
 	private const int ScorePerItem = 10;
+	private const float hintSeconds = 5f;
 
 	private GameState state = GameState.CreateMap;
 	private LevelData levelData;
@@ -81,6 +91,8 @@ public class LevelManager : MonoBehaviour
 	private float secondsPlayed;
 	// The game field waits for the dialog before the level.
 	private bool fieldAfterDialog;
+	// Game time since the last move, for the hint hand.
+	private float idleSeconds;
 
 
 	/// <summary>
@@ -93,6 +105,8 @@ public class LevelManager : MonoBehaviour
 		{
 			state = value;
 			InitScript.Instance.CheckAdsEvents(value);
+			idleSeconds = 0;
+			HandTutorial.gameObject.SetActive(false);
 
 			switch (value)
 			{
@@ -152,6 +166,16 @@ public class LevelManager : MonoBehaviour
 				}
 			}
 		}
+
+		// With hints on, the hand shows a swap after some seconds without a move.
+		if (state == GameState.Playing && Limit > 0)
+		{
+			idleSeconds += Time.deltaTime;
+			if (idleSeconds >= hintSeconds && PlayerPrefs.GetInt("ShouldShowHints", 1) == 1)
+			{
+				HandTutorial.gameObject.SetActive(true);
+			}
+		}
 	}
 
 	#endregion
@@ -184,6 +208,7 @@ public class LevelManager : MonoBehaviour
 		FillLevelOnStart = levelData.FillLevelOnStart;
 
 		createBoard();
+		showTarget();
 
 		if (OnLevelLoaded != null)
 		{
@@ -305,7 +330,7 @@ public class LevelManager : MonoBehaviour
 
 	/// <summary>
 	/// Swaps two neighbouring items while playing. A swap that makes a run costs one move (on a
-	/// moves limit) and is matched; any other swap is undone.
+	/// moves limit) and is matched; any other swap is undone. A BLOCKS level is won by its last block.
 	/// </summary>
 	public void SwitchItems(Item a, Item b)
 	{
@@ -326,13 +351,19 @@ public class LevelManager : MonoBehaviour
 			return;
 		}
 
+		idleSeconds = 0;
+		HandTutorial.gameObject.SetActive(false);
 		if (limitType == LIMIT.MOVES)
 		{
 			Limit--;
 		}
 		FindMatches();
 
-		if (limitType == LIMIT.MOVES && Limit == 0)
+		if (target == Target.BLOCKS && blocksLeft() == 0)
+		{
+			winLevel();
+		}
+		else if (limitType == LIMIT.MOVES && Limit == 0)
 		{
 			endLevel();
 		}
@@ -340,11 +371,12 @@ public class LevelManager : MonoBehaviour
 
 	/// <summary>
 	/// Clears every run of three or more items of one colour in a row or column, scores them and
-	/// refills their squares, until no run is left. Runs after the first are cascades.
+	/// refills their squares, until no run is left. Runs after the first are cascades, the n-th
+	/// wave scoring n times. A board left without a move is filled anew.
 	/// </summary>
 	public void FindMatches()
 	{
-		bool cascade = false;
+		int multiplier = 1;
 		int cascadePoints = 0;
 
 		List<Item> matches = GetMatches();
@@ -352,24 +384,38 @@ public class LevelManager : MonoBehaviour
 		{
 			addBoosterItems(matches);
 
-			int points = matches.Count * ScorePerItem;
+			int points = matches.Count * ScorePerItem * multiplier;
 			Score += points;
-			if (cascade)
+			PopupScoreScript popup = Instantiate(PopupScore);
+			popup.transform.SetParent(GameField.transform, false);
+			popup.transform.position = matches[0].transform.position;
+			popup.Score.text = points.ToString();
+			if (multiplier > 1)
 			{
 				cascadePoints += points;
+				ComboMultiplierScript combo = Instantiate(ComboMultiplier);
+				combo.transform.SetParent(GameField.transform, false);
+				combo.ComboMultiplier.text = "x" + multiplier;
 			}
 
 			foreach (Item item in matches)
 			{
-				Destroy(item.gameObject);
+				item.Square.HasBlock = false;
 				createItem(item.Square);
+				// The destroy clip's event (ItemAnimEvents) removes the matched item.
+				item.AnimatorController.Play("Destroying");
 			}
 
-			cascade = true;
+			multiplier++;
 			matches = GetMatches();
 		}
 
+		if (!AI.Instance.FindTip())
+		{
+			fillBoard();
+		}
 		ProgressBar.UpdateDisplay(Score);
+		showTarget();
 
 		if (cascadePoints > 0)
 		{
@@ -500,11 +546,12 @@ public class LevelManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The limit is used up: a score of at least star1 wins, otherwise the player may buy more.
+	/// The limit is used up: on a score level a score of at least star1 wins, otherwise the player
+	/// may buy more.
 	/// </summary>
 	private void endLevel()
 	{
-		if (Score >= star1)
+		if (target == Target.SCORE && Score >= star1)
 		{
 			winLevel();
 		}
@@ -520,6 +567,7 @@ public class LevelManager : MonoBehaviour
 	/// </summary>
 	private void winLevel()
 	{
+		gameStatus = GameState.Win;
 		int stars = Score >= star3 ? 3 : (Score >= star2 ? 2 : 1);
 
 		NetworkDataManager dataManager = NetworkManager.Instance.DataManager;
@@ -661,8 +709,8 @@ public class LevelManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Lays the level's board under the game field: a square with an item of a random colour on
-	/// each cell whose block is not NONE.
+	/// Lays the level's board under the game field: a square with an item on each cell whose block
+	/// is not NONE, with the cell's block to clear if it has one.
 	/// </summary>
 	private void createBoard()
 	{
@@ -688,18 +736,63 @@ public class LevelManager : MonoBehaviour
 			Square square = squareObject.AddComponent<Square>();
 			square.Col = i % levelData.MaxCols;
 			square.Row = i / levelData.MaxCols;
+			square.HasBlock = levelData.LevelSquaresFile[i].Block == SquareTypes.BLOCK;
 			levelData.SquaresArray[i] = square;
 
 			createItem(square);
 		}
+		fillBoard();
+	}
+
+	/// <summary>
+	/// Gives the items new random colours until the board has no run (the player scores only their
+	/// own moves) and a swap that makes one.
+	/// </summary>
+	private void fillBoard()
+	{
+		do
+		{
+			foreach (Square square in levelData.SquaresArray)
+			{
+				if (square != null)
+				{
+					square.Item.Color = Random.Range(0, levelData.ColorLimit);
+				}
+			}
+			List<Item> matches;
+			while ((matches = GetMatches()).Count > 0)
+			{
+				foreach (Item item in matches)
+				{
+					item.Color = Random.Range(0, levelData.ColorLimit);
+				}
+			}
+		}
+		while (!AI.Instance.FindTip());
+	}
+
+	private int blocksLeft()
+	{
+		int blocks = 0;
+		foreach (Square square in levelData.SquaresArray)
+		{
+			if (square != null && square.HasBlock)
+			{
+				blocks++;
+			}
+		}
+		return blocks;
+	}
+
+	private void showTarget()
+	{
+		TargetText.text = (target == Target.BLOCKS ? blocksLeft() : star1).ToString();
 	}
 
 	private void createItem(Square square)
 	{
-		GameObject itemObject = new GameObject("Item");
-		itemObject.transform.SetParent(square.transform, false);
-
-		Item item = itemObject.AddComponent<Item>();
+		Item item = Instantiate(ItemPrefab);
+		item.transform.SetParent(square.transform, false);
 		item.Color = Random.Range(0, levelData.ColorLimit);
 		item.Square = square;
 		square.Item = item;
@@ -769,6 +862,8 @@ public class LevelManager : MonoBehaviour
 			Item item = matches[i];
 			if (item.Booster == BoostType.Stripes)
 			{
+				StripesEffect.transform.position = item.transform.position;
+				StripesEffect.StartAnimation(item.Color);
 				for (int col = 0; col < levelData.MaxCols; col++)
 				{
 					addItem(matches, GetItem(col, item.Square.Row));

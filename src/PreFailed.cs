@@ -12,11 +12,13 @@ public class PreFailed : MonoBehaviour
     public Image MovesImage;
     public Image VideoButtonImage;
     public TextMeshProUGUI Price;
+    public TextMeshProUGUI TargetDescription;
 
     void OnEnable()
     {
         // Refreshed on every show, so the current FailedCost is always displayed.
         Price.text = LevelManager.Instance.FailedCost.ToString();
+        TargetDescription.text = getTargetDescription1();
         // Index 0 is for move limits and 1 for time limits; any other limit keeps the previous
         // sprites.
         if (LevelManager.Instance.limitType == LIMIT.MOVES)

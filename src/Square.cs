@@ -10,4 +10,6 @@ public class Square : MonoBehaviour
 	public int Row;
 	// The item lying on this square.
 	public Item Item;
+	// A block to clear (the BLOCKS target): a match on the square clears it.
+	public bool HasBlock;
 }

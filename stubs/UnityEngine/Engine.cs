@@ -70,7 +70,7 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Destroys every object (OnDisable/OnDestroy), forgets prefabs, coroutines and timers, resets time, input,
+        /// Destroys every object (OnDisable/OnDestroy), forgets prefabs, coroutines and timers, resets time (and timeScale), input,
         /// screen, quit flag and random seed, loads PlayerPrefs from &lt;dataFolder&gt;/PlayerPrefs.json, then raises OnReset.
         /// </summary>
         public static void Reset(string dataFolder)
@@ -102,6 +102,7 @@ namespace UnityEngine
             prefabs.Clear();
             Resources.ClearCache();
             Time.frameCount = 0;
+            Time.timeScale = 1f;
             Input.Clear();
             QuitRequested = false;
             lock (OpenedUrls)

@@ -15,9 +15,13 @@ namespace UnityEngine
             internal set { frames = value; }
         }
 
+        /// <summary>How fast game time runs: 0 stops deltaTime (a pause), 1 is normal; Engine.Reset sets 1.</summary>
+        public static float timeScale { get; set; } = 1f;
+
+        /// <summary>The frame's game time: 1/30 s times timeScale.</summary>
         public static float deltaTime
         {
-            get { return FrameSeconds; }
+            get { return FrameSeconds * timeScale; }
         }
 
         public static float unscaledDeltaTime
