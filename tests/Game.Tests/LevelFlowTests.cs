@@ -29,22 +29,38 @@ public class LevelFlowTests
         Assert.Equal(LIMIT.MOVES, level.limitType);
         Assert.Equal(20, level.Limit);
         Assert.Empty(level.GetMatches());
+        Assert.Equal(0, level.Score);
+        Assert.Equal("1000", level.TargetText.text);
 
-        // A swap that makes no run is undone and costs no move.
+        // A drag that makes no run is undone and costs no move; one onto a far item swaps nothing.
         Pattern(level);
-        level.SwitchItems(level.GetItem(0, 1), level.GetItem(1, 1));
+        Drag(level.GetItem(0, 1), level.GetItem(1, 1));
+        level.GetItem(0, 1).Color = 3;
+        Drag(level.GetItem(2, 1), level.GetItem(3, 3));
         Assert.Equal(20, level.Limit);
-        Assert.Equal(2, level.GetItem(0, 1).Color);
+        Assert.Equal(3, level.GetItem(0, 1).Color);
+        Assert.Equal(2, level.GetItem(2, 1).Color);
 
-        int score = level.Score;
+        // The run takes the striped item, which clears its whole row.
         Item first = level.GetItem(0, 1);
+        Item last = level.GetItem(6, 1);
+        first.Booster = BoostType.Stripes;
         Swap(level);
         scene.Step();
         Assert.Equal("19", scene.Get<LimitTextScript>().LimitText.text);
-        Assert.True(level.Score >= score + 30);
+        Assert.True(level.Score >= 70);
+        Assert.Equal("70", level.GameField.GetComponentInChildren<PopupScoreScript>().Score.text);
+        Assert.Equal("StrippedEffect" + FoxColor.Blue, level.StripesEffect.AnimatorController.CurrentState);
         Assert.NotSame(first, level.GetItem(0, 1));
+        Assert.NotSame(last, level.GetItem(6, 1));
         Assert.Empty(level.GetMatches());
         Assert.Equal(System.Math.Min(1f, level.Score / 1000f), level.ProgressBar.Sliders[0].fillAmount, 3);
+
+        // The matched item plays its destroy clip; the clip's event removes it.
+        Assert.Equal("Destroying", first.AnimatorController.CurrentState);
+        TestScene.Call(first.GetComponent<ItemAnimEvents>(), "SetAnimationDestroyingFinished");
+        scene.Step();
+        Assert.True(first == null);
     }
 
     [Fact]
@@ -155,39 +171,113 @@ public class LevelFlowTests
     }
 
     [Fact]
-    public void PauseShowsThePauseMenu()
-    {
-        Scene scene = OnMap();
-        Play(scene, 1);
-
-        scene.Get<GUIEventsLevelPause>().Pause();
-
-        Assert.True(scene.CanvasLevel.transform.Find("MenuPause").gameObject.activeSelf);
-    }
-
-    [Fact]
-    public void HintHandShowsASwapThatMakesARun()
+    public void PauseStopsTheClockAndItsMenuResumesOrLeaves()
     {
         Scene scene = OnMap();
         LevelManager level = scene.LevelManager;
-        TutorialManager tutorial = scene.Get<TutorialManager>();
-        Play(scene, 1);
+        GUIEventsLevelPause pause = scene.Get<GUIEventsLevelPause>();
+        AnimationManagerMenuPause menu = scene.Get<AnimationManagerMenuPause>();
+        Play(scene, 2);
+        scene.RunSeconds(1f);
 
+        pause.Pause();
+        Assert.True(menu.gameObject.activeSelf);
+        Assert.Equal("Paused", menu.Header.text);
+        Assert.Equal("4", scene.InitScript.LifesPauseMenuText.text);
+        scene.RunSeconds(10f);
+        Assert.Equal(89, level.Limit);
+
+        menu.CloseMenu();
+        scene.RunSeconds(1f);
+        Assert.Equal(88, level.Limit);
+
+        pause.Pause();
+        menu.Leave();
+        Assert.False(menu.gameObject.activeSelf);
+        Assert.Equal(GameState.CreateMap, level.gameStatus);
+        Assert.False(level.GameField.activeSelf);
+        Assert.Equal(4, scene.KawaiiDataManager.Lifes);
+        Assert.Equal(1f / 30f, Time.deltaTime, 5);
+    }
+
+    [Fact]
+    public void HintHandShowsAfterIdleWithHintsOnOnly()
+    {
+        Scene scene = OnMap();
+        LevelManager level = scene.LevelManager;
+        GameObject hand = scene.Get<HandTutorial>().gameObject;
+        OpenPlayMenu(scene, 1);
+        level.PlayLevel();
+        scene.Get<AnimationManagerPrePlay>().OnFinished();
+        // A board left without a move (here the one the field comes up with) is filled anew.
         Pattern(level);
-        Assert.Empty(tutorial.GetItemsPositions());
+        TestScene.Call(scene.Get<GameFieldAnim>(), "EndAnimGamField");
+        Assert.True(AI.Instance.FindTip());
+        Assert.Empty(level.GetMatches());
 
-        level.GetItem(0, 1).Color = 3;
-        Vector3[] positions = tutorial.GetItemsPositions();
+        scene.RunSeconds(4.5f);
+        Assert.False(hand.activeSelf);
+        for (int frame = 0; frame < 30 && !hand.activeSelf; frame++)
+        {
+            scene.Step();
+        }
+        Assert.True(hand.activeSelf);
         Item tip = AI.Instance.tipItem;
-        Assert.Same(level.GetItem(2, 1), tip);
-        Assert.Equal(level.GetItem(3, 1).transform.position, positions[1]);
-
-        HandTutorial hand = scene.Get<HandTutorial>();
-        hand.gameObject.SetActive(true);
         Assert.Equal(tip.transform.position + new Vector3(0.5f, -1f, 0f), hand.transform.position);
 
-        level.SwitchItems(tip, level.GetItem(3, 1));
+        // A move hides it.
+        Swap(level);
+        Assert.False(hand.activeSelf);
         Assert.Equal(19, level.Limit);
+
+        GameObject settings = scene.View("Settings");
+        settings.SetActive(true);
+        settings.GetComponent<AnimationManagerSettings>().ToggleHints();
+        settings.SetActive(false);
+        scene.RunSeconds(10f);
+        Assert.False(hand.activeSelf);
+    }
+
+    [Fact]
+    public void BlocksLevelIsWonByItsBlocksOnly()
+    {
+        Scene scene = OnMap();
+        LevelManager level = scene.LevelManager;
+        PlayerPrefs.SetInt("DialogRead_" + ConversationType.IntroductionBarriers, 1);
+        Play(scene, 5);
+        Assert.Equal(Target.BLOCKS, level.target);
+        Assert.Equal("16", level.TargetText.text);
+
+        // Row 1 lies above the blocks: its run clears none, and the score does not win.
+        level.Score = level.star3;
+        level.Limit = 1;
+        Swap(level);
+        AnimationManagerPreFailed preFailed = scene.Get<AnimationManagerPreFailed>();
+        Assert.True(preFailed.gameObject.activeSelf);
+        Assert.Equal("Clear all blocks", preFailed.GetComponent<PreFailed>().TargetDescription.text);
+        Assert.Equal("16", level.TargetText.text);
+    }
+
+    [Fact]
+    public void EveryShippedLevelIsWonByPlayingWell()
+    {
+        Scene scene = OnMap();
+        LevelManager level = scene.LevelManager;
+        for (int number = 1; number <= SceneBuilder.LevelCount; number++)
+        {
+            scene.KawaiiDataManager.Lifes = 5;
+            PlayerPrefs.SetInt("DialogRead_" + level.LevelDataLogic.GetLevelData(number).CharacterEventBefore, 1);
+            Play(scene, number);
+            while (level.gameStatus == GameState.Playing && level.Limit > 0)
+            {
+                PlayBestSwap(level);
+                scene.RunSeconds(level.limitType == LIMIT.TIME ? 2f : 0.1f);
+            }
+            Assert.Equal(GameState.Win, level.gameStatus);
+            Assert.True(level.MenuComplete.activeSelf);
+            Assert.Equal(level.target == Target.BLOCKS ? "0" : level.star1.ToString(), level.TargetText.text);
+            level.MenuComplete.SetActive(false);
+        }
     }
 
     [Fact]
@@ -281,12 +371,75 @@ public class LevelFlowTests
         }
     }
 
-    /// <summary>Row 1 as 3 3 2 3..: the swap of (2,1) and (3,1) makes 3 3 3.</summary>
+    /// <summary>Row 1 as 3 3 2 3..: the drag of (2,1) onto (3,1) makes 3 3 3.</summary>
     private static void Swap(LevelManager level)
     {
         Pattern(level);
         level.GetItem(0, 1).Color = 3;
-        level.SwitchItems(level.GetItem(2, 1), level.GetItem(3, 1));
+        Drag(level.GetItem(2, 1), level.GetItem(3, 1));
+    }
+
+    /// <summary>A touch going down on one item and moving onto another, as the engine reports it.</summary>
+    private static void Drag(Item from, Item to)
+    {
+        TestScene.Call(from, "OnMouseDown");
+        TestScene.Call(to, "OnMouseEnter");
+        TestScene.Call(from, "OnMouseUp");
+    }
+
+    /// <summary>
+    /// Drags the swap whose runs take the most items, counting an item on a block ten times and,
+    /// while blocks are left, one less per square from the runs to the nearest block.
+    /// </summary>
+    private static void PlayBestSwap(LevelManager level)
+    {
+        Item best = null, bestNeighbour = null;
+        int bestValue = int.MinValue;
+        foreach (Square square in level.Squares)
+        {
+            if (square == null)
+            {
+                continue;
+            }
+            foreach (Item neighbour in new[] { level.GetItem(square.Col + 1, square.Row), level.GetItem(square.Col, square.Row + 1) })
+            {
+                Item item = square.Item;
+                if (neighbour == null)
+                {
+                    continue;
+                }
+                int color = item.Color;
+                item.Color = neighbour.Color;
+                neighbour.Color = color;
+                System.Collections.Generic.List<Item> matches = level.GetMatches();
+                neighbour.Color = item.Color;
+                item.Color = color;
+                if (!matches.Contains(item) && !matches.Contains(neighbour))
+                {
+                    continue;
+                }
+                int value = matches.Count, distance = 99;
+                foreach (Item matched in matches)
+                {
+                    value += matched.Square.HasBlock ? 10 : 0;
+                    foreach (Square block in level.Squares)
+                    {
+                        if (block != null && block.HasBlock)
+                        {
+                            distance = System.Math.Min(distance, System.Math.Abs(block.Col - matched.Square.Col) + System.Math.Abs(block.Row - matched.Square.Row));
+                        }
+                    }
+                }
+                value -= distance % 99;
+                if (value > bestValue)
+                {
+                    bestValue = value;
+                    best = item;
+                    bestNeighbour = neighbour;
+                }
+            }
+        }
+        Drag(best, bestNeighbour);
     }
 
     private static void OpenPlayMenu(Scene scene, int number)
