@@ -278,6 +278,8 @@ public class LevelFlowTests
             Assert.Equal(level.target == Target.BLOCKS ? "0" : level.star1.ToString(), level.TargetText.text);
             level.MenuComplete.SetActive(false);
         }
+        // The first cascade of a move scores twice its items' points.
+        Assert.Equal("x2", level.GameField.GetComponentInChildren<ComboMultiplierScript>().ComboMultiplier.text);
     }
 
     [Fact]
