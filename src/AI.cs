@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -41,7 +40,7 @@ public class AI : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Swaps the two colours for a moment and checks whether either item is then in a run.
+	/// Whether swapping the two items makes a run.
 	/// </summary>
 	private bool tryTip(Item item, Item neighbour)
 	{
@@ -50,13 +49,7 @@ public class AI : MonoBehaviour
 			return false;
 		}
 
-		int color = item.Color;
-		item.Color = neighbour.Color;
-		neighbour.Color = color;
-		List<Item> matches = LevelManager.Instance.GetMatches();
-		bool makesRun = matches.Contains(item) || matches.Contains(neighbour);
-		neighbour.Color = item.Color;
-		item.Color = color;
+		bool makesRun = LevelManager.Instance.SwapMakesRun(item, neighbour);
 
 		if (makesRun)
 		{

@@ -84,7 +84,7 @@ public class LevelManager : MonoBehaviour
 		new GemProduct { Count = 2500 }
 	};
 
-	private const int ScorePerItem = 10;
+	private const int scorePerItem = 10;
 	// Won levels from this one on open the feedback request until it is answered.
 	private const int feedbackRequestLevel = 4;
 	private const float hintSeconds = 5f;
@@ -347,18 +347,17 @@ public class LevelManager : MonoBehaviour
 			return;
 		}
 
+		if (a.Booster != BoostType.Colorful_bomb && b.Booster != BoostType.Colorful_bomb && !SwapMakesRun(a, b))
+		{
+			return;
+		}
+
 		swapItems(a, b);
 		// A rainbow item takes the colour it is swapped with, and clears with every item of it.
 		Item rainbow = a.Booster == BoostType.Colorful_bomb ? a : (b.Booster == BoostType.Colorful_bomb ? b : null);
 		if (rainbow != null)
 		{
 			rainbow.Color = (rainbow == a ? b : a).Color;
-		}
-		List<Item> matches = GetMatches();
-		if (rainbow == null && !matches.Contains(a) && !matches.Contains(b))
-		{
-			swapItems(a, b);
-			return;
 		}
 
 		idleSeconds = 0;
@@ -396,7 +395,7 @@ public class LevelManager : MonoBehaviour
 		{
 			addBoosterItems(matches);
 
-			int points = matches.Count * ScorePerItem * multiplier;
+			int points = matches.Count * scorePerItem * multiplier;
 			Score += points;
 			PopupScoreScript popup = Instantiate(PopupScore);
 			popup.transform.SetParent(GameField.transform, false);
@@ -435,6 +434,18 @@ public class LevelManager : MonoBehaviour
 			GratzWord.gameObject.SetActive(true);
 			GratzWord.SetCascadePoints(cascadePoints);
 		}
+	}
+
+	/// <summary>
+	/// Swaps the two items for a moment and checks whether either is then in a run.
+	/// </summary>
+	public bool SwapMakesRun(Item a, Item b)
+	{
+		swapItems(a, b);
+		List<Item> matches = GetMatches();
+		bool makesRun = matches.Contains(a) || matches.Contains(b);
+		swapItems(a, b);
+		return makesRun;
 	}
 
 	/// <summary>
