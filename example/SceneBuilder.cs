@@ -18,9 +18,6 @@ using TMPro;
 /// </summary>
 public static class SceneBuilder
 {
-    /// <summary>Levels shipped in Resources/Levels (one map marker each).</summary>
-    public const int LevelCount = 6;
-
     // Entries of placeholder arrays where the code indexes more than the default.
     private static readonly Dictionary<string, int> arraySizes = new Dictionary<string, int>()
     {
@@ -160,7 +157,8 @@ public static class SceneBuilder
     {
         GameObject map = root("LevelsMap");
         scene.LevelsMap = add<LevelsMap>(map);
-        for (int n = 1; n <= LevelCount; n++)
+        // One marker for each level that loads (Resources/Levels/<n>).
+        for (int n = 1; Resources.Load("Levels/" + n) != null; n++)
         {
             GameObject marker = child(map, "Level" + n);
             marker.transform.localPosition = new Vector3(0f, 2f * (n - 1), 0f);
@@ -467,6 +465,10 @@ public static class SceneBuilder
 
         levelManager.MenuComplete = child(canvas, "MenuComplete", false);
         add<AnimationManagerMenuComplete>(levelManager.MenuComplete);
+        for (int i = 1; i <= 3; i++)
+        {
+            add<LeadboardObject>(child(levelManager.MenuComplete, "LeadboardRow" + i));
+        }
 
         levelManager.MapCamera = scene.MapCamera;
         levelManager.TutorialView = globalView("Tutorial");

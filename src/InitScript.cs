@@ -563,7 +563,8 @@ public class InitScript : MonoBehaviour
 	/// <summary>
 	/// Slides the loading view 1024 units left over one second. Only after the slide does it check
 	/// for a stored user name first, and only once a name exists does it show the first-start
-	/// dialog, until its "DialogRead_" flag is set.
+	/// dialog, until its "DialogRead_" flag is set, unless it is open already (a login during loading
+	/// hides the view a second time).
 	/// </summary>
 	private void hideLoadingScreen()
 	{
@@ -574,7 +575,7 @@ public class InitScript : MonoBehaviour
 			{
 				EnterNameView.SetActive(true);
 			}
-			else if (PlayerPrefs.GetInt("DialogRead_" + ConversationType.FirstStart, 0) == 0)
+			else if (PlayerPrefs.GetInt("DialogRead_" + ConversationType.FirstStart, 0) == 0 && LevelManager.Instance.Textbox == null)
 			{
 				LevelManager.Instance.ShowLevelDialog(ConversationType.FirstStart);
 			}
@@ -618,7 +619,7 @@ public class InitScript : MonoBehaviour
 
 	private void rewardAdDoubleReward()
 	{
-		// The extra reward equals LevelRewardCoins gems, 15 unless changed in the inspector.
+		// The extra reward equals LevelRewardCoins gems, the coin reward of the level just won.
 		Instance.AddGems(LevelRewardCoins);
 	}
 

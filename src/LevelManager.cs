@@ -522,13 +522,16 @@ public class LevelManager : MonoBehaviour
 	{
 		int stars = Score >= star3 ? 3 : (Score >= star2 ? 2 : 1);
 
+		// The last level stays the reached one.
+		int reached = System.Math.Min(currentLevel + 1, LevelDataLogic.MaxLevel);
+
 		NetworkDataManager dataManager = NetworkManager.Instance.DataManager;
 		dataManager.SetPlayerScore(currentLevel, Score);
 		dataManager.SetStars(currentLevel, stars);
-		dataManager.SetPlayerLevel(currentLevel + 1);
-		if (KawaiiDataManager.Instance.LatestReachedLevel < currentLevel + 1)
+		dataManager.SetPlayerLevel(reached);
+		if (KawaiiDataManager.Instance.LatestReachedLevel < reached)
 		{
-			KawaiiDataManager.Instance.LatestReachedLevel = currentLevel + 1;
+			KawaiiDataManager.Instance.LatestReachedLevel = reached;
 		}
 
 		if (levelData.HasReward())
@@ -564,6 +567,8 @@ public class LevelManager : MonoBehaviour
 		if (levelData.RewardType == BoostType.Coins)
 		{
 			InitScript.Instance.AddGems(levelData.RewardAmount);
+			// Doubling by ad adds the same again.
+			InitScript.Instance.LevelRewardCoins = levelData.RewardAmount;
 			reward.SetHeaderTextCoins(levelData.RewardAmount);
 		}
 		else
@@ -640,6 +645,7 @@ public class LevelManager : MonoBehaviour
 				// The popup's close moves the conversation on (Textbox.ForceNextText).
 				BoostType boost = (BoostType)System.Enum.Parse(typeof(BoostType), args.Content);
 				InitScript.Instance.Reward.SetIconSprite(rewardSprite(boost));
+				InitScript.Instance.BuyBoost(boost, 0, 1);
 				InitScript.Instance.Reward.SetHeaderTextGameReward(boost, 1);
 				InitScript.Instance.Reward.gameObject.SetActive(true);
 				break;

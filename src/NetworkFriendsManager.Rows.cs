@@ -3,13 +3,14 @@ using UnityEngine;
 public partial class NetworkFriendsManager
 {
     /// <summary>
-    /// Hands the filled leaderboard list to the play menu's LeadboardObject rows, in list order;
-    /// rows beyond the list are switched off.
+    /// Hands the filled leaderboard list to the LeadboardObject rows of the open menu (complete or
+    /// play), in list order; rows beyond the list are switched off.
     /// </summary>
     private void showLeadboardRows()
     {
+        GameObject menu = LevelManager.Instance.MenuComplete.activeSelf ? LevelManager.Instance.MenuComplete : InitScript.Instance.MenuPlay;
         int index = 0;
-        foreach (Transform child in InitScript.Instance.MenuPlay.transform)
+        foreach (Transform child in menu.transform)
         {
             LeadboardObject row = child.GetComponent<LeadboardObject>();
             if (row == null)

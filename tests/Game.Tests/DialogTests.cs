@@ -1,3 +1,4 @@
+using GameSparks.Core;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Analytics;
@@ -54,6 +55,21 @@ public class DialogTests
     }
 
     [Fact]
+    public void FirstStartDialogOpensOnceWhenTheLoginEndsDuringLoading()
+    {
+        Scene scene = TestScene.Build();
+        PlayerPrefs.SetString("UserName", "Mia");
+        GS.ServerHandler = (kind, data) => kind == "DeviceAuthenticationRequest" ? new GSRequestData().Add("userId", "me") : new GSRequestData();
+        scene.RunSeconds(2f);
+        Assert.True(scene.ConnectionManager.IsAuthenticated);
+
+        // The first page is typed once: the tap after it shows the second.
+        TextboxScript box = scene.LevelManager.Textbox;
+        tap(box, 2);
+        Assert.StartsWith("Swap two neighbouring items", box.Typewriter.TextObject.text);
+    }
+
+    [Fact]
     public void BeforeLevelDialogHoldsTheFieldAndShowBoostLocksTaps()
     {
         Scene scene = namedPlayer();
@@ -67,6 +83,7 @@ public class DialogTests
         RewardIcon reward = scene.Get<RewardIcon>();
         Assert.True(reward.gameObject.activeSelf);
         Assert.Equal("You receive 1 Stripes as a level reward!", reward.Header.text);
+        Assert.Equal(1, scene.KawaiiDataManager.BoostStripes);
         Assert.Same(reward.sprites[11], reward.icon.sprite);
 
         tap(box, 3);

@@ -133,7 +133,11 @@ public class LevelFlowTests
         GameObject reward = scene.InitScript.Reward.gameObject;
         Assert.True(reward.activeSelf);
         Assert.Contains("50", scene.InitScript.Reward.Header.text);
-        scene.Get<AnimationManagerReward>().CloseMenu();
+        // Doubled by the ad: the level's 50 gems once more.
+        Assert.True(scene.Get<AnimationManagerReward>().DoubleRewardButton.activeSelf);
+        scene.Get<AnimationManagerReward>().DoubleReward();
+        scene.Step(2);
+        Assert.Equal(100, data.Gems);
         Assert.False(reward.activeSelf);
         Assert.Equal(GameState.PrepareGame, level.gameStatus);
         Assert.Equal(3, data.Lifes);
@@ -145,13 +149,38 @@ public class LevelFlowTests
         Swap(level);
         Assert.True(complete.gameObject.activeSelf);
         Assert.Equal(3, data.GetLevelStars(4));
-        Assert.Equal(50, data.Gems);
+        Assert.Equal(100, data.Gems);
 
         complete.Next();
         Assert.False(reward.activeSelf);
         Assert.Equal(GameState.CreateMap, level.gameStatus);
         Assert.True(scene.MenuPlay.activeSelf);
         Assert.Equal(5, PlayerPrefs.GetInt("OpenLevel"));
+    }
+
+    [Fact]
+    public void LastLevelIsWonByPlayingEarnsAPromoCodeAndStaysTheReachedOne()
+    {
+        Scene scene = LoggedIn();
+        LevelManager level = scene.LevelManager;
+        Play(scene, 25);
+
+        // The hinted swap, move after move.
+        while (level.Limit > 0 && AI.Instance.FindTip())
+        {
+            Item tip = AI.Instance.tipItem;
+            level.SwitchItems(tip, level.GetItem(tip.Square.Col + (int)AI.Instance.vDirection.x, tip.Square.Row - (int)AI.Instance.vDirection.y));
+        }
+        scene.Step(2);
+
+        Assert.True(level.MenuComplete.activeSelf);
+        Assert.Equal(25, scene.KawaiiDataManager.LatestReachedLevel);
+        Assert.Contains(GS.SentRequests, r => r.Data.GetString("eventKey") == "PromoCodeSet" && r.Data.GetInt("level") == 25);
+        Assert.DoesNotContain(GS.SentRequests, r => r.Data.GetString("eventKey") == "LevelSetHighest");
+        // The complete menu lists the level's leaderboard: here only the player's own new score.
+        LeadboardObject row = level.MenuComplete.transform.Find("LeadboardRow1").GetComponent<LeadboardObject>();
+        Assert.True(row.gameObject.activeSelf);
+        Assert.Equal("1 " + level.Score, row.place.text + " " + row.score.text);
     }
 
     [Fact]

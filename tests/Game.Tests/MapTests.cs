@@ -8,6 +8,9 @@ using Xunit;
 /// <summary>J13 level data (shipped files, remote updates), J09 the level map, J10 opening a level from the map.</summary>
 public class MapTests
 {
+    // The markers the map asserts read: the six levels with goals, rewards and dialogs.
+    private const int firstLevels = 6;
+
     // Level 2 as a remote value: a COLLECT goal on a 5x5 grid, 11 moves, 7 coins as reward.
     private const string RemoteLevel2 = "MODE 3§SIZE 5/5§LIMIT 0/11§COLOR LIMIT 3§STARS 10/20/30§REWARDS 9/7§DIALOG 0/0§COLLECT ITEMS 1/2"
         + "§1:0:0 1:0:0 1:0:0 1:0:0 1:0:0§1:0:0 1:0:0 1:0:0 1:0:0 1:0:0§1:0:0 1:0:0 1:0:0 1:0:0 1:0:0§1:0:0 1:0:0 1:0:0 1:0:0 1:0:0§0:0:0 1:0:0 1:0:0 1:0:0 0:0:0";
@@ -15,10 +18,14 @@ public class MapTests
     [Fact]
     public void ShippedLevelsParseToTheirValues()
     {
-        LevelDataLogic levels = TestScene.Started().LevelManager.LevelDataLogic;
+        Scene scene = TestScene.Started();
+        LevelDataLogic levels = scene.LevelManager.LevelDataLogic;
 
-        Assert.Equal(6, levels.MaxLevel);
-        Assert.Null(levels.GetLevelData(7));
+        // Levels 7 to 25 are plain score levels; the map has a marker for each.
+        Assert.Equal(25, levels.MaxLevel);
+        Assert.Null(levels.GetLevelData(26));
+        Assert.NotNull(marker(scene, 25));
+        Assert.Null(marker(scene, 26));
 
         LevelData five = levels.GetLevelData(5);
         Assert.Equal(Target.BLOCKS, five.Target);
@@ -58,7 +65,7 @@ public class MapTests
         LevelData two = first.LevelManager.LevelDataLogic.GetLevelData(2);
 
         RemoteSettings.SetString("LevelData2", RemoteLevel2);
-        RemoteSettings.SetString("LevelData7", RemoteLevel2);
+        RemoteSettings.SetString("LevelData26", RemoteLevel2);
         RemoteSettings.CallOnUpdate();
 
         // Replaced in place: the object others hold has the new values.
@@ -70,8 +77,8 @@ public class MapTests
         Assert.Equal(2, (int)two.CollectItems[1]);
         Assert.Equal(RemoteLevel2.Replace("§", "\n"), first.KawaiiDataManager.GetUpdatedLevelData(2));
         // No level is added beyond the shipped ones.
-        Assert.Equal(6, first.LevelManager.LevelDataLogic.MaxLevel);
-        Assert.Equal(string.Empty, first.KawaiiDataManager.GetUpdatedLevelData(7));
+        Assert.Equal(25, first.LevelManager.LevelDataLogic.MaxLevel);
+        Assert.Equal(string.Empty, first.KawaiiDataManager.GetUpdatedLevelData(26));
 
         Scene second = SceneBuilder.Build(folder);
         second.RunSeconds(2f);
@@ -248,7 +255,7 @@ public class MapTests
     /// <summary>Per marker: "1"/"0" for Star1..Star3 shown, then "L" when locked.</summary>
     private static string[] markerStates(Scene scene)
     {
-        string[] states = new string[SceneBuilder.LevelCount];
+        string[] states = new string[firstLevels];
         for (int n = 1; n <= states.Length; n++)
         {
             Transform m = marker(scene, n);
@@ -263,7 +270,7 @@ public class MapTests
 
     private static int[] iconIndexes(Scene scene)
     {
-        int[] indexes = new int[SceneBuilder.LevelCount];
+        int[] indexes = new int[firstLevels];
         for (int n = 1; n <= indexes.Length; n++)
         {
             MapTargetIcon icon = marker(scene, n).Find("TargetIcon").GetComponent<MapTargetIcon>();
@@ -275,7 +282,7 @@ public class MapTests
     /// <summary>Per marker: the orb's animation while the orb is shown, else null.</summary>
     private static string[] orbs(Scene scene)
     {
-        string[] states = new string[SceneBuilder.LevelCount];
+        string[] states = new string[firstLevels];
         for (int n = 1; n <= states.Length; n++)
         {
             Transform orb = marker(scene, n).Find("RewardOrb");
