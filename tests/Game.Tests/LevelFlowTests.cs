@@ -181,11 +181,9 @@ public class LevelFlowTests
         LevelManager level = scene.LevelManager;
         Play(scene, 25);
 
-        // The hinted swap, move after move.
-        while (level.Limit > 0 && AI.Instance.FindTip())
+        while (level.gameStatus == GameState.Playing && level.Limit > 0)
         {
-            Item tip = AI.Instance.tipItem;
-            level.SwitchItems(tip, level.GetItem(tip.Square.Col + (int)AI.Instance.vDirection.x, tip.Square.Row - (int)AI.Instance.vDirection.y));
+            PlayBestSwap(level);
         }
         scene.Step(2);
 
