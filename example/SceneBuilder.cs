@@ -477,7 +477,9 @@ public static class SceneBuilder
         levelManager.PrePlay = child(canvas, "PrePlay", false);
         add<AnimationManagerPrePlay>(levelManager.PrePlay);
 
+        // The pause menu lies over the board: item touches wait while it is open (MCInputHandler).
         GameObject menuPause = child(canvas, "MenuPause", false);
+        add<MCInputHandler>(menuPause);
         child(menuPause, "LifesPauseMenuText").AddComponent<TextMeshProUGUI>();
         add<AnimationManagerMenuPause>(menuPause);
         add<GUIEventsLevelPause>(child(canvas, "PauseButton")).MenuPause = menuPause;

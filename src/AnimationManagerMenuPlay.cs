@@ -76,20 +76,34 @@ public class AnimationManagerMenuPlay : MonoBehaviour, IAnimationManager
         if (chosenBoost != BoostType.None && boostAmount(chosenBoost) > 0 && KawaiiDataManager.Instance.Lifes > 0)
         {
             InitScript.Instance.SpendBoost(chosenBoost);
-            LevelManager.Instance.BoostStriped = chosenBoost == BoostType.Stripes ? 1 : 0;
-            LevelManager.Instance.BoostPackage = chosenBoost == BoostType.Packages ? 1 : 0;
-            LevelManager.Instance.BoostColorfulBomb = chosenBoost == BoostType.Colorful_bomb ? 1 : 0;
+            LevelManager.Instance.BoostStriped = 0;
+            LevelManager.Instance.BoostPackage = 0;
+            LevelManager.Instance.BoostColorfulBomb = 0;
+            switch (chosenBoost)
+            {
+                case BoostType.Stripes: LevelManager.Instance.BoostStriped = 1; break;
+                case BoostType.Packages: LevelManager.Instance.BoostPackage = 1; break;
+                default: LevelManager.Instance.BoostColorfulBomb = 1; break;
+            }
             LevelManager.Instance.PendingStartLevelWithBoost = true;
         }
         LevelManager.Instance.PlayLevel();
     }
 
     /// <summary>
-    /// Watches an ad; when it has finished, the level starts with a free booster.
+    /// Watches an ad; when it has finished, the level starts with a free booster. Without lives the
+    /// life shop opens instead, as from the play button.
     /// </summary>
     public void PlayWithAd()
     {
-        InitScript.Instance.ShowRewardedAds(RewardedAdsType.LevelWithFreeBoost);
+        if (KawaiiDataManager.Instance.Lifes > 0)
+        {
+            InitScript.Instance.ShowRewardedAds(RewardedAdsType.LevelWithFreeBoost);
+        }
+        else
+        {
+            LevelManager.Instance.PlayLevel();
+        }
     }
 
     public void CloseMenu()
@@ -106,14 +120,20 @@ public class AnimationManagerMenuPlay : MonoBehaviour, IAnimationManager
     private void chooseBoost(BoostType boostType)
     {
         LevelData level = LevelManager.Instance.LevelDataLogic.GetLevelData(LevelManager.Instance.currentLevel);
-        bool locked = boostType == BoostType.Stripes ? level.LockedStripesBooster
-            : boostType == BoostType.Packages ? level.LockedPackagesBooster : level.LockedColorfulBombBooster;
+        bool locked;
+        switch (boostType)
+        {
+            case BoostType.Stripes: locked = level.LockedStripesBooster; break;
+            case BoostType.Packages: locked = level.LockedPackagesBooster; break;
+            default: locked = level.LockedColorfulBombBooster; break;
+        }
         if (locked)
         {
             // A level that locks all three is a special level.
-            bool allLocked = level.LockedStripesBooster && level.LockedPackagesBooster && level.LockedColorfulBombBooster;
-            NotAvailableText.text = SmartLocalization.LanguageManager.Instance.GetTextValue(allLocked
-                ? MCLocalizeKeys.PlayMenuBoosterNotAvailableSpecialLevelText : MCLocalizeKeys.PlayMenuBoosterNotAvailableText);
+            string key = MCLocalizeKeys.PlayMenuBoosterNotAvailableText;
+            if (level.LockedStripesBooster && level.LockedPackagesBooster && level.LockedColorfulBombBooster)
+                key = MCLocalizeKeys.PlayMenuBoosterNotAvailableSpecialLevelText;
+            NotAvailableText.text = SmartLocalization.LanguageManager.Instance.GetTextValue(key);
             NotAvailableText.gameObject.SetActive(true);
             return;
         }

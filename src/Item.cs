@@ -18,8 +18,13 @@ public class Item : MonoBehaviour
 
 	public void OnMouseDown()
 	{
-		// A matched item playing its destroy clip has left its square.
-		pressed = Square.Item == this ? this : null;
+		// A matched item playing its destroy clip has left its square; while a menu is open over
+		// the board, touches do nothing.
+		pressed = null;
+		if (Square.Item == this && MCInputHandler.OpenViewCounter <= 0)
+		{
+			pressed = this;
+		}
 	}
 
 	public void OnMouseEnter()

@@ -179,7 +179,14 @@ public class KawaiiDataManager : MonoBehaviour
 	/// </summary>
 	public void SaveData()
 	{
-		setTime("DateOfExit", ServerTime.Now != DateTime.MinValue ? ServerTime.Now : DateTime.UtcNow);
+		if (ServerTime.Now != DateTime.MinValue)
+		{
+			setTime("DateOfExit", ServerTime.Now);
+		}
+		else
+		{
+			setTime("DateOfExit", DateTime.UtcNow);
+		}
 		PlayerPrefs.Save();
 	}
 
@@ -371,7 +378,11 @@ public class KawaiiDataManager : MonoBehaviour
 	/// </summary>
 	private int doneStatus(KawaiiMessageType type)
 	{
-		return type == KawaiiMessageType.MessageAskForLifeReferred ? 1 : 2;
+		if (type == KawaiiMessageType.MessageAskForLifeReferred)
+		{
+			return 1;
+		}
+		return 2;
 	}
 
 

@@ -342,7 +342,7 @@ public class LevelManager : MonoBehaviour
 		{
 			return;
 		}
-		if (System.Math.Abs(a.Square.Col - b.Square.Col) + System.Math.Abs(a.Square.Row - b.Square.Row) != 1)
+		if (Mathf.Abs(a.Square.Col - b.Square.Col) + Mathf.Abs(a.Square.Row - b.Square.Row) != 1)
 		{
 			return;
 		}
@@ -354,10 +354,16 @@ public class LevelManager : MonoBehaviour
 
 		swapItems(a, b);
 		// A rainbow item takes the colour it is swapped with, and clears with every item of it.
-		Item rainbow = a.Booster == BoostType.Colorful_bomb ? a : (b.Booster == BoostType.Colorful_bomb ? b : null);
-		if (rainbow != null)
+		Item rainbow = null;
+		if (a.Booster == BoostType.Colorful_bomb)
 		{
-			rainbow.Color = (rainbow == a ? b : a).Color;
+			rainbow = a;
+			rainbow.Color = b.Color;
+		}
+		else if (b.Booster == BoostType.Colorful_bomb)
+		{
+			rainbow = b;
+			rainbow.Color = a.Color;
 		}
 
 		idleSeconds = 0;
@@ -476,7 +482,11 @@ public class LevelManager : MonoBehaviour
 		}
 
 		Square square = levelData.SquaresArray[row * levelData.MaxCols + col];
-		return square == null ? null : square.Item;
+		if (square == null)
+		{
+			return null;
+		}
+		return square.Item;
 	}
 
 	#endregion
@@ -561,8 +571,19 @@ public class LevelManager : MonoBehaviour
 			}
 		}
 
-		items[Random.Range(0, items.Count)].Booster = BoostPackage > 0 ? BoostType.Packages
-			: (BoostColorfulBomb > 0 ? BoostType.Colorful_bomb : BoostType.Stripes);
+		Item boosted = items[Random.Range(0, items.Count)];
+		if (BoostPackage > 0)
+		{
+			boosted.Booster = BoostType.Packages;
+		}
+		else if (BoostColorfulBomb > 0)
+		{
+			boosted.Booster = BoostType.Colorful_bomb;
+		}
+		else
+		{
+			boosted.Booster = BoostType.Stripes;
+		}
 
 		BoostPackage = 0;
 		BoostStriped = 0;
@@ -593,10 +614,18 @@ public class LevelManager : MonoBehaviour
 	private void winLevel()
 	{
 		gameStatus = GameState.Win;
-		int stars = Score >= star3 ? 3 : (Score >= star2 ? 2 : 1);
+		int stars = 1;
+		if (Score >= star3)
+		{
+			stars = 3;
+		}
+		else if (Score >= star2)
+		{
+			stars = 2;
+		}
 
 		// The last level stays the reached one.
-		int reached = System.Math.Min(currentLevel + 1, LevelDataLogic.MaxLevel);
+		int reached = Mathf.Min(currentLevel + 1, LevelDataLogic.MaxLevel);
 
 		NetworkDataManager dataManager = NetworkManager.Instance.DataManager;
 		dataManager.SetPlayerScore(currentLevel, Score);
@@ -823,7 +852,14 @@ public class LevelManager : MonoBehaviour
 
 	private void showTarget()
 	{
-		TargetText.text = (target == Target.BLOCKS ? blocksLeft() : star1).ToString();
+		if (target == Target.BLOCKS)
+		{
+			TargetText.text = blocksLeft().ToString();
+		}
+		else
+		{
+			TargetText.text = star1.ToString();
+		}
 	}
 
 	private void createItem(Square square)

@@ -22,7 +22,10 @@ public class NetworkCurrencyManager
         if (change != 0)
         {
             KawaiiDataManager.Instance.GemsChangeWhileOffline = 0;
-            sendChange(change > 0 ? "GemsAdd" : "GemsSpend", Math.Abs(change), readBalance);
+            if (change > 0)
+                sendChange("GemsAdd", change, readBalance);
+            else
+                sendChange("GemsSpend", Mathf.Abs(change), readBalance);
             return;
         }
 
@@ -78,7 +81,9 @@ public class NetworkCurrencyManager
 
     private void sendChange(string eventKey, int amount, Action onSaved = null)
     {
-        int change = eventKey == "GemsAdd" ? amount : -amount;
+        int change = amount;
+        if (eventKey != "GemsAdd")
+            change = -amount;
         if (!ConnectionManager.Instance.IsAuthenticated)
         {
             KawaiiDataManager.Instance.GemsChangeWhileOffline += change;

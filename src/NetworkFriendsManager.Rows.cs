@@ -8,7 +8,9 @@ public partial class NetworkFriendsManager
     /// </summary>
     private void showLeadboardRows()
     {
-        GameObject menu = LevelManager.Instance.MenuComplete.activeSelf ? LevelManager.Instance.MenuComplete : InitScript.Instance.MenuPlay;
+        GameObject menu = InitScript.Instance.MenuPlay;
+        if (LevelManager.Instance.MenuComplete.activeSelf)
+            menu = LevelManager.Instance.MenuComplete;
         int index = 0;
         foreach (Transform child in menu.transform)
         {

@@ -79,7 +79,10 @@ public partial class NetworkFriendsManager
 
             foreach (var item in dic)
             {
-                // The dictionary key is the Facebook ID and the value is the backend user ID.
+                // The dictionary key is the Facebook ID and the value is the backend user ID. The
+                // player's own row of the social leaderboard is already in the list.
+                if (NetworkManager.Instance.IsYou(item.Value))
+                    continue;
                 FriendData tempFrienData = new FriendData { FacebookID = item.Key, UserID = item.Value };
                 FacebookManager.Instance.AddFriend(tempFrienData);
             }
@@ -136,6 +139,7 @@ public partial class NetworkFriendsManager
                 }
             }
 
+            setYourLevel(FacebookManager.Friends);
             NetworkManager.Instance.FriendsOnMapLoaded();
         });
     }
@@ -146,7 +150,20 @@ public partial class NetworkFriendsManager
             return;
 
         setRandomFriendsPicture();
+        setYourLevel(RandomFriends);
         NetworkManager.Instance.FriendsOnMapLoaded();
+    }
+
+    /// <summary>
+    /// The player's own entry stands at the level she has reached, which a won level raises.
+    /// </summary>
+    private void setYourLevel(List<FriendData> friends)
+    {
+        FriendData you = friends.Find(bk => NetworkManager.Instance.IsYou(bk.UserID));
+        if (you != null)
+        {
+            you.Level = KawaiiDataManager.Instance.LatestReachedLevel;
+        }
     }
 
     private void setRandomFriendsPicture()

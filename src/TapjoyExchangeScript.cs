@@ -39,14 +39,9 @@ public class TapjoyExchangeScript : MonoBehaviour
     public TextMeshProUGUI OrbAmountText;
     public TextMeshProUGUI LoadingText;
 
-    public void Start()
-    {
-        ReloadOrbAmount();
-    }
-
     /// <summary>
     /// Paired with OnDisable so a disabled panel gets no callbacks and handlers are never added
-    /// twice.
+    /// twice. The balance is read each time the panel opens, as orbs can arrive while it is closed.
     /// </summary>
     public void OnEnable()
     {
@@ -57,6 +52,8 @@ public class TapjoyExchangeScript : MonoBehaviour
         TapjoyLogic.OnGetBalanceFailed += onGetBalanceFailed;
         TapjoyLogic.OnSpendCurrency += onSpendCurrency;
         TapjoyLogic.OnSpendCurrencyFailed += onSpendCurrencyFailed;
+
+        ReloadOrbAmount();
     }
 
     public void OnDisable()

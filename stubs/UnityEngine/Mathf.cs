@@ -11,6 +11,16 @@ namespace UnityEngine
             return Math.Abs(f);
         }
 
+        public static int Abs(int value)
+        {
+            return Math.Abs(value);
+        }
+
+        public static int Min(int a, int b)
+        {
+            return Math.Min(a, b);
+        }
+
         /// <summary>Interpolates between a and b, t clamped to 0..1.</summary>
         public static float Lerp(float a, float b, float t)
         {

@@ -240,6 +240,7 @@ public class ConnectionTests
         Scene scene = TestScene.Build();
         GS.ServerHandler = server();
         Facebook.Unity.FB.SetTestUser("fb-1", "fb-token");
+        PlayerPrefs.SetInt("DialogRead_FirstStart", 1);
         scene.RunSeconds(2f);
 
         Assert.Equal("fb-token", GS.SentRequests.Find(r => r.Kind == "FacebookConnectRequest").Data.GetString("accessToken"));
@@ -247,6 +248,13 @@ public class ConnectionTests
         Assert.True(scene.Get<PlayerAvatar>().image.enabled);
         Assert.False(scene.FacebookManager.FacebookButton.activeSelf);
         Assert.Equal(new[] { "user-fb", "user-f2" }, avatarUsers(scene));
+
+        // Back on the map after a won level, her avatar stands at the level she reached.
+        TestScene.Play(scene, 1);
+        TestScene.Win(scene.LevelManager);
+        scene.Get<AnimationManagerMenuComplete>().Next();
+        scene.Step(2);
+        Assert.Equal(scene.LevelsMap.transform.Find("Level2").position, FacebookManager.Friends.Find(f => f.UserID == "user-fb").Avatar.transform.position);
 
         GS.Reconnect();
         scene.RunSeconds(2f);
@@ -328,9 +336,12 @@ public class ConnectionTests
             }
             if (kind == "SocialLeaderboardDataRequest")
             {
+                // The social board holds the player's own row too.
                 GSRequestData friend = new GSRequestData().Add("userId", "user-f2").Add("rank", 1).Add("Level", 4)
                     .Add("externalIds", new GSRequestData().Add("FB", "fb-2"));
-                return new GSRequestData().Add("data", new List<object> { friend });
+                GSRequestData own = new GSRequestData().Add("userId", "user-fb").Add("rank", 2).Add("Level", 1)
+                    .Add("externalIds", new GSRequestData().Add("FB", "fb-1"));
+                return new GSRequestData().Add("data", new List<object> { friend, own });
             }
             if (kind == "RegistrationRequest" || (kind == "LogEventRequest" && data.GetString("eventKey") == "EmailGet"))
             {

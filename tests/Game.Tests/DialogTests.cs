@@ -109,14 +109,14 @@ public class DialogTests
         Assert.Equal(1, PlayerPrefs.GetInt("DialogRead_IntroductionBarriers", 0));
         TestScene.Call(scene.Get<GameFieldAnim>(), "EndAnimGamField");
 
-        // Level 5 (moves) won with its last move; its complete menu leads on to level 6.
+        // Level 5 won by clearing its blocks; it has no dialog after, and its complete menu leads on
+        // to level 6.
         LevelManager levels = scene.LevelManager;
-        levels.Score = levels.star1;
-        levels.Limit = 1;
-        for (int i = 0; i < levels.Squares.Length - 1 && levels.Limit == 1; i++)
+        while (levels.gameStatus == GameState.Playing && levels.Limit > 0)
         {
-            levels.SwitchItems(levels.Squares[i].Item, levels.Squares[i + 1].Item);
+            TestScene.PlayBestSwap(levels);
         }
+        Assert.True(levels.MenuComplete.activeSelf);
         Assert.Null(levels.Textbox);
         scene.Get<AnimationManagerMenuComplete>().Next();
         levels.PlayLevel();

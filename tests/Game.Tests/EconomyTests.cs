@@ -84,31 +84,13 @@ public class EconomyTests
         Assert.Equal(5, Tapjoy.CurrencyBalance);
         Assert.True(scene.View("InfoView").activeSelf);
         Assert.Equal("You need at least 10 orbs to exchange them.", scene.Get<AnimationManagerInfoView>().MessageText.text);
-    }
 
-    [Fact]
-    public void BoosterIsBoughtWhileTheGemsCoverItElseTheGemShopOpens()
-    {
-        Scene scene = start();
-        KawaiiDataManager data = scene.KawaiiDataManager;
-        data.Gems = 20;
-        AnimationManagerBoostShop boostShop = scene.Get<AnimationManagerBoostShop>();
-        boostShop.gameObject.SetActive(true);
-        Assert.True(boostShop.BuyBoost(BoostType.Bomb, 15, 3));
-        Assert.True(boostShop.BuyBoost(BoostType.Stripes, 5, 1)); // the last gems
-        scene.Step();
-        Assert.Equal(0, data.Gems);
-        Assert.Equal(3, data.BoostBomb);
-        Assert.False(boostShop.gameObject.activeSelf);
-        Assert.Contains(sent("BoosterSet"), d => d.GetLong("Boost_Bomb") == 3);
-        Assert.Equal("Bomb", Analytics.Events.First(e => e.Key == "BuyBooster").Value["Type"]);
-
-        boostShop.gameObject.SetActive(true);
-        Assert.False(boostShop.BuyBoost(BoostType.Hand, 10, 1));
-        scene.Step();
-        Assert.Equal(0, data.BoostHand);
-        Assert.True(scene.View("GemsShop").activeSelf);
-        Assert.Equal(MCBuyGemsSource.BoostMenu, AnimationManagerGemsShop.BuySource);
+        // Orbs that arrive while the panel is closed show when it opens again.
+        scene.Get<AnimationManagerTapjoyContent>().CloseMenu();
+        Tapjoy.EarnCurrency(30);
+        scene.Get<AnimationManagerGemsShop>().OpenTapjoy();
+        scene.Step(2);
+        Assert.Equal("35 <sprite=0>", exchange.OrbAmountText.text);
     }
 
     [Fact]
@@ -221,6 +203,7 @@ public class EconomyTests
         Assert.True(scene.View("BoostShop").activeSelf);
         menu.BuyBoost();
         Assert.True(scene.View("GemsShop").activeSelf);
+        Assert.Equal(MCBuyGemsSource.BoostMenu, AnimationManagerGemsShop.BuySource);
         Assert.Equal(0, data.BoostPackages);
         scene.View("GemsShop").SetActive(false);
         data.Gems = 10;
@@ -228,6 +211,7 @@ public class EconomyTests
         Assert.Equal(3, data.BoostPackages);
         Assert.Equal(0, data.Gems);
         Assert.False(scene.View("BoostShop").activeSelf);
+        Assert.Equal("Packages", Analytics.Events.First(e => e.Key == "BuyBooster").Value["Type"]);
 
         // Owned: one is spent, here and on the server, and lies on the field.
         menu.ChooseStripes();

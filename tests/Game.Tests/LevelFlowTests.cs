@@ -1,6 +1,7 @@
 using GameSparks.Core;
 using UnityEngine;
 using Xunit;
+using static TestScene;
 
 /// <summary>J14 play a level, J15 pause, J16 out of time, J17 finish, J20 hint, J33 ads at game states, J34 free booster.</summary>
 public class LevelFlowTests
@@ -61,6 +62,30 @@ public class LevelFlowTests
         TestScene.Call(first.GetComponent<ItemAnimEvents>(), "SetAnimationDestroyingFinished");
         scene.Step();
         Assert.True(first == null);
+
+        // Played on to the first cascade: its n-th wave scores n times its items' points (its popup
+        // comes just before its multiplier), and the word adds up the cascade's points.
+        while (!level.GratzWord.gameObject.activeSelf && level.Limit > 0)
+        {
+            PlayBestSwap(level);
+        }
+        Assert.Equal("x2", level.GameField.GetComponentInChildren<ComboMultiplierScript>().ComboMultiplier.text);
+        int cascadePoints = 0;
+        PopupScoreScript wave = null;
+        foreach (Transform child in level.GameField.transform)
+        {
+            ComboMultiplierScript combo = child.GetComponent<ComboMultiplierScript>();
+            if (child.GetComponent<PopupScoreScript>() != null)
+            {
+                wave = child.GetComponent<PopupScoreScript>();
+            }
+            else if (combo != null)
+            {
+                Assert.Equal(0, int.Parse(wave.Score.text) % (10 * int.Parse(combo.ComboMultiplier.text.Substring(1))));
+                cascadePoints += int.Parse(wave.Score.text);
+            }
+        }
+        Assert.Equal("+" + cascadePoints, level.GratzWord.CascadePoints.text);
     }
 
     [Fact]
@@ -129,6 +154,7 @@ public class LevelFlowTests
     public void WonLevelStoresTheResultAndGivesItsRewardOnce()
     {
         Scene scene = OnMap();
+        PlayerPrefs.SetInt("FeedbackChoice", -1);
         LevelManager level = scene.LevelManager;
         KawaiiDataManager data = scene.KawaiiDataManager;
         AnimationManagerMenuComplete complete = scene.Get<AnimationManagerMenuComplete>();
@@ -172,29 +198,6 @@ public class LevelFlowTests
         Assert.Equal(GameState.CreateMap, level.gameStatus);
         Assert.True(scene.MenuPlay.activeSelf);
         Assert.Equal(5, PlayerPrefs.GetInt("OpenLevel"));
-    }
-
-    [Fact]
-    public void LastLevelIsWonByPlayingEarnsAPromoCodeAndStaysTheReachedOne()
-    {
-        Scene scene = LoggedIn();
-        LevelManager level = scene.LevelManager;
-        Play(scene, 25);
-
-        while (level.gameStatus == GameState.Playing && level.Limit > 0)
-        {
-            PlayBestSwap(level);
-        }
-        scene.Step(2);
-
-        Assert.True(level.MenuComplete.activeSelf);
-        Assert.Equal(25, scene.KawaiiDataManager.LatestReachedLevel);
-        Assert.Contains(GS.SentRequests, r => r.Data.GetString("eventKey") == "PromoCodeSet" && r.Data.GetInt("level") == 25);
-        Assert.DoesNotContain(GS.SentRequests, r => r.Data.GetString("eventKey") == "LevelSetHighest");
-        // The complete menu lists the level's leaderboard: here only the player's own new score.
-        LeadboardObject row = level.MenuComplete.transform.Find("LeadboardRow1").GetComponent<LeadboardObject>();
-        Assert.True(row.gameObject.activeSelf);
-        Assert.Equal("1 " + level.Score, row.place.text + " " + row.score.text);
     }
 
     [Fact]
@@ -244,6 +247,9 @@ public class LevelFlowTests
         Assert.Equal("4", scene.InitScript.LifesPauseMenuText.text);
         scene.RunSeconds(10f);
         Assert.Equal(89, level.Limit);
+        // Touches on the board under the menu make no move.
+        Swap(level);
+        Assert.Equal(0, level.Score);
 
         menu.CloseMenu();
         scene.RunSeconds(1f);
@@ -319,7 +325,7 @@ public class LevelFlowTests
     [Fact]
     public void EveryShippedLevelIsWonByPlayingWell()
     {
-        Scene scene = OnMap();
+        Scene scene = LoggedIn();
         LevelManager level = scene.LevelManager;
         PlayerPrefs.SetInt("FeedbackChoice", -1);
         for (int number = 1; number <= level.LevelDataLogic.MaxLevel; number++)
@@ -337,10 +343,20 @@ public class LevelFlowTests
             Assert.Equal(GameState.Win, level.gameStatus);
             Assert.True(level.MenuComplete.activeSelf);
             Assert.Equal(level.target == Target.BLOCKS ? "0" : level.star1.ToString(), level.TargetText.text);
-            level.MenuComplete.SetActive(false);
+            if (number < level.LevelDataLogic.MaxLevel)
+            {
+                level.MenuComplete.SetActive(false);
+            }
         }
-        // The first cascade of a move scores twice its items' points.
-        Assert.Equal("x2", level.GameField.GetComponentInChildren<ComboMultiplierScript>().ComboMultiplier.text);
+
+        // The last level earns a promo code and stays the reached one.
+        scene.Step(2);
+        Assert.Equal(25, scene.KawaiiDataManager.LatestReachedLevel);
+        Assert.Contains(GS.SentRequests, r => r.Data.GetString("eventKey") == "PromoCodeSet" && r.Data.GetInt("level") == 25);
+        // Its complete menu lists the level's leaderboard: here only the player's own new score.
+        LeadboardObject row = level.MenuComplete.transform.Find("LeadboardRow1").GetComponent<LeadboardObject>();
+        Assert.True(row.gameObject.activeSelf);
+        Assert.Equal("1 " + level.Score, row.place.text + " " + row.score.text);
     }
 
     [Fact]
@@ -367,7 +383,19 @@ public class LevelFlowTests
     {
         Scene scene = OnMap();
         LevelManager level = scene.LevelManager;
+        int videos = 0;
+        scene.TapjoyLogic.OnVideoFinished += () => videos++;
         OpenPlayMenu(scene, 1);
+
+        // Without lives the ad button opens the life shop, as play does, and shows no ad.
+        scene.KawaiiDataManager.Lifes = 0;
+        scene.Get<AnimationManagerMenuPlay>().PlayWithAd();
+        scene.RunSeconds(2f);
+        Assert.Equal(0, videos);
+        Assert.True(scene.InitScript.LiveShop.gameObject.activeSelf);
+        Assert.Equal(GameState.CreateMap, level.gameStatus);
+        scene.InitScript.LiveShop.gameObject.SetActive(false);
+        scene.KawaiiDataManager.Lifes = 5;
 
         Assert.True(scene.Get<AnimationManagerMenuPlay>().AdButton.activeSelf);
         scene.Get<AnimationManagerMenuPlay>().PlayWithAd();
@@ -413,7 +441,7 @@ public class LevelFlowTests
                 cleared.Add(square.Item);
             }
         }
-        level.SwitchItems(rainbow, other);
+        Drag(rainbow, other);
         Assert.Equal(19, level.Limit);
         Assert.All(cleared, item => Assert.NotSame(item, item.Square.Item));
     }
@@ -450,116 +478,5 @@ public class LevelFlowTests
         scene.RunSeconds(1f);
         Assert.Equal(0, scene.LevelManager.Limit);
         scene.Get<AnimationManagerPreFailed>().WaitForGiveUp();
-    }
-
-    /// <summary>Rows alternate 0 1 0 1.., 2 3 2 3..: no run and no swap makes one.</summary>
-    private static void Pattern(LevelManager level)
-    {
-        foreach (Square square in level.Squares)
-        {
-            if (square != null)
-            {
-                square.Item.Color = square.Col % 2 + 2 * (square.Row % 2);
-            }
-        }
-    }
-
-    /// <summary>The last move makes a run with the first star's score: the level is won.</summary>
-    private static void Win(LevelManager level)
-    {
-        level.Score = level.star1;
-        level.Limit = 1;
-        Swap(level);
-    }
-
-    /// <summary>Row 1 as 3 3 2 3..: the drag of (2,1) onto (3,1) makes 3 3 3.</summary>
-    private static void Swap(LevelManager level)
-    {
-        Pattern(level);
-        level.GetItem(0, 1).Color = 3;
-        Drag(level.GetItem(2, 1), level.GetItem(3, 1));
-    }
-
-    /// <summary>A touch going down on one item and moving onto another, as the engine reports it.</summary>
-    private static void Drag(Item from, Item to)
-    {
-        TestScene.Call(from, "OnMouseDown");
-        TestScene.Call(to, "OnMouseEnter");
-        TestScene.Call(from, "OnMouseUp");
-    }
-
-    /// <summary>
-    /// Drags the swap whose runs take the most items, counting an item on a block ten times and,
-    /// while blocks are left, one less per square from the runs to the nearest block.
-    /// </summary>
-    private static void PlayBestSwap(LevelManager level)
-    {
-        Item best = null, bestNeighbour = null;
-        int bestValue = int.MinValue;
-        foreach (Square square in level.Squares)
-        {
-            if (square == null)
-            {
-                continue;
-            }
-            foreach (Item neighbour in new[] { level.GetItem(square.Col + 1, square.Row), level.GetItem(square.Col, square.Row + 1) })
-            {
-                Item item = square.Item;
-                if (neighbour == null)
-                {
-                    continue;
-                }
-                int color = item.Color;
-                item.Color = neighbour.Color;
-                neighbour.Color = color;
-                System.Collections.Generic.List<Item> matches = level.GetMatches();
-                neighbour.Color = item.Color;
-                item.Color = color;
-                if (!matches.Contains(item) && !matches.Contains(neighbour))
-                {
-                    continue;
-                }
-                int value = matches.Count, distance = 99;
-                foreach (Item matched in matches)
-                {
-                    value += matched.Square.HasBlock ? 10 : 0;
-                    foreach (Square block in level.Squares)
-                    {
-                        if (block != null && block.HasBlock)
-                        {
-                            distance = System.Math.Min(distance, System.Math.Abs(block.Col - matched.Square.Col) + System.Math.Abs(block.Row - matched.Square.Row));
-                        }
-                    }
-                }
-                value -= distance % 99;
-                if (value > bestValue)
-                {
-                    bestValue = value;
-                    best = item;
-                    bestNeighbour = neighbour;
-                }
-            }
-        }
-        Drag(best, bestNeighbour);
-    }
-
-    private static void OpenPlayMenu(Scene scene, int number)
-    {
-        if (scene.KawaiiDataManager.LatestReachedLevel < number)
-        {
-            scene.KawaiiDataManager.LatestReachedLevel = number;
-        }
-        scene.LevelsMap.OnLevelTapped(number);
-        Assert.True(scene.MenuPlay.activeSelf);
-    }
-
-    /// <summary>From the map to Playing, the host playing the banner's and the field's animation events.</summary>
-    private static void Play(Scene scene, int number)
-    {
-        OpenPlayMenu(scene, number);
-        scene.LevelManager.PlayLevel();
-        scene.Get<AnimationManagerPrePlay>().OnFinished();
-        TestScene.Call(scene.Get<GameFieldAnim>(), "EndAnimGamField");
-        Assert.Equal(GameState.Playing, scene.LevelManager.gameStatus);
     }
 }

@@ -106,9 +106,9 @@ public class ServerDataTests
 
         // Slots 1 and 4: at the markers of levels 3 and 5, with the slots' pictures.
         Transform avatars = scene.LevelsMap.transform.Find("Avatars");
-        Assert.Equal(2, avatars.childCount);
+        Assert.Equal(3, avatars.childCount);
         List<FriendData> friends = scene.NetworkManager.FriendsManager.RandomFriends;
-        Assert.Equal(new[] { "p1", "p4" }, friends.ConvertAll(f => f.UserID));
+        Assert.Equal(new[] { "p1", "p4", "me" }, friends.ConvertAll(f => f.UserID));
         int[] levels = { 3, 5 };
         int[] pictures = { 1, 4 };
         for (int i = 0; i < 2; i++)
@@ -118,6 +118,14 @@ public class ServerDataTests
             Assert.Equal(scene.LevelsMap.transform.Find("Level" + levels[i]).position, avatar.position);
             Assert.Same(scene.InitScript.RandomFriendsSprites[pictures[i]], avatar.GetComponentInChildren<Image>().sprite);
         }
+
+        // Her own avatar stands at the level she has reached, after a won level too.
+        Assert.Equal(scene.LevelsMap.transform.Find("Level1").position, avatars.GetChild(2).position);
+        TestScene.Play(scene, 1);
+        TestScene.Win(scene.LevelManager);
+        scene.Get<AnimationManagerMenuComplete>().Next();
+        scene.Step(2);
+        Assert.Equal(scene.LevelsMap.transform.Find("Level2").position, avatars.GetChild(2).position);
     }
 
     [Fact]
@@ -223,11 +231,12 @@ public class ServerDataTests
     {
         if (name != "RandomPlayersGet")
             return null;
-        // Slot 2 has no level, slot 3 no id: only 1 and 4 are players.
+        // Slot 2 has no level, slot 3 no id: only 1 and 4 are players; slot 5 is the player herself.
         return script("Friend1PlayerId", "p1", "Friend1LevelData", new List<object> { row("Level", 3) },
             "Friend2PlayerId", "p2",
             "Friend3LevelData", new List<object> { row("Level", 2) },
-            "Friend4PlayerId", "p4", "Friend4LevelData", new List<object> { row("Level", 5) });
+            "Friend4PlayerId", "p4", "Friend4LevelData", new List<object> { row("Level", 5) },
+            "Friend5PlayerId", "me", "Friend5LevelData", new List<object> { row("Level", 1) });
     }
 
     private static GSData script(params object[] keysAndValues)
