@@ -90,7 +90,8 @@ public class AnimationManagerFeedbackRequestView : MonoBehaviour, IAnimationMana
             if (help == null)
             {
                 // Retried here because the popup may have been enabled without a supported
-                // platform. On platforms other than Android and iOS, help is still null.
+                // platform. On platforms other than Android and iOS, help is still null and no
+                // chat opens.
                 initHelpshift();
             }
 
@@ -101,7 +102,8 @@ public class AnimationManagerFeedbackRequestView : MonoBehaviour, IAnimationMana
             Dictionary<string, object> myMeta = new Dictionary<string, object>();
             myMeta.Add("AccountID", accID);
             // The account id lets support staff match the conversation to a player.
-            help.showConversationWithMeta(myMeta);
+            if (help != null)
+                help.showConversationWithMeta(myMeta);
             gameObject.SetActive(false);
         }
         else

@@ -32,8 +32,9 @@ public class AnimationManagerPreFailed : MonoBehaviour, IAnimationManager
 
     public void Update()
     {
+        // Escape ends the banner: with the limit still spent the level is over.
         if (Input.GetKeyDown(KeyCode.Escape))
-            CloseMenu();
+            OnFinished();
     }
 
     /// <summary>

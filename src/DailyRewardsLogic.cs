@@ -79,8 +79,16 @@ public class DailyRewardsLogic : MonoBehaviour
 
     public void ClaimReward()
     {
-        // The day index has advanced by now, so the just-claimed day shows full.
+        // The day index has advanced by now, so the just-claimed day shows full. After the seventh
+        // day it has wrapped to 0, and all seven were claimed.
         setDailyProgress();
+        if (KawaiiDataManager.Instance.DailyRewardLastRewardedDay == 0)
+        {
+            foreach (DailyRewardScript reward in DailyRewards)
+            {
+                reward.SetRewardReached();
+            }
+        }
 
         PendingReward = false;
         RewardPopup.SetActive(false);

@@ -403,7 +403,7 @@ public class FortuneWheelManager : MonoBehaviour
 				// pointerPosition is the angle inside the current 36-degree sector. Near a sector
 				// border a coroutine moves the wheel until the pointer lies between 6 and 30
 				// degrees.
-				if(pointerPosition < 6f || pointerPosition > 33f)
+				if(pointerPosition < 6f)
 				{
 					// correction 2
 					StartCoroutine(FinishRotation(0.05f, 1f));

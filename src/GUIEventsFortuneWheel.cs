@@ -161,6 +161,7 @@ public class GUIEventsFortuneWheel : MonoBehaviour {
         // The controller enables the free spin before the panels switch over.
         FortuneWheelController.Instance.EnableFreeSpin();
         Header.text = LanguageManager.Instance.GetTextValue(MCLocalizeKeys.FortuneWheelHeaderWithoutTime);
+        this.Header.gameObject.SetActive(true);
         this.TimerObject.SetActive(false);  // deactivate the timer panel
 
         // show star particles

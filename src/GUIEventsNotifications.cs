@@ -38,6 +38,12 @@ public class GUIEventsNotifications : MonoBehaviour {
         AnimationManagerNotifications.OnUpdateNotificationCount += this.updateNotificationAmount;
     }
 
+    public void OnDestroy()
+    {
+        NetworkManager.Instance.DataManager.OnUpdateNotificationCount -= this.updateNotificationAmount;
+        AnimationManagerNotifications.OnUpdateNotificationCount -= this.updateNotificationAmount;
+    }
+
 	#endregion
 	#region ACTION_EVENTS
 

@@ -42,9 +42,8 @@ public class GameSparksFriendsManager
 				{
 					Debug.LogError("Error Retrieving friends Data...");
 
-					// On error the callback is never invoked, so a caller waiting on it gets no
-					// result at all.
-					return;
+					// On error the callback gets an empty list, as for the random players.
+					Callback(new Dictionary<string, string>());
 				}
 			});
     }
@@ -125,7 +124,7 @@ public class GameSparksFriendsManager
 						
 						Debug.Log(entry.UserId + " " + entry.JSONData["Level"]);
 						// This throws if two entries share a UserId or if Level is not an integer
-						// string. As above, the callback is skipped on error.
+						// string.
 						_userIDs.Add(entry.UserId, int.Parse(entry.JSONData["Level"].ToString()));
                     }
 
@@ -136,7 +135,7 @@ public class GameSparksFriendsManager
                 {
                     Debug.LogError("Error Retrieving friends Data...");
 
-                    return;
+                    Callback(new Dictionary<string, int>());
                 }
             });
     }

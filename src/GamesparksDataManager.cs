@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using GameSparks.Api.Requests;
 using GameSparks.Api.Responses;
 using GameSparks.Core;
@@ -468,13 +469,11 @@ public class GamesparksDataManager
                     var freeSpin = response.ScriptData.GetString("spin_Data");
                     if (!string.IsNullOrEmpty(freeSpin))
                     {
-                        // The server returns the stored time as a string, and DateTime.Parse uses
-                        // the current culture. There is no try/catch here, so a string it cannot
-                        // parse throws inside the response handler and the callback is never
-                        // called.
-                        Callback(DateTime.Parse(freeSpin));
-                        Debug.Log("LastSpinTime Set To GameSparks: " + DateTime.Parse(freeSpin).ToLongDateString() + " | " +
-                                  DateTime.Parse(freeSpin).ToLongTimeString());
+                        // The server returns the stored time as a string, read with the invariant
+                        // culture whatever the device's culture is.
+                        Callback(DateTime.Parse(freeSpin, CultureInfo.InvariantCulture));
+                        Debug.Log("LastSpinTime Set To GameSparks: " + DateTime.Parse(freeSpin, CultureInfo.InvariantCulture).ToLongDateString() + " | " +
+                                  DateTime.Parse(freeSpin, CultureInfo.InvariantCulture).ToLongTimeString());
                     }
                     else
                     {
@@ -513,8 +512,8 @@ public class GamesparksDataManager
                             var lastFreeSpin = freeSpinData.GetString("LastSpinTime");
                             if (!string.IsNullOrEmpty(lastFreeSpin))
                             {
-                                lastSpinTime = DateTime.Parse(lastFreeSpin);
-                                Debug.Log("LastSpinTime Received From GameSparks: " + DateTime.Parse(lastFreeSpin));
+                                lastSpinTime = DateTime.Parse(lastFreeSpin, CultureInfo.InvariantCulture);
+                                Debug.Log("LastSpinTime Received From GameSparks: " + lastSpinTime);
                             }
                             else
                                 Debug.LogWarning("Error parsing LastSpinTime. Maybe there is no previous date saved!");

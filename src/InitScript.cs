@@ -157,7 +157,7 @@ public class InitScript : MonoBehaviour
 		}
 
 		// Load GameSparks data
-		if (ConnectionManager.Instance.IsAuthenticated)
+		if (ConnectionManager.Instance != null && ConnectionManager.Instance.IsAuthenticated)
 		{
 			RemoteSettings.CallOnUpdate();
 			NetworkManager.Instance.CurrencyManager.GetBalance();
@@ -179,11 +179,11 @@ public class InitScript : MonoBehaviour
 		}
 		else
 		{
-			FacebookManager.Instance.FacebookButton.SetActive(true);
+			FacebookButton.SetActive(true);
 		}
 
 		// Friends
-		if (ConnectionManager.Instance.IsAuthenticated)
+		if (ConnectionManager.Instance != null && ConnectionManager.Instance.IsAuthenticated)
 		{
 			NetworkManager.Instance.FriendsManager.GetFriends();
 		}
@@ -553,7 +553,7 @@ public class InitScript : MonoBehaviour
 		{
 			NetworkManager.Instance.PlayerPictureLoaded();
 
-			if (ConnectionManager.Instance.IsAuthenticated)
+			if (ConnectionManager.Instance != null && ConnectionManager.Instance.IsAuthenticated)
 			{
 				LevelManager.Instance.MarkSpecialLevelsOnMap();
 			}

@@ -61,8 +61,8 @@ public class KawaiiBranchIOLogic : MonoBehaviour {
 	}
 
 	public void OnDisable(){
-		// Reset on hide too, but infoShown is kept, so after reopening the first tap can move a
-		// panel that is already closed.
+		// Reset on hide too, so after reopening the first tap opens the panel.
+		infoShown = false;
 		InfoImage.SetActive (false);
 		InfoImage.transform.DOLocalMoveY(45f, 0);
 	}

@@ -48,11 +48,12 @@ public class KawaiiLive2DCharacter : MonoBehaviour {
 		IsInFront = true;
 		const float fadeDuration = 0.2f;
 		// The step scales with frame time so the fade takes about 0.2 s whatever the frame rate;
-		// the last frame may stop just below full opacity.
+		// the last frame may stop just below full opacity, so it is set in full after the loop.
 		for (var t = 0.0f; t < 1.0f; t += Time.deltaTime / fadeDuration) {
 			RenderController.Opacity = Mathf.Lerp (0.0f, 1.0f, t);
 			yield return null;
 		}
+		RenderController.Opacity = 1.0f;
 		AnimatorController.enabled = true;
 	}
 

@@ -106,10 +106,14 @@ public class LeadboardObject : MonoBehaviour
         }
         catch(System.Exception e)
         {
-            // Only exceptions with an inner exception get logged; others are dropped silently.
+            // An inner exception is logged in place of the one that wraps it.
             if(e.InnerException != null)
             {
                 Debug.LogException(new System.Exception("SetRandomFriendImageException", e.InnerException));
+            }
+            else
+            {
+                Debug.LogException(new System.Exception("SetRandomFriendImageException", e));
             }
         }
     }

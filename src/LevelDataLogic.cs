@@ -160,7 +160,10 @@ public class LevelDataLogic {
             } catch {
                 var t = Resources.Load ("Levels/" + levelNumber) as TextAsset;
                 if (t != null) {
-                    levelDataList.Add (processGameDataFromString (t.text, levelNumber));
+                    try {
+                        levelDataList.Add (processGameDataFromString (t.text, levelNumber));
+                    } catch {
+                    }
                 }
             }
             levelNumber++;
@@ -360,6 +363,7 @@ public class LevelDataLogic {
         localLevelData.CreateCountTargets = updatedLevelData.CreateCountTargets;
         localLevelData.CombineCountTargets = updatedLevelData.CombineCountTargets;
         localLevelData.IngrCountTarget = updatedLevelData.IngrCountTarget;
+        localLevelData.IngrTarget = updatedLevelData.IngrTarget;
         localLevelData.CollectItems = updatedLevelData.CollectItems;
         localLevelData.CreateAndCombineTargets = updatedLevelData.CreateAndCombineTargets;
     } 

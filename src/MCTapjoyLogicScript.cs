@@ -276,8 +276,8 @@ public class MCTapjoyLogicScript : MonoBehaviour {
 
 	/// <summary>
 	/// Placement names must match the five literals exactly; any other name creates nothing and
-	/// returns false. The waiting flag is set only when createdFromAdRequest is true, which no call
-	/// here passes.
+	/// returns false. The waiting flag is set only when createdFromAdRequest is true, as for a
+	/// placement made to be shown.
 	/// </summary>
 	private bool createPlacement(string placementName, bool createdFromAdRequest = false)
 	{
@@ -508,11 +508,10 @@ public class MCTapjoyLogicScript : MonoBehaviour {
 		}
 		else
 		{
-			this.createPlacement(placementName, false);
-			return true;
+			return this.createPlacement(placementName, true);
 		}
 
-		// False only when the placement exists but has no content at all, which lets
+		// False when the placement has no content at all or cannot be made, which lets
 		// ShowNoRewardVideo try the next tier.
 		return false;
 	}

@@ -100,21 +100,21 @@ public partial class NetworkDataManager
         if (!ConnectionManager.Instance.IsAuthenticated)
             return;
 
-        dataManager.GetPlayerScore(LevelManager.Instance.currentLevel, (levelScore) =>
+        // The reply belongs to the level asked for, even if another level opens before it comes.
+        int level = LevelManager.Instance.currentLevel;
+        dataManager.GetPlayerScore(level, (levelScore) =>
         {
-            // The callback rereads currentLevel rather than using the value from the time of the
-            // request.
-            int localScore = KawaiiDataManager.Instance.GetLevelScore(LevelManager.Instance.currentLevel);
+            int localScore = KawaiiDataManager.Instance.GetLevelScore(level);
 
             // A positive server score replaces the local one. When the server has none but the
             // device does, the local score is uploaded and the level progression is tracked.
             if (levelScore > 0)
-                KawaiiDataManager.Instance.AddLevelScore(LevelManager.Instance.currentLevel, levelScore);
+                KawaiiDataManager.Instance.AddLevelScore(level, levelScore);
             else if (localScore > 0)
             {
-                Debug.LogWarning("Level Score missing on server -> sending Level " + LevelManager.Instance.currentLevel +" > Score: " + localScore);
-                dataManager.SetPlayerScore(LevelManager.Instance.currentLevel, localScore);
-                EventsListener.Instance.TrackLevelProgression(LevelManager.Instance.currentLevel);
+                Debug.LogWarning("Level Score missing on server -> sending Level " + level +" > Score: " + localScore);
+                dataManager.SetPlayerScore(level, localScore);
+                EventsListener.Instance.TrackLevelProgression(level);
             }
 
             // The callback gets the raw server score, which is 0 when the server had none. It is

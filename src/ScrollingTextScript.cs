@@ -27,6 +27,7 @@ public class ScrollingTextScript : MonoBehaviour
         {
             // X wraps every 30% of the text width, e.g. a width of 500 wraps at 150.
             TextTransform.localPosition = new Vector3(-scrollPosition % (width * 0.3f), startPosition.y, startPosition.z);
+            scrollPosition += ScrollSpeed * Time.deltaTime;
 
             yield return null;
         }

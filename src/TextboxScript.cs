@@ -84,6 +84,7 @@ public class TextboxScript : MonoBehaviour
 
     public void OnDestroy()
     {
+        continueSequence.Kill();
         if (Gradient != null)
         {
             Destroy(Gradient);
@@ -503,6 +504,7 @@ public class TextboxScript : MonoBehaviour
     private void destroyModel(ref KawaiiLive2DCharacter charObject, bool destroyImmediatly)
     {
         StartCoroutine(charObject.FadeOut(destroyImmediatly));
+        charObject = null;
 
         Debug.LogWarning("Destroyed model");
     }

@@ -35,6 +35,7 @@ public class Tutorial : MonoBehaviour {
         if (pageIndex == sprites.Length - 1)
         {
             NextButton.interactable = false;
+            BackButton.interactable = true;
         } else
         {
             BackButton.interactable = true;
@@ -50,6 +51,7 @@ public class Tutorial : MonoBehaviour {
         if (pageIndex == 0)
         {
             BackButton.interactable = false;
+            NextButton.interactable = true;
         }
         else
         {

@@ -32,6 +32,8 @@ public class DialogTests
         scene.RunSeconds(15f);
         Assert.False(box.Typewriter.Running);
         Assert.Equal(0, PlayerPrefs.GetInt("DialogRead_FirstStart", 0));
+        // Riko has faded in fully.
+        Assert.Equal(1f, GameObject.Find("Riko(Clone)").GetComponent<KawaiiLive2DCharacter>().RenderController.Opacity);
 
         box.TouchRecieved();
         Assert.True(scene.LevelManager.TutorialView.activeSelf);

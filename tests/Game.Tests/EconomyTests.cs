@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Assets.SimpleAndroidNotifications;
 using GameSparks.Core;
@@ -144,6 +145,27 @@ public class EconomyTests
         Assert.False(wheel.InAction);
         Assert.True(scene.View("GemsShop").activeSelf);
         Assert.Equal(MCBuyGemsSource.FortuneWheel, AnimationManagerGemsShop.BuySource);
+
+        // The day has passed: the free spin is back with its header.
+        ServerTime.Now = controller.FreeSpinAvailableTime;
+        scene.Step();
+        Assert.Equal(FortuneWheelState.FreeSpinAvailable, controller.WheelState);
+        Assert.True(scene.Get<GUIEventsFortuneWheel>().Header.gameObject.activeSelf);
+
+        // A device with another calendar reads the server's time of a spin an hour ago.
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("ar-SA");
+        try
+        {
+            lastFreeSpin = serverStart.AddHours(-1);
+            scene = start();
+            Assert.Equal(lastFreeSpin.Value.AddHours(24).ToString("s"), scene.FortuneWheelController.FreeSpinAvailableTime.ToString("s"));
+            Assert.Equal(FortuneWheelState.TimerRunning, scene.FortuneWheelController.WheelState);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]
@@ -341,9 +363,9 @@ public class EconomyTests
         if (key == "DateTimeGet")
             script.Add("DateTimeNow", (long)(serverStart.AddSeconds(Time.time) - DateTime.UnixEpoch).TotalMilliseconds);
         else if (key == "FreeSpinTimeGet" && lastFreeSpin != null)
-            script.Add("spin_Data", new GSRequestData().Add("LastSpinTime", lastFreeSpin.Value.ToString("s")));
+            script.Add("spin_Data", new GSRequestData().Add("LastSpinTime", lastFreeSpin.Value.ToString(CultureInfo.InvariantCulture)));
         else if (key == "FreeSpinTimeSet")
-            script.Add("spin_Data", ServerTime.Now.ToString("s"));
+            script.Add("spin_Data", ServerTime.Now.ToString(CultureInfo.InvariantCulture));
         else if (key == "BoosterSet")
             foreach (KeyValuePair<string, object> e in data.BaseData.Where(e => e.Key.StartsWith("Boost_")))
                 boosters.Add("Boost:" + e.Key.Substring(6), e.Value);

@@ -148,6 +148,16 @@ public class LevelFlowTests
         Assert.Equal(GameState.CreateMap, level.gameStatus);
         Assert.False(level.GameField.activeSelf);
         Assert.Equal(4, scene.KawaiiDataManager.Lifes);
+
+        // Escape on the waiting pop-up gives up too.
+        onMap = false;
+        Play(scene, 2);
+        RunOutOfTime(scene);
+        Engine.PressKey(KeyCode.Escape);
+        scene.Step();
+        Assert.False(preFailed.gameObject.activeSelf);
+        Assert.True(onMap);
+        Assert.Equal(GameState.CreateMap, level.gameStatus);
     }
 
     [Fact]

@@ -101,6 +101,14 @@ public class LinksTests
         Assert.Equal("market://details?id=com.example.puzzlegame", Assert.Single(Engine.OpenedUrls));
         Assert.Equal(lifes + 1, scene.KawaiiDataManager.Lifes);
         Assert.Empty(Events("AskForLifeMessagesComplete"));
+
+        // Destroyed (as with its scene), the badge is counted for no more.
+        UnityEngine.Object.Destroy(badge.gameObject);
+        scene.Step();
+        badge.AmountText.text = "gone";
+        inbox.gameObject.SetActive(false);
+        inbox.gameObject.SetActive(true);
+        Assert.Equal("gone", badge.AmountText.text);
     }
 
     [Fact]

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using GameSparks.Core;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -76,6 +77,11 @@ public class MapTests
         Assert.Equal(BoostType.Coins, two.RewardType);
         Assert.Equal(2, (int)two.CollectItems[1]);
         Assert.Equal(RemoteLevel2.Replace("§", "\n"), first.KawaiiDataManager.GetUpdatedLevelData(2));
+        // An ingredient level takes its new ingredients with their counts.
+        RemoteSettings.SetString("LevelData3", "MODE 2§LIMIT 0/9§COLLECT COUNT 4/5§COLLECT ITEMS 1/2");
+        RemoteSettings.CallOnUpdate();
+        Assert.Equal(new[] { 4, 5 }, first.LevelManager.LevelDataLogic.GetLevelData(3).IngrCountTarget);
+        Assert.Equal(new[] { (Ingredients)1, (Ingredients)2 }, first.LevelManager.LevelDataLogic.GetLevelData(3).IngrTarget);
         // No level is added beyond the shipped ones.
         Assert.Equal(25, first.LevelManager.LevelDataLogic.MaxLevel);
         Assert.Equal(string.Empty, first.KawaiiDataManager.GetUpdatedLevelData(26));
@@ -109,6 +115,28 @@ public class MapTests
         RemoteSettings.CallOnUpdate();
         Assert.Equal(25, scene.LevelManager.LevelDataLogic.GetLevelData(4).Limit);
         Assert.Equal(string.Empty, scene.KawaiiDataManager.GetUpdatedLevelData(4));
+
+        // A shipped level file that does not parse is skipped, and the next one still loads.
+        string shipped = Engine.ResourcesFolder;
+        string copy = Path.Combine(TestScene.NewDataFolder(), "Resources");
+        foreach (string file in Directory.GetFiles(shipped, "*", SearchOption.AllDirectories))
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(file.Replace(shipped, copy)));
+            File.Copy(file, file.Replace(shipped, copy));
+        }
+        File.WriteAllText(Path.Combine(copy, "Levels", "26.txt"), "MODE 0\nLIMIT 0/x");
+        File.Copy(Path.Combine(copy, "Levels", "1.txt"), Path.Combine(copy, "Levels", "27.txt"));
+        Engine.ResourcesFolder = copy;
+        try
+        {
+            scene = TestScene.Started();
+            Assert.Null(scene.LevelManager.LevelDataLogic.GetLevelData(26));
+            Assert.Equal(20, scene.LevelManager.LevelDataLogic.GetLevelData(27).Limit);
+        }
+        finally
+        {
+            Engine.ResourcesFolder = shipped;
+        }
     }
 
     [Fact]

@@ -1,3 +1,4 @@
+using GameSparks.Core;
 using UnityEngine;
 using Xunit;
 
@@ -21,6 +22,27 @@ public class StartTests
         Assert.Equal(5, scene.KawaiiDataManager.Lifes);
         Assert.Equal(1, scene.KawaiiDataManager.LatestReachedLevel);
         Assert.Equal(FortuneWheelState.NoConnection, scene.FortuneWheelController.WheelState);
+    }
+
+    [Fact]
+    public void LoadingEndsInASceneWithoutTheFacebookOrConnectionManager()
+    {
+        // No Facebook manager: the device login's reload shows the scene's Facebook button.
+        Scene scene = TestScene.Build();
+        Object.Destroy(scene.FacebookManager.gameObject);
+        FacebookManager.Instance = null;
+        GS.ServerHandler = (kind, data) => kind == "DeviceAuthenticationRequest" ? new GSRequestData().Add("userId", "me") : null;
+        scene.RunSeconds(2f);
+        Assert.False(scene.LoadingView.activeSelf);
+        Assert.True(scene.InitScript.FacebookButton.activeSelf);
+
+        // No connection manager: the local data alone ends the loading.
+        scene = TestScene.Build();
+        Object.Destroy(scene.ConnectionManager.gameObject);
+        ConnectionManager.Instance = null;
+        scene.RunSeconds(2f);
+        Assert.False(scene.LoadingView.activeSelf);
+        Assert.True(scene.EnterNameView.activeSelf);
     }
 
     [Fact]
