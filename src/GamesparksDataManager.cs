@@ -471,9 +471,10 @@ public class GamesparksDataManager
                     {
                         // The server returns the stored time as a string, read with the invariant
                         // culture whatever the device's culture is.
-                        Callback(DateTime.Parse(freeSpin, CultureInfo.InvariantCulture));
-                        Debug.Log("LastSpinTime Set To GameSparks: " + DateTime.Parse(freeSpin, CultureInfo.InvariantCulture).ToLongDateString() + " | " +
-                                  DateTime.Parse(freeSpin, CultureInfo.InvariantCulture).ToLongTimeString());
+                        DateTime spinTime = DateTime.Parse(freeSpin, CultureInfo.InvariantCulture);
+                        Callback(spinTime);
+                        Debug.Log("LastSpinTime Set To GameSparks: " + spinTime.ToLongDateString() + " | " +
+                                  spinTime.ToLongTimeString());
                     }
                     else
                     {
