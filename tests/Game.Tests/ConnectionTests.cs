@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J03 sign-in, J04 account view, J05 login view, J06 password recovery, J07 Facebook, J08 offline.</summary>
+/// <summary>Sign-in, account view, login view, password recovery, Facebook, offline.</summary>
 public class ConnectionTests
 {
     [Fact]

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.Analytics;
 using Xunit;
 
-/// <summary>J19 character dialogs: first start, before and after levels.</summary>
+/// <summary>Character dialogs: first start, before and after levels.</summary>
 public class DialogTests
 {
     [Fact]

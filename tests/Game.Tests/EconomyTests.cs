@@ -10,7 +10,7 @@ using UnityEngine.Analytics;
 using UnityEngine.Purchasing;
 using Xunit;
 
-/// <summary>J21-J23, J25-J30: gems, orbs, boosters, fortune wheel, daily reward, lives, rewarded video.</summary>
+/// <summary>Gems, orbs, boosters, fortune wheel, daily reward, lives, rewarded video.</summary>
 public class EconomyTests
 {
     // The server's clock: this plus the game time run (whole seconds, as the server sends them).

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static TestScene;
 
-/// <summary>J14 play a level, J15 pause, J16 out of time, J17 finish, J20 hint, J33 ads at game states, J34 free booster.</summary>
+/// <summary>Play a level, pause, out of time, finish, hint, ads at game states, free booster.</summary>
 public class LevelFlowTests
 {
     [Fact]

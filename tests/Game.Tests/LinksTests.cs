@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 using Xunit;
 
-/// <summary>J31 ask friends for a life, J32 inbox, J35 referral credits, J36 partner promo codes.</summary>
+/// <summary>Ask friends for a life, inbox, referral credits, partner promo codes.</summary>
 public class LinksTests
 {
     [Fact]

@@ -6,7 +6,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J13 level data (shipped files, remote updates), J09 the level map, J10 opening a level from the map.</summary>
+/// <summary>Level data (shipped files, remote updates), the level map, opening a level from the map.</summary>
 public class MapTests
 {
     // The markers the map asserts read: the six levels with goals, rewards and dialogs.

@@ -4,7 +4,7 @@ using Helpshift;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J37-J43: menu circle, settings, language, feedback, support, tutorial and quit.</summary>
+/// <summary>Menu circle, settings, language, feedback, support, tutorial and quit.</summary>
 public class MenuTests
 {
     [Fact]

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// J18 progress sync, J24 booster sync, J11 players on the map, J12 level leaderboard, and the
+/// Progress sync, booster sync, players on the map, level leaderboard, and the
 /// gem balance, answered through the GameSparks stand-in's server handler.
 /// </summary>
 public class ServerDataTests

@@ -2,7 +2,7 @@ using GameSparks.Core;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J01 start, J02 player name, and the player's data kept between starts.</summary>
+/// <summary>Start, player name, and the player's data kept between starts.</summary>
 public class StartTests
 {
     [Fact]
