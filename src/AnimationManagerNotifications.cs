@@ -15,8 +15,8 @@ public class AnimationManagerNotifications : MonoBehaviour, IAnimationManager
     public delegate void OnUpdateNotificationCountEvent();
     public static event OnUpdateNotificationCountEvent OnUpdateNotificationCount;
 
-    private const float firstAlpha = 1f;
-    private const float secondAlpha = 0.4f;
+    private const float selectedTabAlpha = 1f;
+    private const float unselectedTabAlpha = 0.4f;
 
     private bool isSetup = false;
     private int currentTab;
@@ -89,10 +89,10 @@ public class AnimationManagerNotifications : MonoBehaviour, IAnimationManager
         isSetup = false;
 
         // A duration of 0 makes the fade apply at once, with no tween running.
-        LeftTab.DOFade(firstAlpha, 0);
-        LeftTabHeader.DOFade(firstAlpha, 0);
-        RightTab.DOFade(secondAlpha, 0);
-        RightTabHeader.DOFade(secondAlpha, 0);
+        LeftTab.DOFade(selectedTabAlpha, 0);
+        LeftTabHeader.DOFade(selectedTabAlpha, 0);
+        RightTab.DOFade(unselectedTabAlpha, 0);
+        RightTabHeader.DOFade(unselectedTabAlpha, 0);
 
         MessagesCanvas.SetActive(false);
         NoMessagesCanvas.SetActive(false);
@@ -121,10 +121,10 @@ public class AnimationManagerNotifications : MonoBehaviour, IAnimationManager
         {
             clearNotifications();
             setupNotifications();
-            LeftTab.DOFade(firstAlpha, 0);
-            LeftTabHeader.DOFade(firstAlpha, 0);
-            RightTab.DOFade(secondAlpha, 0);
-            RightTabHeader.DOFade(secondAlpha, 0);
+            LeftTab.DOFade(selectedTabAlpha, 0);
+            LeftTabHeader.DOFade(selectedTabAlpha, 0);
+            RightTab.DOFade(unselectedTabAlpha, 0);
+            RightTabHeader.DOFade(unselectedTabAlpha, 0);
             MessagesCanvas.SetActive(false);
             NoMessagesCanvas.SetActive(false);
         }
@@ -132,10 +132,10 @@ public class AnimationManagerNotifications : MonoBehaviour, IAnimationManager
         {
             clearMessages();
             setupMessages();
-            LeftTab.DOFade(secondAlpha, 0);
-            LeftTabHeader.DOFade(secondAlpha, 0);
-            RightTab.DOFade(firstAlpha, 0);
-            RightTabHeader.DOFade(firstAlpha, 0);
+            LeftTab.DOFade(unselectedTabAlpha, 0);
+            LeftTabHeader.DOFade(unselectedTabAlpha, 0);
+            RightTab.DOFade(selectedTabAlpha, 0);
+            RightTabHeader.DOFade(selectedTabAlpha, 0);
             NotificationCanvas.SetActive(false);
             NoNotificationsCanvas.SetActive(false);
         }

@@ -237,11 +237,11 @@ public class FortuneWheelManager : MonoBehaviour
 
 	void GetWinDataLocal()
 	{
-		FortuneOption wofo = FortuneWheelController.Instance.GetWinnerOptionByChance();
-		int chanceQuantity = getChainQuantity(wofo);
+		FortuneOption winnerOption = FortuneWheelController.Instance.GetWinnerOptionByChance();
+		int quantity = getChainQuantity(winnerOption);
 
-		FortuneWheelController.Instance.WinnerServerResponseParse(wofo.Id, chanceQuantity);
-		handleFortuneResult(wofo.Type, wofo.Name, chanceQuantity);
+		FortuneWheelController.Instance.WinnerServerResponseParse(winnerOption.Id, quantity);
+		handleFortuneResult(winnerOption.Type, winnerOption.Name, quantity);
 	}
 
     /// <summary>
@@ -249,22 +249,22 @@ public class FortuneWheelManager : MonoBehaviour
     /// to Qty0. Done raises the level only after the wheel stops, so the prize matches the level
     /// the spin started at.
     /// </summary>
-    int getChainQuantity(FortuneOption winnerFO)
+    int getChainQuantity(FortuneOption winnerOption)
     {
         switch (KawaiiDataManager.Instance.FortuneWheelChainLevel)
         {
 			case 1:
-				return winnerFO.Qty1;
+				return winnerOption.Qty1;
 			case 2:
-				return winnerFO.Qty2;
+				return winnerOption.Qty2;
 			case 3:
-				return winnerFO.Qty3;
+				return winnerOption.Qty3;
 			case 4:
-				return winnerFO.Qty4;
+				return winnerOption.Qty4;
 			case 5:
-				return winnerFO.Qty5;
+				return winnerOption.Qty5;
 			default:
-				return winnerFO.Qty0;
+				return winnerOption.Qty0;
 		}
     }
 
@@ -274,8 +274,8 @@ public class FortuneWheelManager : MonoBehaviour
 		{
 			case FortuneType.Booster:
 				// add
-				BoostType bt = (BoostType)System.Enum.Parse(typeof(BoostType), name);
-				InitScript.Instance.BuyBoost(bt, 0, quantity, true);
+				BoostType boostType = (BoostType)System.Enum.Parse(typeof(BoostType), name);
+				InitScript.Instance.BuyBoost(boostType, 0, quantity, true);
 				break;
 			case FortuneType.Reward:
 				// add
@@ -508,9 +508,9 @@ public class FortuneWheelManager : MonoBehaviour
 			yield return new WaitForEndOfFrame();
 			transform.Rotate(0, 0, speed * direction);
 			FixBubbles();
-			float mult = FixPointer();
+			float pointerAngle = FixPointer();
 			// calculate
-			if(mult > 6f && mult < 30f)
+			if(pointerAngle > 6f && pointerAngle < 30f)
             {
 				speed -= 0.3f * Time.deltaTime;
 			}

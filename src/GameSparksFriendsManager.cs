@@ -115,7 +115,7 @@ public class GameSparksFriendsManager
             .Send((response) => {
                 if (!response.HasErrors)
                 {
-                    Dictionary<string, int> _userIDs = new Dictionary<string, int>();
+                    Dictionary<string, int> friendLevels = new Dictionary<string, int>();
 
                     foreach (LeaderboardDataResponse._LeaderboardData entry in response.Data)
                     {
@@ -125,10 +125,10 @@ public class GameSparksFriendsManager
 						Debug.Log(entry.UserId + " " + entry.JSONData["Level"]);
 						// This throws if two entries share a UserId or if Level is not an integer
 						// string.
-						_userIDs.Add(entry.UserId, int.Parse(entry.JSONData["Level"].ToString()));
+						friendLevels.Add(entry.UserId, int.Parse(entry.JSONData["Level"].ToString()));
                     }
 
-                    Callback(_userIDs);
+                    Callback(friendLevels);
 
                 }
                 else

@@ -755,7 +755,7 @@ public class GamesparksDataManager
             .SetEventKey("PromoCodeGet")
             .Send(response =>
             {
-                var messages = new List<PromoCode>();
+                var promoCodes = new List<PromoCode>();
 
                 try
                 {
@@ -775,7 +775,7 @@ public class GamesparksDataManager
 
                             Debug.LogError("Promo Code: " + promoCode.Code + " | Level: " + promoCode.Level);
 
-                            messages.Add(promoCode);
+                            promoCodes.Add(promoCode);
                         }
                     }
                     else
@@ -787,7 +787,7 @@ public class GamesparksDataManager
                     Debug.LogException(e);
                 }
 
-                Callback(messages);
+                Callback(promoCodes);
             });
     }
 

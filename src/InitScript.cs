@@ -243,14 +243,14 @@ public class InitScript : MonoBehaviour
 	/// </summary>
 	public void CheckAdsEvents(GameState state)
 	{
-		foreach (var a in AdsEvents)
+		foreach (var adEvent in AdsEvents)
 		{
-			if (a.GameEvent == state)
+			if (adEvent.GameEvent == state)
 			{
-				a.Calls++;
-				if (a.Calls % a.EveryLevel == 0)
+				adEvent.Calls++;
+				if (adEvent.Calls % adEvent.EveryLevel == 0)
 				{
-					ShowAdByType(a.AdType);
+					ShowAdByType(adEvent.AdType);
 				}
 			}
 		}

@@ -64,8 +64,8 @@ public class KawaiiLive2DCharacter : MonoBehaviour {
 	public IEnumerator FadeOut (bool destroyImmediatly) {
 		if (!destroyImmediatly) {
 			AnimatorController.enabled = false;
-			const float fadeSpeed = 0.2f;
-			for (var t = 0.0f; t < 1.0f; t += Time.deltaTime / fadeSpeed) {
+			const float fadeDuration = 0.2f;
+			for (var t = 0.0f; t < 1.0f; t += Time.deltaTime / fadeDuration) {
 				RenderController.Opacity = 1.0f - Mathf.Lerp (0.0f, 1.0f, t);
 				yield return null;
 			}

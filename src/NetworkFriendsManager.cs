@@ -94,12 +94,12 @@ public partial class NetworkFriendsManager
     private void getFriendsRandom()
     {
         Debug.LogError("Getting random friends...");
-        friendsManager.GetFriendsRandom((dic) =>
+        friendsManager.GetFriendsRandom((friends) =>
         {
-            Debug.LogError("Friends count: " + dic.Count);
+            Debug.LogError("Friends count: " + friends.Count);
             RemoveFriendsFromMap();
 
-            RandomFriends.AddRange(dic);
+            RandomFriends.AddRange(friends);
 
             placeFriendsPositionsOnMap();
         });

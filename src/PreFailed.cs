@@ -18,7 +18,7 @@ public class PreFailed : MonoBehaviour
     {
         // Refreshed on every show, so the current FailedCost is always displayed.
         Price.text = LevelManager.Instance.FailedCost.ToString();
-        TargetDescription.text = getTargetDescription1();
+        TargetDescription.text = getTargetDescription();
         // Index 0 is for move limits and 1 for time limits; any other limit keeps the previous
         // sprites.
         if (LevelManager.Instance.limitType == LIMIT.MOVES)
@@ -45,7 +45,7 @@ public class PreFailed : MonoBehaviour
     /// A score goal puts star1 between two localized parts, e.g. prefix + 1000 + suffix; unknown
     /// targets give an empty string.
     /// </summary>
-    string getTargetDescription1()
+    string getTargetDescription()
     {
         if (LevelManager.Instance.target == Target.SCORE)
         {
