@@ -434,10 +434,9 @@ public class FortuneWheelManager : MonoBehaviour
 	float FixPointer()
 	{
 		// get rotation from current object
-		float zAngle;
 		Quaternion currentDirection = transform.localRotation;
 		Vector3 euler = currentDirection.eulerAngles;
-		zAngle = euler.z;
+		float zAngle = euler.z;
 
 		// pointer direction
 		float pointerAngle = (Mathf.Abs(zAngle) + _pointerWheelShift) % _pointerWheelDelta;
@@ -468,7 +467,7 @@ public class FortuneWheelManager : MonoBehaviour
 	{
 		// final angle
 
-		float targetAngle = 360 - (_targetItemNum * 36);
+		float targetAngle = 360 - (_targetItemNum * _pointerWheelDelta);
 		// Item 0 targets 360, folded to 0 to match the Euler range.
 		if(targetAngle == 360f)
         {

@@ -11,7 +11,7 @@ public class KawaiiCanvasScaler : MonoBehaviour {
 		
 		// Ratio height/width rounded to two places; for example 2340x1080 gives 2.17, so it takes
 		// the tall-screen match.
-		float aspectRatio = ((float)Screen.height / (float)Screen.width);
+		float aspectRatio = ((float)Screen.height / Screen.width);
 
 		aspectRatio = (float)Math.Round(aspectRatio, 2);
 

@@ -19,7 +19,7 @@ public class KawaiiLive2DCharacter : MonoBehaviour {
 	public bool IsInFront { get; private set; }
 
 	public void Start () {
-		var aspect = (float) Screen.height / (float) Screen.width;
+		var aspect = (float) Screen.height / Screen.width;
 		// Rounded to two decimals so the 2.0 threshold matches, e.g. 2400/1080 = 2.22 counts as
 		// tall while 1920/1080 = 1.78 does not.
 		screenAspect = (float) Math.Round (aspect, 2);

@@ -50,7 +50,7 @@ public class LimitTextScript : MonoBehaviour
             int minutes = Mathf.FloorToInt(LevelManager.Instance.Limit / 60f);
             int seconds = Mathf.FloorToInt(LevelManager.Instance.Limit - minutes * 60);
 
-            LimitText.text = string.Empty + string.Format("{0:00}:{1:00}", minutes, seconds);
+            LimitText.text = string.Format("{0:00}:{1:00}", minutes, seconds);
             LimitText.transform.localScale = Vector3.one * .68f;
 
             if (LevelManager.Instance.Limit <= 30 && LevelManager.Instance.gameStatus == GameState.Playing)

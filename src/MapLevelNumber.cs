@@ -15,11 +15,9 @@ public class MapLevelNumber : MonoBehaviour
 
 	public void Start ()
 	{
-		int num;
-
 		// The parent must be named like "Level12"; any other text makes int.Parse throw.
-		num = int.Parse (ParentTransform.name.Replace ("Level", string.Empty));
-		LevelNumber.text = String.Empty + num;
+		int levelNumber = int.Parse (ParentTransform.name.Replace ("Level", string.Empty));
+		LevelNumber.text = String.Empty + levelNumber;
 	}
 
 

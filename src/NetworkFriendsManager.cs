@@ -83,8 +83,7 @@ public partial class NetworkFriendsManager
                 // player's own row of the social leaderboard is already in the list.
                 if (NetworkManager.Instance.IsYou(item.Value))
                     continue;
-                FriendData tempFrienData = new FriendData { FacebookID = item.Key, UserID = item.Value };
-                FacebookManager.Instance.AddFriend(tempFrienData);
+                FacebookManager.Instance.AddFriend(new FriendData { FacebookID = item.Key, UserID = item.Value });
             }
 
             FacebookManager.Instance.GetFriendsPicture();

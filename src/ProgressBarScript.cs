@@ -41,18 +41,18 @@ public class ProgressBarScript : MonoBehaviour {
     {
         if (score <= scoreStar1)
         {
-            Sliders[0].fillAmount = (float)score / (float)scoreStar1;
+            Sliders[0].fillAmount = (float)score / scoreStar1;
         }
         else if (score <= scoreStar2)
         {
             Sliders[0].fillAmount = 1;
-            Sliders[1].fillAmount = (float)(score - scoreStar1) / (float)(scoreStar2 - scoreStar1);
+            Sliders[1].fillAmount = (float)(score - scoreStar1) / (scoreStar2 - scoreStar1);
         }
         else
         {
             Sliders[0].fillAmount = 1;
             Sliders[1].fillAmount = 1;
-            Sliders[2].fillAmount = (float)(score - scoreStar2) / (float)(scoreStar3 - scoreStar2);
+            Sliders[2].fillAmount = (float)(score - scoreStar2) / (scoreStar3 - scoreStar2);
         }
     }
 }

@@ -93,7 +93,7 @@ public class TapjoyExchangeScript : MonoBehaviour
                 {
                     // Only whole blocks are spent, e.g. 25 orbs gives 2 blocks: 20 orbs spent, 4
                     // gems, 5 orbs left.
-                    int possibleExchanges = (int)Math.Floor((double)currentAmount / (double)minExchangeAmount);
+                    int possibleExchanges = (int)Math.Floor((double)currentAmount / minExchangeAmount);
                     if (possibleExchanges > 0)
                     {
                         // Hidden again by the spend success or failure callback.
